@@ -1,0 +1,9 @@
+namespace SeldeRia.Module
+{
+    /// <summary>
+    /// Empty placeholder type.
+    /// </summary>
+    class AugmentedDatasetInfo
+    {
+    }
+}
