@@ -4,6 +4,7 @@ using System.Linq;
 using Talsarix.WebClient.Http;
 using Talsarix.WebClient.Data;
 using Talsarix.WebClient.Util;
+using WordAddInBase.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -158,7 +159,7 @@ namespace Talsarix.WebClient
             {
                 if (data.type.Value == ValueType.DOUBLE)
                 {
-                    cell.Value = data.dateValue;
+                    cell.Value = data.doubleValue;
                 }
                 else if (data.type.Value == ValueType.INTEGER)
                 {

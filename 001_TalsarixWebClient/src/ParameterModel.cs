@@ -23,7 +23,9 @@ namespace Talsarix.WebClient
         LISTPANEL = 9,
         TREEDIALOG = 10,
         MULTICALENDAR = 11,
-        OTHER = 12
+        OTHER = 12,
+        // Names the add-in uses, numbered on from the last one above.
+        DATE, DATE_INTERVAL
     }
 
     /// <summary>
@@ -127,8 +129,12 @@ namespace Talsarix.WebClient
         BINARY = 8,
         SET = 9,
         UNKNOWN = 10,
-        UNKNOW = 11
-	}
+        UNKNOW = 11,
+        // Names the add-in uses, numbered on from the last one above.
+        BIGDECIMAL, BIGINT, BOOLEAN, BigDecimal_type, BigInteger_type, DATE_TIME,
+        Date, DateTime, Int, Number, String, Undefined,
+        date_type, datetime_type, decimal_type, double_type, integer_type, string_type
+    }
 
     /// <summary>
     /// 查询参数

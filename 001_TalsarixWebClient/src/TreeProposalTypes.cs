@@ -48,6 +48,14 @@ namespace Talsarix.WebClient
         /// <summary>
         /// 作业流
         /// </summary>
-        JOBFLOW = 10
+        JOBFLOW = 10,
+        // Names the add-in uses, numbered on from the last one above.
+        ANALYSIS_WJ, AUGMENTED_DATASET, BIGDATAVIEW, Bulletin, CATALOG, CHARTMODEL,
+        CREDIT, CUBE, CUBE_ALIAS, DATASOURCE, DataSource, EXCELIMPORT,
+        EXCELSMART, FOLDER, FOLDER_DATASOURCES, FOLDER_PUBLIC, FREETHEME, FixReport,
+        GLOBALRESOURCES, Idea, JOB, LookLike, MODELSH, MYDATASOURCE,
+        MYFOLDER, Model, PERSONALDATA, PLATFORM, PREPAREDDATA, PUBLICFOLDER,
+        PUBLIC_ANALYSIS, PUBLIC_DATASOURCE, PUBLIC_ETL, Panel, Report, SPGENERATOR,
+        Seal, SheetReport, TREE_ANALYSIS, TREE_DATA_CONNECTION, WL, XDATASET
     }
 }

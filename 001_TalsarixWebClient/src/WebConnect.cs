@@ -55,6 +55,14 @@ namespace Talsarix.WebClient
         public CookieContainer CookieContainer { get; set; }
 
         /// <summary>
+        /// 当前会话id: the JSESSIONID held in CookieContainer, empty before login.
+        /// </summary>
+        public string SessionId
+        {
+            get { return GetSessionID(CookieContainer); }
+        }
+
+        /// <summary>
         /// 添加的功能，应用程序类型
         /// </summary>
         public virtual string PluginType { get; set; }
@@ -247,7 +255,7 @@ namespace Talsarix.WebClient
             return true;
         }
 
-        private void OpenBrowse(string url)
+        public void OpenBrowse(string url)
         {
             // 是否使用系统浏览器
             if (PropertyService.Initialized && !PropertyService.Get<bool>("UseSystemBrowse", false))
@@ -322,6 +330,32 @@ namespace Talsarix.WebClient
             }
 
             return string.Empty;
+        }
+
+        /// <summary>
+        /// The session cookie as name and value, for pages opened outside this connection.
+        /// </summary>
+        public Tuple<string, string> GetSessionID()
+        {
+            return Tuple.Create("JSESSIONID", GetSessionID(CookieContainer));
+        }
+
+        /// <summary>
+        /// The cookies the server has set on this connection, by name.
+        /// </summary>
+        public Dictionary<string, string> GetCookies()
+        {
+            Dictionary<string, string> cookies = new Dictionary<string, string>();
+            foreach (Cookie c in CookieContainer.GetCookies(new Uri(getServerInfo().serverURL + "/vision/")))
+                cookies[c.Name] = c.Value;
+            return cookies;
+        }
+
+        /// <summary>
+        /// Forgets the permissions remembered for the user; called on logout.
+        /// </summary>
+        public virtual void clearPerms()
+        {
         }
 
         /// <summary>

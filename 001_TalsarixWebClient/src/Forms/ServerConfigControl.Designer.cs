@@ -41,6 +41,11 @@ namespace Talsarix.WebClient.Forms
             this.comboBoxAuth = new System.Windows.Forms.ComboBox();
             this.buttonPluginConfig = new System.Windows.Forms.Button();
             this.loginControl1 = new Talsarix.WebClient.Forms.LoginControl();
+            this.panelReportType = new System.Windows.Forms.Panel();
+            this.radioButtonExcelReport = new System.Windows.Forms.RadioButton();
+            this.radioButtonListReport = new System.Windows.Forms.RadioButton();
+            this.radioButtonGroupReport = new System.Windows.Forms.RadioButton();
+            this.panelReportType.SuspendLayout();
             this.SuspendLayout();
             // 
             // textBoxTimeOut
@@ -89,10 +94,44 @@ namespace Talsarix.WebClient.Forms
             resources.ApplyResources(this.loginControl1, "loginControl1");
             this.loginControl1.Name = "loginControl1";
             // 
+            // panelReportType
+            // 
+            this.panelReportType.Controls.Add(this.radioButtonExcelReport);
+            this.panelReportType.Controls.Add(this.radioButtonListReport);
+            this.panelReportType.Controls.Add(this.radioButtonGroupReport);
+            this.panelReportType.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.panelReportType.Name = "panelReportType";
+            this.panelReportType.Size = new System.Drawing.Size(350, 26);
+            // 
+            // radioButtonExcelReport
+            // 
+            this.radioButtonExcelReport.AutoSize = true;
+            this.radioButtonExcelReport.Location = new System.Drawing.Point(3, 4);
+            this.radioButtonExcelReport.Name = "radioButtonExcelReport";
+            this.radioButtonExcelReport.Text = "EXCEL分析报表";
+            this.radioButtonExcelReport.UseVisualStyleBackColor = true;
+            // 
+            // radioButtonListReport
+            // 
+            this.radioButtonListReport.AutoSize = true;
+            this.radioButtonListReport.Location = new System.Drawing.Point(110, 4);
+            this.radioButtonListReport.Name = "radioButtonListReport";
+            this.radioButtonListReport.Text = "列表报表";
+            this.radioButtonListReport.UseVisualStyleBackColor = true;
+            // 
+            // radioButtonGroupReport
+            // 
+            this.radioButtonGroupReport.AutoSize = true;
+            this.radioButtonGroupReport.Location = new System.Drawing.Point(217, 4);
+            this.radioButtonGroupReport.Name = "radioButtonGroupReport";
+            this.radioButtonGroupReport.Text = "分组报表";
+            this.radioButtonGroupReport.UseVisualStyleBackColor = true;
+            // 
             // ServerConfigControl
             // 
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.panelReportType);
             this.Controls.Add(this.loginControl1);
             this.Controls.Add(this.comboBoxAuth);
             this.Controls.Add(this.buttonPluginConfig);
@@ -102,6 +141,8 @@ namespace Talsarix.WebClient.Forms
             this.Controls.Add(this.label3);
             this.Controls.Add(this.label2);
             this.Name = "ServerConfigControl";
+            this.panelReportType.ResumeLayout(false);
+            this.panelReportType.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -109,7 +150,11 @@ namespace Talsarix.WebClient.Forms
 
         #endregion
 
-        private LoginControl loginControl1;
+        public LoginControl loginControl1;
+        public System.Windows.Forms.Panel panelReportType;
+        public System.Windows.Forms.RadioButton radioButtonExcelReport;
+        public System.Windows.Forms.RadioButton radioButtonListReport;
+        public System.Windows.Forms.RadioButton radioButtonGroupReport;
         private System.Windows.Forms.TextBox textBoxTimeOut;
         private System.Windows.Forms.TextBox textBoxReadWriteTimeOut;
         private System.Windows.Forms.Label label2;

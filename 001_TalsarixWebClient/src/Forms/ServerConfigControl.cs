@@ -53,7 +53,10 @@ namespace Talsarix.WebClient.Forms
             this.comboBoxAuth_SelectedIndexChanged(null, null);
         }
 
-        public void SaveConfig()
+        /// <summary>
+        /// True once the settings are stored.
+        /// </summary>
+        public bool SaveConfig()
         {
             // The finally block pairs BeginUpdateConfig with EndUpdateConfig even when a save step
             // throws.
@@ -68,6 +71,9 @@ namespace Talsarix.WebClient.Forms
                 // to the stored settings.
                 RemoteInvoker.TimeOut = this.TimeOut;
                 RemoteInvoker.ReadWriteTimeout = this.ReadWriteTimeOut;
+                GlobalConfig.Settings.ExcelReport = radioButtonExcelReport.Checked;
+                GlobalConfig.Settings.ListReport = radioButtonListReport.Checked;
+                GlobalConfig.Settings.GroupReport = radioButtonGroupReport.Checked;
                 if (comboBoxAuth.SelectedIndex > 0)
                 {
                     IAuthPlugin plugin = comboBoxAuth.SelectedItem as IAuthPlugin;
@@ -86,6 +92,22 @@ namespace Talsarix.WebClient.Forms
             {
                 GlobalConfig.Settings.EndUpdateConfig();
             }
+            return true;
+        }
+
+        /// <summary>
+        /// Shows a report type button only where the licence allows that type.
+        /// </summary>
+        public void SetReportTypeControl(bool excelReport, bool listReport, bool groupReport)
+        {
+            radioButtonExcelReport.Visible = excelReport;
+            radioButtonListReport.Visible = listReport;
+            radioButtonGroupReport.Visible = groupReport;
+        }
+
+        public bool GetRadioExcelAnalysisChecked()
+        {
+            return radioButtonExcelReport.Checked;
         }
 
         public ServerInfo getServerInfo()

@@ -115,5 +115,33 @@ namespace Talsarix.WebClient.Http
         {
             return InvokeMethod<IField[]>("getOutputFieldList", _clientId);
         }
+
+        /// <summary>
+        /// The output fields of the dataset dataSetId, without opening it.
+        /// </summary>
+        public IField[] getOutputFieldListById(string dataSetId)
+        {
+            return InvokeMethod<IField[]>("getOutputFieldListById", dataSetId);
+        }
+
+        /// <summary>
+        /// Makes a temporary business view of the dataset; closeBusinessView removes it again.
+        /// </summary>
+        public BusinessViewBO createBusinessViewBO(string dataSetId)
+        {
+            BusinessViewBO bo = InvokeMethod<BusinessViewBO>("createBusinessViewBO", dataSetId);
+            _clientId = bo.id;
+            return bo;
+        }
+
+        /// <summary>
+        /// As createBusinessViewBO, from a base table or view.
+        /// </summary>
+        public BusinessViewBO createBusinessViewBOFromBaseTable(string tableId)
+        {
+            BusinessViewBO bo = InvokeMethod<BusinessViewBO>("createBusinessViewBOFromBaseTable", tableId);
+            _clientId = bo.id;
+            return bo;
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Talsarix.WebClient.Http;
 using Talsarix.WebClient.Forms;
 using Newtonsoft.Json.Converters;
@@ -74,6 +75,14 @@ namespace Talsarix.WebClient.Http
         /// 父节点资料ID
         /// </summary>
         public string pid;
+
+        /// <summary>
+        /// 父节点 (sent by some calls only), 创建者, 创建时间, 移动端图标
+        /// </summary>
+        public ICatalogElement parent;
+        public string author;
+        public string createdDate;
+        public string customMobileImage;
     }
 
     /// <summary>
@@ -167,6 +176,85 @@ namespace Talsarix.WebClient.Http
         {
             return InvokeMethod<List<ICatalogElement>>("getTree");
 
+        }
+
+        /// <summary>
+        /// A plain folder (DEFAULT_TREENODE), shown in browsing.
+        /// </summary>
+        public ICatalogElement createFolder(string parentNodeId, string name, string alias, string desc)
+        {
+            return createFolder(parentNodeId, name, alias, desc, "DEFAULT_TREENODE", false);
+        }
+
+        /// <summary>
+        /// node (and extended) are JSON text of the properties to change, or null.
+        /// </summary>
+        public void updateCatalogNode(string id, string node)
+        {
+            updateCatalogNode(id, node, null);
+        }
+
+        public void updateCatalogNode(string id, string node, string extended)
+        {
+            this.InvokeMethod("updateCatalogNode", id, node, extended);
+        }
+
+        /// <summary>
+        /// One entry per id, in the same order; an unknown id gives an entry whose element is null.
+        /// Arrays go as a JArray, since a plain array would be spread over the arguments.
+        /// </summary>
+        public ICatalogElementInfo[] getCatalogElementInfos(string[] ids)
+        {
+            return InvokeMethod<ICatalogElementInfo[]>("getCatalogElementInfos", new JArray(ids));
+        }
+
+        /// <summary>
+        /// The children of parentId, leaving out folders that hold nothing of the given types.
+        /// </summary>
+        public ICatalogElement[] getChildElementsFilterFolder(string parentId, string purview, string[] types)
+        {
+            return InvokeMethod<ICatalogElement[]>("getChildElementsFilterFolder", parentId, purview, types == null ? null : new JArray(types));
+        }
+
+        /// <summary>
+        /// The elements matching condition, each as its path from the root.
+        /// </summary>
+        public ICatalogElement[][] getNodesAndParentEx(string condition, string purview, int limit)
+        {
+            return InvokeMethod<ICatalogElement[][]>("getNodesAndParentEx", condition, purview, limit);
+        }
+
+        public ICatalogElement[][] getNodesAndParentExAfterFilter(string condition, string purview, int limit, string[] types)
+        {
+            return InvokeMethod<ICatalogElement[][]>("getNodesAndParentExAfterFilter", condition, purview, limit, types == null ? null : new JArray(types));
+        }
+
+        public ICatalogElement[][] getNodesAndParentExAfterFilterAccessible(string condition, string purview, int limit, string[] types, bool filterEmptyFolder)
+        {
+            return InvokeMethod<ICatalogElement[][]>("getNodesAndParentExAfterFilterAccessible", condition, purview, limit, types == null ? null : new JArray(types), filterEmptyFolder);
+        }
+
+        /// <summary>
+        /// The element whatever the user's rights, or null when it does not exist.
+        /// </summary>
+        public ICatalogElement getCatalogElementByIdIgnorePurview(string id)
+        {
+            return InvokeMethod<ICatalogElement>("getCatalogElementByIdIgnorePurview", id);
+        }
+
+        public void changeChildrenOrders(string parentId, string[] childIds)
+        {
+            this.InvokeMethod("changeChildrenOrders", parentId, new JArray(childIds));
+        }
+
+        public void exportPDFExcelTxtReport(string reportId, string type, string fileName)
+        {
+            this.InvokeMethod("exportPDFExcelTxtReport", reportId, type, fileName);
+        }
+
+        public void exportPrintReport(string reportId, string fileName)
+        {
+            this.InvokeMethod("exportPrintReport", reportId, fileName);
         }
     }
 

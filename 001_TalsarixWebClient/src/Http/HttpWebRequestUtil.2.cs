@@ -5,7 +5,7 @@ using System.Net;
 
 namespace Talsarix.WebClient.Http
 {
-    public static class HttpWebRequestUtil
+    public static partial class HttpWebRequestUtil
     {
         /// <summary>
         /// 创建Request信息
@@ -53,19 +53,6 @@ namespace Talsarix.WebClient.Http
         public static HttpWebRequest CreateWebRequest(WebConnect webConnect, string url, string parameterPanelId)
         {
             return CreateWebRequest(webConnect, url, webConnect.SessionId, parameterPanelId);
-        }
-
-        /// <summary>
-        /// 配置 WebRequest 请求体
-        /// </summary>
-        /// <param name="webConnect"></param>
-        /// <param name="url"></param>
-        /// <returns></returns>
-        public static HttpWebRequest CreateWebRequest(WebConnect webConnect, string url)
-        {
-            // Passes null as the panel id, so requests built through this overload never get the
-            // panel-id cookie header. getImage uses this overload.
-            return CreateWebRequest(webConnect, url, webConnect.SessionId, null);
         }
     }
 }

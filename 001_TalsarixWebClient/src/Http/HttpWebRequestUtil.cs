@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 
 namespace Talsarix.WebClient.Http
 {
-    public static class HttpWebRequestUtil
+    public static partial class HttpWebRequestUtil
     {
         /// <summary>
         /// Sent as the User-Agent of every request made here.

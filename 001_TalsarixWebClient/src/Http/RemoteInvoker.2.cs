@@ -11,8 +11,9 @@ namespace Talsarix.WebClient.Http
 {
     /// <summary>
     /// Declared in this namespace, it is found before System.Action&lt;T1, T2&gt; for code inside
-    /// Talsarix.WebClient.Http.
+    /// Talsarix.WebClient.Http. Internal, so code of other assemblies that imports both namespaces
+    /// sees only System.Action&lt;T1, T2&gt;.
     /// </summary>
-    public delegate void Action<T1, T2>(T1 arg1, T2 arg2);
+    internal delegate void Action<T1, T2>(T1 arg1, T2 arg2);
     public delegate void ConnectionIssue(WebException ex);
 }

@@ -808,6 +808,51 @@ namespace Talsarix.WebClient.Http
 
             return retString;
         }
+
+        /// <summary>
+        /// 多文件post服务端: one file part per stream (field name and file name at the same index),
+        /// then the name/value fields, in the layout of the single-file overload above.
+        /// </summary>
+        public static string postMultipartData(CookieContainer cookieContainer, String serviceUrl, List<String> fileKeyNames, List<String> fileNames, List<Stream> fileStreams, NameValueCollection nameValues)
+        {
+            HttpWebRequest requestPost = HttpWebRequestUtil.CreateWebRequest(cookieContainer, serviceUrl);
+            System.Text.Encoding code = System.Text.Encoding.GetEncoding(encode);
+            string boundary = "---------------" + DateTime.Now.Ticks.ToString("x");
+            requestPost.Method = "POST";
+            requestPost.ContentType = "multipart/form-data; boundary=" + boundary;
+
+            MemoryStream formDataStream = new MemoryStream();
+            String formdataTemplate = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\nContent-Type: application/octet-stream\r\n\r\n";
+            for (int i = 0; i < fileStreams.Count; i++)
+            {
+                byte[] headerBytes = code.GetBytes(String.Format(formdataTemplate, fileKeyNames[i], fileNames[i]));
+                formDataStream.Write(headerBytes, 0, headerBytes.Length);
+                CopyStream(fileStreams[i], formDataStream);
+                // Ends the file bytes, so the next boundary starts on its own line.
+                formDataStream.Write(new byte[] { 13, 10 }, 0, 2);
+            }
+            String formdataTemplate2 = "--" + boundary + "\r\nContent-Disposition: form-data; name=\"{0}\"\r\n\r\n{1}\r\n";
+            foreach (String key in nameValues.AllKeys)
+            {
+                byte[] formitembytes = code.GetBytes(String.Format(formdataTemplate2, key, nameValues[key]));
+                formDataStream.Write(formitembytes, 0, formitembytes.Length);
+            }
+            byte[] trailerBytes = System.Text.Encoding.ASCII.GetBytes("--" + boundary + "--\r\n");
+            formDataStream.Write(trailerBytes, 0, trailerBytes.Length);
+
+            byte[] body = formDataStream.ToArray();
+            requestPost.ContentLength = body.Length;
+            using (Stream requestStream = requestPost.GetRequestStream())
+            {
+                requestStream.Write(body, 0, body.Length);
+            }
+
+            using (HttpWebResponse response = (HttpWebResponse)requestPost.GetResponse())
+            using (StreamReader sr = new StreamReader(response.GetResponseStream(), System.Text.Encoding.GetEncoding(encode)))
+            {
+                return sr.ReadToEnd();
+            }
+        }
     }
 
 }

@@ -108,5 +108,19 @@ namespace Talsarix.WebClient.Util
         /// 升级程序地址
         /// </summary>
         string UpdateInstallerLocation { get; }
+
+        /// <summary>
+        /// Default report type of a new report (only one of the three is set), and the other
+        /// options of the settings dialog: publish before save, browser type ("webBrowser" opens
+        /// pages in the add-in's own window), data folder (empty = the user's folder) and whether
+        /// sheet changes are watched.
+        /// </summary>
+        bool ExcelReport { get; set; }
+        bool ListReport { get; set; }
+        bool GroupReport { get; set; }
+        bool PublishBeforeSave { get; set; }
+        string BrowserType { get; set; }
+        string DataPath { get; set; }
+        bool ListenOnSheetChange { get; set; }
     }
 }

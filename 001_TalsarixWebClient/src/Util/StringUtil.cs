@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 
 namespace WordAddInBase.Util
 {
@@ -233,6 +234,109 @@ namespace WordAddInBase.Util
 
 
         private static Dictionary<string, string> nameMap;
+
+        /// <summary>
+        /// Characters a resource name must not hold.
+        /// </summary>
+        private const string InvalidNameChars = "\\/:*?\"<>|";
+
+        /// <summary>
+        /// Null gives an empty string; any other string is returned as is.
+        /// </summary>
+        public static string Default(string str)
+        {
+            return str ?? string.Empty;
+        }
+
+        /// <summary>
+        /// Drops control characters such as CR, LF and tab from a typed name.
+        /// </summary>
+        public static string RemoveSpecial(string str)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in str)
+            {
+                if (!char.IsControl(c))
+                    sb.Append(c);
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// The invalid name characters found in str, each once, in order; empty when the name is
+        /// valid. "a/b?c/" gives "/?".
+        /// </summary>
+        public static string GetInvalidNameString(string str)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in str)
+            {
+                if (InvalidNameChars.IndexOf(c) >= 0 && sb.ToString().IndexOf(c) < 0)
+                    sb.Append(c);
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Replaces each invalid name character with '_'.
+        /// </summary>
+        public static string ReplaceInvalidNameString(this string str)
+        {
+            foreach (char c in InvalidNameChars)
+                str = str.Replace(c, '_');
+            return str;
+        }
+
+        /// <summary>
+        /// Escapes one value of a comma-joined multi-value string: a backslash or a comma gets a
+        /// leading backslash, so "a,b" becomes "a\,b". SplitMultiValueString undoes it.
+        /// </summary>
+        public static string EncodeMultiValue(string value)
+        {
+            return value.Replace("\\", "\\\\").Replace(",", "\\,");
+        }
+
+        /// <summary>
+        /// Splits at the commas that EncodeMultiValue did not escape and decodes each part:
+        /// "a\,b,c" gives ["a,b", "c"]. An empty string gives one empty value.
+        /// </summary>
+        public static string[] SplitMultiValueString(string str)
+        {
+            List<string> values = new List<string>();
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < str.Length; i++)
+            {
+                char c = str[i];
+                if (c == '\\' && i + 1 < str.Length)
+                {
+                    sb.Append(str[++i]);
+                }
+                else if (c == ',')
+                {
+                    values.Add(sb.ToString());
+                    sb.Clear();
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            values.Add(sb.ToString());
+            return values.ToArray();
+        }
+
+        /// <summary>
+        /// Cuts str to at most length characters; with ellipsis the cut text ends in "...", which
+        /// counts in the length. Shorter strings and null are returned as is.
+        /// </summary>
+        public static string shortenString(string str, int length, bool ellipsis)
+        {
+            if (str == null || str.Length <= length)
+                return str;
+            if (ellipsis && length > 3)
+                return str.Substring(0, length - 3) + "...";
+            return str.Substring(0, length);
+        }
         /// <summary>
         /// Removes CR and LF and the literal "$#10;" / "$#13;" markers. The forms with a semicolon
         /// are removed first, so "a$#10;b" becomes "ab". Removing the shorter form first would

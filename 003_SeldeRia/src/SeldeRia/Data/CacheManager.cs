@@ -1,3 +1,4 @@
+using SeldeRia;
 using Talsarix.WebClient.Http;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
