@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using SeldeRia;
-using SeldeRia.ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using Talsarix.Core;
 using System.IO;
 using System.Net;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using System.Windows.Forms;
-using Anova.Excel;
 using NLog;
-using CalcEngine;
 using NLog.LayoutRenderers;
 using NLog.Config;
 using NLog.Layouts;
@@ -13,7 +11,7 @@ using System.Diagnostics;
 using Talsarix.WebClient.Http;
 using System.Web;
 using System.Threading;
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using SeldeRia;
 using NetOffice.ExcelApi;
 using NetOffice.ExcelApi.Enums;
@@ -83,7 +81,7 @@ namespace PelraVio
         /// Bijective base 26 with no zero digit: 1 gives "A", 26 gives "Z", 27 gives "AA", 52 gives
         /// "AZ", 703 gives "AAA".
         /// </summary>
-        public static string ToExcelColumnName(int n)
+        public static string ToExcelColumnName(this int n)
         {
             if (n <= 0)
             {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml;
 using PelraVio;
-using Talsarix.ExtensionWrapper.Report;
 using NetOffice.ExcelApi;
 using SeldeRia.Fill;
 

@@ -9,8 +9,6 @@ using System.Web;
 using System.Windows.Forms;
 using NLog;
 using SeldeRia;
-using Talsarix.ReportRepository;
-using DataSetClass;
 using WordAddInBase.Tree;
 using Talsarix.WebClient;
 using Talsarix.WebClient.Http;
@@ -19,7 +17,7 @@ using MWControlSuite;
 using SeldeRia.Helper;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using NetOffice.ExcelApi;
 
 namespace SeldeRia

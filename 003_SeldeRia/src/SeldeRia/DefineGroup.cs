@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using System.IO;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Converters;
-using ExcelApi;
 
 namespace SeldeRia
 {

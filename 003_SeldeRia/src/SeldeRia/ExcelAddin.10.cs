@@ -7,14 +7,11 @@ using NLog.Config;
 using NLog.Targets;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SeldeRia.Function;
-using SeldeRia.FunctionDialog;
 using SeldeRia.Helper;
 using SeldeRia.Module;
 using SeldeRia.ParameterSetting;
 using SeldeRia.Util;
 using Talsarix.WebClient;
-using Talsarix.WebClient.Exceptions;
 using Talsarix.WebClient.Http;
 using PelraVio;
 using System;
@@ -37,12 +34,7 @@ using Talsarix.ExtensionWrapper.Models;
 using Talsarix.ExtensionWrapper.Loader;
 using Talsarix.ExtensionWrapper;
 using HtmlAgilityPack;
-using Talsarix.WebClient.Http.Model;
-using SeldeRia.Resources.Language;
-using PelraVio.Util;
-using AutoUpdate;
 using Process = System.Diagnostics.Process;
-using SeldeRia.Excel.ParamLayoutSetting;
 
 namespace SeldeRia
 {
@@ -279,7 +271,7 @@ namespace SeldeRia
                 frm.Init(ActiveWorkbook);
                 if (frm.ShowDialog() == DialogResult.OK)
                 {
-                    frm.PageConfig.Write(ActiveWorkbook, null, null);
+                    frm.PageConfig.Write(ActiveWorkbook, null, null, null);
 
                     string settingsXml = ReportHelper.GetSettingsXml(ActiveWorkbook);
                     XmlDocument d = new XmlDocument();
@@ -343,7 +335,7 @@ namespace SeldeRia
                         Application.EnableEvents = false;
                         Application.ScreenUpdating = false;
                         OperationLogHelper.addSpreadsheetReportDesignerLog(data.ReportId, "", OperationLogType.SPREAD_SHEET_REPORT_DESIGNER_CLEAR);
-                        ExcelAnalysisHelper.ExcelAnalysisResetAllSheet();
+                        ExcelAnalysisHelper.ExcelAnalysisResetAllSheet(true);
                     }
                     finally
                     {

@@ -10,7 +10,6 @@ using System.IO;
 using NLog;
 using System.Collections.Generic;
 using WordAddInBase.DocEdit;
-using WordAddInBase.Properties;
 using WordAddInBase.Util;
 using System.Linq;
 using System.Windows.Forms;
@@ -23,7 +22,6 @@ using NetOffice.ExcelApi.Enums;
 using System.Runtime.InteropServices;
 using Talsarix;
 using HtmlAgilityPack;
-using Talsarix.ExcelAddIn;
 using Newtonsoft.Json;
 
 namespace SeldeRia
@@ -493,27 +491,27 @@ namespace SeldeRia
 
         #region 发布
 
-        public void SaveToSandrock(object printFlag,string textAnalysis = null)
+        public string SaveToSandrock(object printFlag,string textAnalysis = null)
         {
             //检查当前cell是否正在编辑
             WindowHelper.CheckCellEditing();
             
-            SaveDocDialog dlg = new SaveDocDialog();
+            SaveDocDialog dlg;
 
             try
             {
-                dlg.Initialize();
+                dlg = new SaveDocDialog(WebConnect);
             }
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, SeldaRa.System_Tip, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return;
+                return null;
             }
             // 显示保存窗体
             var ret = dlg.ShowDialog();
             if (ret != DialogResult.OK)
             {
-                return;
+                return null;
             }
 
             string toShowReport = null;
@@ -745,6 +743,7 @@ namespace SeldeRia
                 }
 
             }
+            return reportId;
         }
 
         #endregion

@@ -1,12 +1,9 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;
-using SeldeRia.AppSetting;
 using SeldeRia.ECharts;
 using SeldeRia.Helper;
-using SeldeRia.Helper.PlatformHelper;
 using PelraVio;
-using PelraVio.Helper.WF;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,11 +13,7 @@ using System.Windows.Forms;
 using Talsarix.ExtensionWrapper;
 using NetOffice.ExcelApi;
 using MessageBox = System.Windows.Forms.MessageBox;
-using SeldeRia.Helper.Pivot;
 using CommandBarButton = NetOffice.OfficeApi.CommandBarButton;
-using PelraVio.Helper;
-using SeldeRia.WebConferece;
-using SeldeRia.AppSetting.Helper;
 
 namespace SeldeRia
 {

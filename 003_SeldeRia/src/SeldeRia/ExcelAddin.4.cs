@@ -8,7 +8,6 @@ using NetOffice.ExcelApi;
 using Talsarix.WebClient;
 using Talsarix.WebClient.Util;
 using SeldeRia.Helper;
-using SeldeRia.Module.Excel;
 using SeldeRia.Util;
 using Talsarix.ExtensionWrapper;
 using NLog;
@@ -19,11 +18,9 @@ using System.Collections.Generic;
 using SeldeRia.Module;
 using Talsarix.WebClient.Http;
 using System.Diagnostics;
-using SeldeRia.Cache;
 using Talsarix.WebClient.Data;
 using Talsarix.WebClient.Authentication;
 using System.Net;
-using Talsarix.WebClient.Resource;
 using Microsoft.Win32;
 using System.Text;
 
@@ -119,9 +116,9 @@ namespace SeldeRia
         /// <param name="action"></param>
         private void OnServerAction(ServerActionEventArgs action)
         {
-            if (mu != null)
+            if (ServerActionEvent != null)
             {
-                mu(this, action);
+                ServerActionEvent(this, action);
             }
         }
 
@@ -259,7 +256,7 @@ namespace SeldeRia
                 // open at that moment; otherwise LoginTureHandle runs it later.
                 if (ActiveWorkbook != null && _isFirstLogin)
                 {
-                    this.FirstUpdate();
+                    FirstUpdate();
                     _isFirstLogin = false;
                 }
 
@@ -639,7 +636,7 @@ namespace SeldeRia
             // first-time update.
             if(needInit && _isFirstLogin)
             {
-                this.FirstUpdate();
+                FirstUpdate();
                 _isFirstLogin = false;
             }
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml;
-using ExcelFunction.Analysis;
 using NetOffice.ExcelApi;
 using NetOffice.ExcelApi.Enums;
 using NetOffice.ExcelApi.Tools;
@@ -13,17 +12,9 @@ using NLog;
 using NLog.Config;
 using NLog.Targets;
 using Talsarix.ExtensionWrapper;
-using Talsarix.ExtensionWrapper.Analysis;
 using Talsarix.ExtensionWrapper.ControlsInterface;
-using Talsarix.ExtensionWrapper.Tool;
-using Talsarix.ExtensionWrapper.UI;
-using Talsarix.ExtensionWrapper.Wizard.WizardForm;
 using Talsarix.WebClient;
-using Talsarix.WebClient.Configuration;
 using Talsarix.WebClient.Data;
-using Talsarix.WebClient.SelfQuery;
-using Talsarix.WebClient.UI;
-using Talsarix.WebClient.Wizard;
 using SeldeRia.Controls;
 using SeldeRia.Helper;
 using SeldeRia.Module;
@@ -120,7 +111,7 @@ namespace SeldeRia
                             }
                         case "PelraVio2007.checkUpdate":
                             {
-                                AutoUpdate(true, WebConnect.getServerInfo().serverURL);
+                                AutoUpdate(true, WebConnect.getServerInfo().serverURL, false);
                                 return;
                             }
                         case "PelraVio2007.aboutBtn":

@@ -527,7 +527,7 @@ namespace SeldeRia
 			}
 			else
 			{
-				dataField = this.CreateEmpyField();
+				dataField = CreateEmpyField();
 				dataField.Row = range.Row;
 				dataField.Column = range.Column;
 			}

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using NetOffice.ExcelApi.Tools;
 using NetOffice.Tools;
-using Talsarix.Core.Utils;
 using PelraVio;
 using Microsoft.Win32;
 using NetOffice.ExcelApi;
@@ -16,43 +15,18 @@ using Talsarix;
 using Talsarix.ExtensionWrapper;
 using Talsarix.WebClient;
 using Talsarix.WebClient.Http;
-using SeldeRia.Cache;
 using SeldeRia.Controls;
 using SeldeRia.ECharts;
-using SeldeRia.Extensions;
 using SeldeRia.FiledProperty;
-using SeldeRia.Filter;
 using SeldeRia.Helper;
-using SeldeRia.Kpi;
 using SeldeRia.Module;
-using SeldeRia.ParameterList;
 using SeldeRia.ParameterSetting;
-using SeldeRia.Properties;
-using SeldeRia.ShareTable;
-using SeldeRia.ShowText;
 using SeldeRia.Fill;
-using PelraVio.ProxyForm;
-using SeldeRia.Task;
 using SeldeRia.Util;
-using SeldeRia.Beacon;
-using Talsarix.WebClient.ComponentExecution;
-using WordAddInBase.UI;
 using System.Web;
-using SeldeRia.Protection;
-using SeldeRia.UpdatedMoniter;
-using TalsarixKwBaseSDK;
 using WordAddInBase.Util;
 using System.Linq;
-using SeldeRia.LightCell;
 using SeldeRia.SelfQuery;
-using SeldeRia.ReportLogPackager;
-using SeldeRia.Kw.ReportModule;
-using SeldeRia.Kw.X2008ReportModule;
-using Talsarix.Utilities;
-using TalsaRix.Kw.BILayout;
-using Talsarix.WebClient.Recent;
-using Talsarix.WebClient.Dev;
-using Talsarix.WebClient.Http.DevService;
 
 namespace SeldeRia
 {
@@ -360,7 +334,7 @@ namespace SeldeRia
                     MessageBox.Show(data1, SeldaRa.System_Tip);
                     return;
                 }
-                ExcelAnalysisHelper.ExcelAnalysisResetAllSheet();
+                ExcelAnalysisHelper.ExcelAnalysisResetAllSheet(false);
                 UpdateUIByCurrentSelection();
             }
             try

@@ -12,9 +12,7 @@ using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
-using NetOffice.Exceptions;
 using NetOffice.ExcelApi;
-using NetOffice.ExcelApi.Events;
 using NetOffice.ExcelApi.Enums;
 using NetOffice.ExcelApi.Tools;
 using NetOffice.OfficeApi;
@@ -22,12 +20,9 @@ using NetOffice.OfficeApi.Enums;
 
 using Talsarix.WebClient;
 using Talsarix.WebClient.Http;
-using WordAddInBase.ExceptionHandlers;
 using WordAddInBase.DocEdit;
-using WordAddInBase.Logger;
 using WordAddInBase.Util;
 using SeldeRia.Helper;
-using SeldeRia.Task;
 using SeldeRia.FiledProperty;
 using SeldeRia.Controls;
 using SeldeRia.Module;
@@ -37,11 +32,8 @@ using SeldeRia.Fill;
 using System.Data.Common;
 using NLog;
 using NLog.Targets;
-using SeldeRia.Task.MergeTask;
 using Talsarix.ExtensionWrapper;
-using SeldeRia.Script;
 using SeldeRia.TransferValue;
-using SeldeRia.Helper.GroupChart;
 using SeldeRia.RestrictedRule;
 
 namespace SeldeRia

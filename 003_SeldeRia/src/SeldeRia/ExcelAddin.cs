@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using NLog;
 using SeldeRia.Controls;
 using SeldeRia.ECharts;
-using SeldeRia.Extension;
 using SeldeRia.FiledProperty;
 using SeldeRia.Helper;
 using SeldeRia.Module;

@@ -9,7 +9,6 @@ using Talsarix.WebClient.Http;
 using NetOffice.ExcelApi;
 using static SeldeRia.ExcelAddin;
 using Talsarix.WebClient.Util;
-using Talsarix.WebClient.Cache;
 using System.Runtime.CompilerServices;
 using NetOffice.ExcelApi.Tools;
 using SeldeRia.ECharts;
@@ -27,8 +26,6 @@ using System.IO;
 using System.Web;
 using Convert = System.Convert;
 using NLog;
-using Talsarix.WebClient.Resource;
-using Talsarix.ExtensionWrapper.Parameters;
 
 namespace SeldeRia
 {

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using SeldeRia.Helper;
 using Talsarix.WebClient;
 using Talsarix.WebClient.Util;
-using Talsarix.Util;
 
 namespace SeldeRia
 {

@@ -12,7 +12,6 @@ using System.Xml;
 using System.Threading;
 using System.Linq;
 using System.Text.RegularExpressions;
-using SeldaRa = Talsarix.ExtensionWrapper.Properties.Resources;
 using SeldeRia.Fill;
 using SeldeRia.FiledProperty;
 using Talsarix.WebClient;

@@ -10,7 +10,7 @@ using WordAddInBase.Util;
 using Talsarix.WebClient.Http;
 using WordAddInBase.Tree;
 using Talsarix.WebClient;
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using SeldeRia.SelfQuery;
 using SeldeRia.Module;
 using ExcelApi = NetOffice.ExcelApi;

@@ -1,4 +1,4 @@
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Talsarix.WebClient.Util;

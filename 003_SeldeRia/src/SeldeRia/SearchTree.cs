@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using WordAddInBase.Tool;
 using WordAddInBase.Tree;
 using Image = System.Drawing.Image;
 

@@ -6313,5 +6313,41 @@ namespace SeldeRia {
                 return ResourceManager.GetString("Zip", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 清空缓存失败.
+        /// </summary>
+        public static string Emptythecachefailed {
+            get {
+                return ResourceManager.GetString("Emptythecachefailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 清空缓存完成.
+        /// </summary>
+        public static string Emptythecacheiscomplete {
+            get {
+                return ResourceManager.GetString("Emptythecacheiscomplete", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 打印文件.
+        /// </summary>
+        public static string ExcelAddin_PrintFile {
+            get {
+                return ResourceManager.GetString("ExcelAddin_PrintFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 请稍候…….
+        /// </summary>
+        public static string System_Waiting {
+            get {
+                return ResourceManager.GetString("System_Waiting", resourceCulture);
+            }
+        }
     }
 }

@@ -479,7 +479,7 @@ namespace SeldeRia
                 this.filterTypes = types.ToArray();
             }
 
-            public override void initTree(Talsarix.ExtensionWrapper.AddinWebConnect status, object[] args)
+            public override void initTree(AddinWebConnect status, object[] args)
             {
                 base.initTree(status, args);
                 // A reload replaces the whole tree. BeginUpdate and EndUpdate suppress redraw

@@ -5,7 +5,7 @@ using Talsarix.Core;
 using Talsarix.WebClient.Forms;
 using Talsarix.WebClient.Util;
 using SeldeRia.Helper;
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using Talsarix.WebClient;
 
 namespace SeldeRia

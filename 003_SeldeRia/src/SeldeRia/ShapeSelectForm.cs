@@ -1,4 +1,3 @@
-using ExcelAddin.Resources;
 using Newtonsoft.Json.Linq;
 using NLog;
 using System;
@@ -9,7 +8,6 @@ using System.Linq;
 using System.Windows.Forms;
 using NetOffice.ExcelApi;
 using Talsarix.WebClient.Util;
-using NetOffice.ExcelApi.Constants;
 using WordAddInBase.Tree;
 
 namespace SeldeRia

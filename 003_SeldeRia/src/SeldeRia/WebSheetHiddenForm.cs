@@ -7,7 +7,7 @@ using Talsarix.WebClient.Util;
 using SeldeRia;
 using NetOffice.ExcelApi;
 using NetOffice.ExcelApi.Tools;
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using SeldeRia.Module;
 
 namespace SeldeRia

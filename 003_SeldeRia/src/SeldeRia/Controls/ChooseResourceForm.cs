@@ -8,7 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using MWControlSuite;
 using NLog;
 using Talsarix.WebClient.Http;

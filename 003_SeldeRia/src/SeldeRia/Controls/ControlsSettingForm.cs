@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NetOffice.ExcelApi.Enums;

@@ -7,13 +7,10 @@ using Newtonsoft.Json;
 using System.Xml;
 using SeldeRia.Helper;
 using System.Drawing;
-using Talsarix.WebClient.Client;
 using Talsarix.ExtensionWrapper;
 using Talsarix.WebClient;
-using SeldeRia.FiledProperties;
 using Newtonsoft.Json.Linq;
 using SeldeRia.FiledProperty;
-using Talsarix.Common;
 
 
 namespace SeldeRia.Controls

@@ -487,7 +487,7 @@ namespace SeldeRia.ECharts
                                 }
                             }
 
-                            if (field != null && field.Format == Format.Text)
+                            if (field != null && field.Format == CellFormat.Text)
                             {
                                 return ValueType.String;
                             }

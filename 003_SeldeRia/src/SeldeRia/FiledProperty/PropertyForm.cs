@@ -5,7 +5,6 @@ using SeldeRia.Module;
 using Talsarix.WebClient;
 using Talsarix.WebClient.Http;
 using Talsarix.WebClient.Util;
-using Talsarix.WebClient.WebExcel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

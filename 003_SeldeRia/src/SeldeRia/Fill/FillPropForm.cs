@@ -1,5 +1,4 @@
 using Talsarix.WebClient.Data;
-using Talsarix.WebClient.Services;
 using Talsarix.WebClient.Util;
 using System;
 using System.ComponentModel;

@@ -1,5 +1,4 @@
 using System;
-using Talsarix.Core.Helper;
 using SeldeRia.Module;
 using Talsarix.WebClient;
 using Talsarix.WebClient.Http;

@@ -1,4 +1,4 @@
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -5,8 +5,6 @@ using Talsarix.WebClient;
 using Talsarix.WebClient.Http;
 using SeldeRia.Module;
 using PelraVio;
-using PelraVio.Helper;
-using PelraVio.Localization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -472,7 +470,7 @@ namespace SeldeRia.Helper
             List<DatasetField> fields = new List<DatasetField>();
             var wk = new ScanRangePrompt();
             wk.Start();
-            var usedRange = sheet.GetSheetUsedRange();
+            var usedRange = SheetHelper.GetSheetUsedRange(sheet);
             //遍历每一个单元格 获取字段
             foreach (Range cell in usedRange)
             {

@@ -5,24 +5,16 @@ using NetOffice.ExcelApi;
 using Talsarix.WebClient.Http;
 using Talsarix.WebClient;
 using SeldeRia.Helper;
-using Talsarix.WebClient.Document;
 using HtmlAgilityPack;
-using NetOffice.ExcelApi.Constants;
-using HTMLConverter;
 using System.Windows.Forms;
 using NetOffice.OfficeApi.Enums;
 using NetOffice.ExcelApi.Enums;
-using SeldeRia.UI;
 using NetOffice.OfficeApi;
 using Font = System.Drawing.Font;
 using Range = NetOffice.ExcelApi.Range;
 using SeldeRia.Module;
-using SeldeRia.write_back;
-using ExcelAddin;
-using SeldeRia.Styles;
+using static SeldeRia.ExcelAddin;
 using SeldeRia.ParameterSetting;
-using SeldeRia.Autofilter;
-using SeldeRia.SelectNodeDialog;
 
 namespace SeldeRia.Helper
 {

@@ -1,4 +1,4 @@
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using NetOffice.ExcelApi;
 using NetOffice.ExcelApi.Enums;
 using NLog;

@@ -1,12 +1,10 @@
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;
 using Talsarix.Core;
-using Talsarix.Core.Config;
 using Talsarix.WebClient;
 using Talsarix.WebClient.Http;
-using SeldeRia.Autofilter;
 using SeldeRia.Module;
 using System;
 using System.Collections.Generic;

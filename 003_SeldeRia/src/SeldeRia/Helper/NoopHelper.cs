@@ -1,4 +1,4 @@
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using NLog;
 using Talsarix.WebClient;
 using Talsarix.WebClient.Http;

@@ -1,9 +1,8 @@
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;
 using Talsarix.Core;
-using Talsarix.Core.Config;
 using Talsarix.WebClient;
 using Talsarix.WebClient.Http;
 using System;
@@ -12,9 +11,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 
-using SeldeRia.Autofilter;
-using SeldeRia.SelectNodeDialog;
-using SeldeRia.Styles;
 using WordAddInBase.Util;
 
 namespace SeldeRia.Helper

@@ -1,4 +1,4 @@
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;

@@ -4,7 +4,7 @@ using NLog;
 using NetOffice.ExcelApi;
 using NetOffice.ExcelApi.Enums;
 using SeldeRia.ECharts;
-using SeldeRia.ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using SeldeRia.Fill;
 using SeldeRia.Module;
 using System;
@@ -412,7 +412,7 @@ namespace SeldeRia.Helper
                 {
                     foreach (FillField ff in wb.Columns)
                     {
-                        if (ff.ValueType == ValueType.Cell)
+                        if (ff.ValueType == DataTaskRowValueType.BackValueCell)
                         {
                             if (ff.CellValue == oldAddr)
                             {
@@ -621,7 +621,7 @@ namespace SeldeRia.Helper
             {
                 foreach (FillField ff in wb.Columns)
                 {
-                    if (ff.ValueType == ValueType.Cell)
+                    if (ff.ValueType == DataTaskRowValueType.BackValueCell)
                     {
                         bool isInRegionRange = false;
                         foreach (NetOffice.ExcelApi.Range regionRange in regionRanges)

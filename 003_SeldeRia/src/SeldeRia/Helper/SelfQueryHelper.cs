@@ -18,15 +18,9 @@ using Talsarix.WebClient;
 using Talsarix.WebClient.Data;
 using Talsarix.WebClient.Http;
 using SeldeRia.ECharts;
-using SeldeRia.Export.Utils;
 using SeldeRia.Module;
 using SeldeRia.Controls;
-using SeldeRia.Extension;
-using static SeldeRia.Helper.ParamHelper;
-using SeldeRia.Talsarix.Http;
-using Talsarix.Core.Utils;
 using Talsarix.WebClient.Util;
-using DataColumn = SeldeRia.Module.DataColumn;
 
 namespace SeldeRia.Helper
 {

@@ -1,4 +1,4 @@
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
@@ -13,7 +13,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using NetOffice.ExcelApi;
 using System.Xml;
-using ExcelAddin.ListObjectFilter.Helpers;
 using Talsarix.WebClient;
 using System.Windows.Forms;
 using System.IO;

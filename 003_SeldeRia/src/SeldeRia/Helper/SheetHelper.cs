@@ -1,11 +1,8 @@
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using NetOffice.ExcelApi;
 using NetOffice.ExcelApi.Enums;
 using NLog;
-using Talsarix.ExtensionWrapper.Excel;
-using SeldeRia.Action;
 using SeldeRia.Module;
-using SeldeRia.View;
 using PelraVio;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using Talsarix.WebClient.Http;
 using SeldeRia.ECharts;
 using SeldeRia.Fill;
 using SeldeRia.RestrictedRule;
-using SeldaRa;
 using PelraVio;
 using System;
 using System.Collections.Generic;
@@ -1913,7 +1912,7 @@ namespace SeldeRia.Helper
             application.EnableEvents = false;
 
             List<AsyncTreeNode> nodes = e.nodes;
-            DatasetAddInStatus addinStatus = e.addinStatus;
+            AddinWebConnect addinStatus = e.addinStatus;
 
             if (sender is DatasetResourceTree)
             {

@@ -15,7 +15,6 @@ using System.Drawing;
 using NetOffice.ExcelApi;
 using WordAddInBase.Util;
 using NetOffice;
-using SeldeRia.Properties;
 
 namespace SeldeRia.RestrictedRule
 {

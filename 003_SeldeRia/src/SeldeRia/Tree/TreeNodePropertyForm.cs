@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using WordAddInBase.Tree;
 using Talsarix.WebClient.Http;
-using ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using System.Text;
 using PelraVio;
 using SeldeRia;

@@ -16,7 +16,7 @@ namespace SeldeRia.Util
             return Regex.IsMatch(format, fractionPattern);
         }
 
-        public static bool IsENumber(string format)
+        public static bool IsENumber(this string format)
         {
 
             if (format.Contains("E") || format.Contains("e"))

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Talsarix.WebClient.Http;
 using Talsarix.WebClient;
 using WordAddInBase.Tree;
-using Talsarix.WebClient.Http.Rest;
+using WordAddInBase.Util;
 
 namespace WordAddInBase.DocEdit
 {

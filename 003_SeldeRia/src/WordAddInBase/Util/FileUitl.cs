@@ -1,5 +1,5 @@
 using NetOffice.ExcelApi;
-using SeldeRia.ExcelAddin;
+using static SeldeRia.ExcelAddin;
 using System;
 using System.Threading;
 

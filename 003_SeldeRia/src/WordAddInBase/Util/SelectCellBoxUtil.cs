@@ -2,7 +2,7 @@ using System;
 using NetOffice.ExcelApi;
 using NetOffice.OfficeApi.Enums;
 using SeldeRia;
-using SeldeRia.ExcelAddin;
+using static SeldeRia.ExcelAddin;
 
 namespace WordAddInBase.Util
 {
