@@ -158,6 +158,7 @@ namespace Talsarix.WebClient
         public bool display;
 
         public string displayValue;
+        public object extension;
         public string id;
         public bool manual;
 

@@ -72,7 +72,7 @@ namespace SeldeRia
         /// </summary>
         private void AsynLogin()
         {
-            WordAddInBase.Util.Waiting waiting = new WordAddInBase.Util.Waiting("", SeldaRa.DoLogin_Doing);
+            WordAddInBase.Util.Waiting waiting = new WordAddInBase.Util.Waiting("", SeldaRa.DoLogin_Doing, false);
             waiting.Activate();  //将waiting置顶
            
             // The task is created unstarted so that the dialog object exists before any work

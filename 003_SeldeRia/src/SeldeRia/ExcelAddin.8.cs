@@ -367,7 +367,7 @@ namespace SeldeRia
                         var result = form.ShowDialog();
                         if (result == DialogResult.OK)
                         {
-                            form.WriteSetting(ActiveWorkbook);
+                            form.WriteSetting(ActiveWorkbook, false);
                             data.DefaultParamsInfo = form.paramvalues;
                             // Execution parameters follow the new defaults only while they have
                             // not been updated separately. A changed parameter list clears that

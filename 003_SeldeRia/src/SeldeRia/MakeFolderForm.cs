@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using WordAddInBase.Tree;
 using Talsarix.WebClient.Http;
 using Talsarix.WebClient.Util;
+using WordAddInBase.Util;
 using Newtonsoft.Json.Linq;
 using Talsarix.WebClient;
 

@@ -603,7 +603,7 @@ namespace SeldeRia
                 // pick.
                 while (true)
                 {
-                    range = SeldeRia.WordAddInBase.Util.SelectCellBoxUtil.ShowSelectParentCellBox(SeldaRa.FieldEditControl_SelectCell, SeldaRa.NewReportForm_SelectRegion + ":",null);
+                    range = WordAddInBase.Util.SelectCellBoxUtil.ShowSelectParentCellBox(SeldaRa.FieldEditControl_SelectCell, SeldaRa.NewReportForm_SelectRegion + ":",null);
                     if (range == null)
                     {
                         return;
@@ -759,7 +759,7 @@ namespace SeldeRia
                 Range range = null;
                 while (true)
                 {
-                    range = SeldeRia.WordAddInBase.Util.SelectCellBoxUtil.ShowSelectParentCellBox(SeldaRa.FieldEditControl_SelectCell, SeldaRa.ControlsSettingForm_FieldAddress, address);
+                    range = WordAddInBase.Util.SelectCellBoxUtil.ShowSelectParentCellBox(SeldaRa.FieldEditControl_SelectCell, SeldaRa.ControlsSettingForm_FieldAddress, address);
                     if (range == null)
                     {
                         // Cancel yields an empty string, which buttonAddField still passes to
@@ -782,7 +782,7 @@ namespace SeldeRia
                 }
                 List<CellRange> field = new List<CellRange> { EChartsHelper.AddOrEditField(range) };
                 range.Dispose();
-                return EChartsHelper.DataSourceAddDataType(field);
+                return EChartsHelper.DataSourceAddDataType(field, true);
             }
             finally
             {
@@ -804,7 +804,7 @@ namespace SeldeRia
                 Range range = null;
                 while (true)
                 {
-                    range = SeldeRia.WordAddInBase.Util.SelectCellBoxUtil.ShowSelectParentCellBox(SeldaRa.FieldEditControl_SelectCell, SeldaRa.ControlsSettingForm_FieldAddress, address);
+                    range = WordAddInBase.Util.SelectCellBoxUtil.ShowSelectParentCellBox(SeldaRa.FieldEditControl_SelectCell, SeldaRa.ControlsSettingForm_FieldAddress, address);
                     if (range == null)
                     {
                         return string.Empty;

@@ -25,6 +25,7 @@ namespace SeldeRia
         public enum DisplayChoose
         {
             DisplaySelect = 0,
+            DisplayCurrent = DisplaySelect,
             DisplayExist = 1,
             Cancel = 2,
         }

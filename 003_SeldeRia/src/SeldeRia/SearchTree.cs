@@ -163,7 +163,7 @@ namespace SeldeRia
             _spreadServ = new SpreadSheetReportModuleService(addInStatus);
 
             dataSourceTree = new DataSourceTree(treeView1);
-            dataSourceTree.initTree(addInStatus);
+            dataSourceTree.initTree(addInStatus, null);
 
             // The search tree is not initialised from the server; it is only filled by
             // SearchCatalog.

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Talsarix.WebClient.Util;
 using SeldeRia;
 using NetOffice.ExcelApi;
+using NetOffice.ExcelApi.Enums;
 using NetOffice.ExcelApi.Tools;
 using static SeldeRia.ExcelAddin;
 using SeldeRia.Module;

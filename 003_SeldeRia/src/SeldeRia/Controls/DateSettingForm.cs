@@ -349,7 +349,7 @@ namespace SeldeRia.Controls
 
             // A new MappedSource replaces any earlier one on every save. ParamID and ParamAlias
             // stay empty when no alias matches the selection.
-            this.controlField.DataSource = new Talsarix.WebClient.Transform.MappedSource();
+            this.controlField.DataSource = new MappedSource();
             controlField.DataSource.SourceType = "2";
             if (!string.IsNullOrEmpty(comboBoxDataParam.Text))
             {

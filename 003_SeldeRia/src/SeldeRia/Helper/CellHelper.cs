@@ -115,8 +115,8 @@ namespace SeldeRia.Helper
                  //把原来引用(维度、指标)的Name删掉
                  for (int i = list.Count() - 1; i >= 0; i--)
                  {
-                     NetOffice.ExcelApi.Name name = list.ElementAt(i);
-                     name.Delete();
+                     NetOffice.ExcelApi.Name oldName = list.ElementAt(i);
+                     oldName.Delete();
                  }
              }
 

@@ -29,6 +29,8 @@ using SeldeRia.Helper;
 
 namespace SeldeRia.Helper
 {
+    using SelfQuery = SeldeRia.Module.SelfQuery;
+    using Range = NetOffice.ExcelApi.Range;
     partial class ReportHelper
     {
         /// <summary>

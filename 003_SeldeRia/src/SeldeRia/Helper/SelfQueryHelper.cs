@@ -21,9 +21,11 @@ using SeldeRia.ECharts;
 using SeldeRia.Module;
 using SeldeRia.Controls;
 using Talsarix.WebClient.Util;
+using WordAddInBase.Util;
 
 namespace SeldeRia.Helper
 {
+    using SelfQuery = SeldeRia.Module.SelfQuery;
     public class SelfQueryHelper
     {
         public static List<SeldeRia.Module.SelfQueryContextMenu> SelfQueryContextMenus = new List<Module.SelfQueryContextMenu>();

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
-using System.Net;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -123,7 +122,7 @@ namespace Talsarix.AutoUpdate
             {
                 Directory.CreateDirectory(UpdateInstallerLocation);
                 string file = Path.Combine(UpdateInstallerLocation, Path.GetFileName(new Uri(args.DownloadURL).LocalPath));
-                using (WebClient client = new WebClient())
+                using (System.Net.WebClient client = new System.Net.WebClient())
                     client.DownloadFile(args.DownloadURL, file);
                 Process.Start(file);
             }

@@ -4,16 +4,14 @@ using System.Windows.Forms;
 namespace WordAddInBase.Util
 {
     /// <summary>
-    /// The window WaitWindow shows while its worker runs: one message line.
+    /// The window WaitWindow shows while its worker runs: one message line. WaitWindow drives it
+    /// (MessageLabel, SetMessage, Cancel), so it keeps no link back.
     /// </summary>
     public partial class WaitWindowGUI : Talsarix.WebClient.Util.FormBase
     {
-        private WaitWindow _Parent;
-
         public WaitWindowGUI(WaitWindow parent)
         {
             InitializeComponent();
-            this._Parent = parent;
             this.MessageLabel.Text = SeldaRa.WaitWindowGUI_InitializeComponent;
         }
 

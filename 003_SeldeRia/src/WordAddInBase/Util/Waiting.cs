@@ -35,7 +35,7 @@ namespace WordAddInBase.Util
 
 
 
-        public Waiting(string title, string strInfo,bool showCustomClose)
+        public Waiting(string title, string strInfo,bool showCustomClose = false)
         {
             InitializeComponent();
             Text = title;
