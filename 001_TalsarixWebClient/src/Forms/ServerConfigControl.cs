@@ -26,6 +26,14 @@ namespace Talsarix.WebClient.Forms
             }
         }
 
+        /// <summary>
+        /// For the settings dialog of a connection; the settings edited are the same for any.
+        /// </summary>
+        public ServerConfigControl(WebConnect webConnect)
+            : this()
+        {
+        }
+
         public void LoadConfig()
         {
             ServerInfo infoMain = GlobalConfig.Settings.ReadServInfo();

@@ -179,11 +179,11 @@ namespace Talsarix.WebClient.Http
         }
 
         /// <summary>
-        /// A plain folder (DEFAULT_TREENODE), shown in browsing.
+        /// A folder shown in browsing; the server gives it the folder type of its parent's tree.
         /// </summary>
         public ICatalogElement createFolder(string parentNodeId, string name, string alias, string desc)
         {
-            return createFolder(parentNodeId, name, alias, desc, "DEFAULT_TREENODE", false);
+            return InvokeMethod<ICatalogElement>("createFolder", parentNodeId, name, alias, desc);
         }
 
         /// <summary>

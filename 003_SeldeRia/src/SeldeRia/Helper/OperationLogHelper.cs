@@ -26,6 +26,14 @@ namespace SeldeRia.Helper
             }
         }
         /// <summary>
+        /// 打印报表的操作日志: printing runs the report on the server, so it is logged as an
+        /// execution. A temporary report (saved only to be printed) is logged under its temporary id.
+        /// </summary>
+        public static void addPrintReportLog(String reportid, Dictionary<String, String> headers, bool isTempReport)
+        {
+            addSpreadsheetReportDesignerLog(isTempReport ? "" : reportid, isTempReport ? reportid : "", OperationLogType.SPREAD_SHEET_REPORT_DESIGNER_EXECUTE, headers);
+        }
+        /// <summary>
         /// Creates two separate IDs, each uppercase 32-hex GUID text without dashes. Callers that
         /// share one dictionary across calls group those log entries under the same batch.
         /// </summary>

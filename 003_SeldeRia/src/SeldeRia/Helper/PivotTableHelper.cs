@@ -505,6 +505,77 @@ namespace SeldeRia.Helper
             return JsonConvert.SerializeObject(list);
         }
 
+        /// <summary>
+        /// 页字段的筛选信息, read back by SetPageFieldsInfo: a multi-select field keeps its shown and
+        /// hidden items, a single-select one only its current page as the one shown item.
+        /// </summary>
+        private static string GetPageFieldsInfo(PivotTable pivotTable, bool runMacro, string worksheetname, string pivotname)
+        {
+            var pageFields = pivotTable.PageFields as PivotFields;
+            var list = new List<JObject>();
+            for (int i = 1; i <= pageFields.Count; i++)
+            {
+                try
+                {
+                    var pivotField = pageFields[i] as PivotField;
+                    ProfilerHelper.Start("GetPageFieldsInfo");
+                    var processItemCount = 0;
+                    var pivotFieldName = pivotField.Name;
+                    // Date items get a format the server can parse before their names are saved.
+                    processPivotFieldNumberFormat(pivotTable, pivotField);
+                    var field = new JObject();
+                    field["Name"] = pivotFieldName;
+                    field["AllItemsVisible"] = pivotField.AllItemsVisible.ToString();
+                    field["EnableMultiplePageItems"] = pivotField.EnableMultiplePageItems.ToString();
+                    if (pivotField.EnableMultiplePageItems)
+                    {
+                        processItemCount = GetPivotFieldManualFilters(pivotField, runMacro, worksheetname, pivotname, ref field);
+                    }
+                    else
+                    {
+                        field["VisiblePivotItems"] = JsonConvert.SerializeObject(new List<string> { pivotField.CurrentPage.ToString() });
+                        field["HiddenPivotItems"] = JsonConvert.SerializeObject(new List<string>());
+                    }
+
+                    list.Add(field);
+                    var detail = $"GetPageFieldsInfo: {worksheetname}!{pivotname}\tpivotFieldName: {pivotFieldName}\tpivotItemsCount:{(pivotField.PivotItems() as PivotItems).Count}\tprocessItemCount:{processItemCount}";
+                    var cost = ProfilerHelper.End("GetPageFieldsInfo");
+                    LogManager.GetCurrentClassLogger().Debug($"{detail}\tTimeCost: {cost}");
+                }
+                catch (Exception)
+                {
+                }
+            }
+            return JsonConvert.SerializeObject(list);
+        }
+
+        /// <summary>
+        /// Writes the field's shown and hidden item names into VisiblePivotItems and HiddenPivotItems
+        /// (JSON string lists, as ProcessPivotFieldManualFilter reads them) and returns the hidden count.
+        /// With the macro, the names come from the macro workbook (the shown ones capped per level,
+        /// all the hidden ones); without it, each item is read.
+        /// </summary>
+        private static int GetPivotFieldManualFilters(PivotField pivotField, bool runMacro, string worksheetname, string pivotname, ref JObject field)
+        {
+            List<string> visibleItems;
+            List<string> hiddenItems;
+            if (runMacro)
+            {
+                visibleItems = MacroHelper.GetPivotItemsVisible(pivotField).Select(t => t[0]).ToList();
+                hiddenItems = MacroHelper.GetAllPivotItemsHidden(pivotField).Select(t => t[0]).ToList();
+            }
+            else
+            {
+                var pivotItems = (pivotField.PivotItems() as PivotItems).Cast<PivotItem>().ToList();
+                visibleItems = pivotItems.Where(t => t.Visible).Select(t => t.Name).ToList();
+                hiddenItems = pivotItems.Where(t => !t.Visible).Select(t => t.Name).ToList();
+            }
+            WaitService.SetWaitFormCaption(string.Format(SeldaRa.ExcelAddIn_SheetNamePivotName, worksheetname, pivotname) + string.Format(SeldaRa.PivotTableHelper_PivotFieldItem, pivotField.Name, hiddenItems.Count) + SeldaRa.PivotTableHelper_SavingPivotTableFilter);
+            field["VisiblePivotItems"] = JsonConvert.SerializeObject(visibleItems);
+            field["HiddenPivotItems"] = JsonConvert.SerializeObject(hiddenItems);
+            return hiddenItems.Count;
+        }
+
         private static string GetPivotFieldFilters(PivotField pivotField)
         {
             var pivotFilters = pivotField.PivotFilters;

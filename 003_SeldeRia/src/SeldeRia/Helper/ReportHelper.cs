@@ -746,6 +746,229 @@ namespace SeldeRia.Helper
         }
 
         /// <summary>
+        /// 写入报表定义的数据集部分: one Sheet element (n, paging, webSheetHidden) per worksheet with
+        /// the cells holding a DatasetField in their ID (Cells/C, zero-based r and c), their send data,
+        /// ECharts, Excel charts, URL areas, pivot tables, controls and transfer-value settings, in
+        /// the form LoadConfigXml reads back. Returns false when the user stops at a check or when
+        /// writing fails.
+        /// </summary>
+        private static bool FillDatasetRootElement(Workbook Wb, XmlElement rootNode, bool saveJson, Dictionary<string, List<string>> allSheetRegionVar, bool isListReportVar, string fileName)
+        {
+            XmlDocument doc = rootNode.OwnerDocument;
+            WorkbookBindData bind = ExcelAddin.ThisAddin.GetWorkbookBindData(Wb);
+            List<CellInfo> fieldListObjectCellList = new List<CellInfo>();
+            try
+            {
+                if (!string.IsNullOrEmpty(fileName))
+                {
+                    rootNode.SetAttribute("fileName", fileName);
+                }
+                foreach (Worksheet sheet in Wb.Worksheets)
+                {
+                    WorkSheetData sheetData = ExcelAddin.ThisAddin._mgr.GetSheetData(sheet);
+                    XmlElement sheetNode = doc.CreateElement("Sheet");
+                    rootNode.AppendChild(sheetNode);
+                    sheetNode.SetAttribute("n", sheet.Name);
+                    if (ExcelAddin.ThisAddin.SheetPage.ContainsKey(sheet.Name))
+                    {
+                        sheetNode.SetAttribute("paging", ExcelAddin.ThisAddin.SheetPage[sheet.Name]);
+                    }
+                    if (bind.WebSheetHidden.ContainsKey(sheet.Name))
+                    {
+                        sheetNode.SetAttribute("webSheetHidden", bind.WebSheetHidden[sheet.Name].ToString().ToLower());
+                    }
+
+                    //单元格绑定
+                    List<string> regions = null;
+                    if (allSheetRegionVar != null)
+                    {
+                        allSheetRegionVar.TryGetValue(sheet.Name, out regions);
+                    }
+                    XmlElement cellsNode = doc.CreateElement("Cells");
+                    sheetNode.AppendChild(cellsNode);
+                    Dictionary<string, string> cellSendData = new Dictionary<string, string>();
+                    foreach (Range cell in SheetHelper.GetSheetUsedRange(sheet))
+                    {
+                        if (string.IsNullOrEmpty(cell.ID) || !CellHelper.IsValidCell(cell))
+                        {
+                            continue;
+                        }
+                        DatasetField field = CellHelper.GetDatasetFieldByCell(cell);
+                        if (field == null)
+                        {
+                            continue;
+                        }
+                        if (!string.IsNullOrEmpty(field.Field.Id))
+                        {
+                            // 绑定字段必须在sheet的指标区域内
+                            if (regions != null && regions.Count > 0 && !regions.Any(r => InRegion(sheet.Range(r), cell)))
+                            {
+                                MessageBox.Show(string.Format(SeldaRa.ExcelAddin_CellNotInRegion, sheet.Name + "!" + cell.Address.Replace("$", "")));
+                                return false;
+                            }
+                            if (!bind.isExcelAnalysis)
+                            {
+                                CellInfo cellInfo = new CellInfo(cell, field);
+                                if (!string.IsNullOrEmpty(cellInfo.ListObjectName))
+                                {
+                                    fieldListObjectCellList.Add(cellInfo);
+                                }
+                            }
+                        }
+                        XmlElement cNode = doc.CreateElement("C");
+                        cellsNode.AppendChild(cNode);
+                        cNode.SetAttribute("r", (cell.Row - 1).ToString());
+                        cNode.SetAttribute("c", (cell.Column - 1).ToString());
+                        field.ToXml(cNode, cell, isListReportVar);
+                        if (!string.IsNullOrEmpty(field.CellSendData))
+                        {
+                            cellSendData[FillRuleForm.cellIndexToString(cell.Row - 1, cell.Column - 1, true)] = field.CellSendData;
+                        }
+                    }
+                    if (cellSendData.Count > 0)
+                    {
+                        XmlElement sendNode = doc.CreateElement("CellSendData");
+                        sheetNode.AppendChild(sendNode);
+                        sendNode.InnerText = JsonConvert.SerializeObject(cellSendData);
+                    }
+
+                    XmlElement echartsNode = doc.CreateElement("ECharts");
+                    sheetNode.AppendChild(echartsNode);
+                    foreach (var item in sheetData.EChartsPictures)
+                    {
+                        // c is written even when empty: SetNewEChartsId fills it in after the save.
+                        XmlElement echart = doc.CreateElement("EChart");
+                        echartsNode.AppendChild(echart);
+                        echart.SetAttribute("i", item.Key.ToString());
+                        echart.SetAttribute("c", item.Value.ChartId ?? "");
+                        echart.SetAttribute("s", item.Value.GetDataSourceJson());
+                        echart.SetAttribute("di", item.Value.DatasetId ?? "");
+                        echart.SetAttribute("isExtend", item.Value.IsExtend.ToString().ToLower());
+                    }
+
+                    XmlElement excelChartsNode = doc.CreateElement("ExcelCharts");
+                    sheetNode.AppendChild(excelChartsNode);
+                    foreach (var item in sheetData.ExcelCharts)
+                    {
+                        XmlElement excelChart = doc.CreateElement("ExcelChart");
+                        excelChartsNode.AppendChild(excelChart);
+                        excelChart.SetAttribute("id", item.Key.ToString());
+                        excelChart.SetAttribute("isExtend", item.Value.IsExtend.ToString().ToLower());
+                        excelChart.SetAttribute("ChartStyle", item.Value.ChartStyle ?? "");
+                        // 图形的Json数据只在saveJson时保存
+                        if (saveJson)
+                        {
+                            excelChart.SetAttribute("ChartJson", item.Value.ChartJson ?? "");
+                        }
+                    }
+
+                    XmlElement urlAreasNode = doc.CreateElement("UrlAreas");
+                    sheetNode.AppendChild(urlAreasNode);
+                    foreach (var item in sheetData.URLPictures)
+                    {
+                        XmlElement urlArea = doc.CreateElement("UrlArea");
+                        urlAreasNode.AppendChild(urlArea);
+                        urlArea.SetAttribute("shapeid", item.Key.ToString());
+                        urlArea.SetAttribute("resid", item.Value.ResId);
+                        urlArea.SetAttribute("type", item.Value.ResType);
+                        urlArea.SetAttribute("isLogin", item.Value.IsLogin.ToString().ToLower());
+                        urlArea.SetAttribute("isPost", item.Value.IsPost.ToString().ToLower());
+                    }
+
+                    XmlElement pivotTablesNode = doc.CreateElement("PivotTables");
+                    sheetNode.AppendChild(pivotTablesNode);
+                    foreach (var item in sheetData.PivotTables)
+                    {
+                        XmlElement pivotTable = doc.CreateElement("PivotTable");
+                        pivotTablesNode.AppendChild(pivotTable);
+                        pivotTable.SetAttribute("name", item.Value.Name);
+                        pivotTable.SetAttribute("filterJson", item.Value.FilterJson ?? "");
+                    }
+
+                    // 控件按图形名称保存 (by its id when no shape of the sheet has it); LoadConfigXml
+                    // keys them by ShapeId again.
+                    Dictionary<int, string> shapeNames = new Dictionary<int, string>();
+                    foreach (Shape shape in sheet.Shapes)
+                    {
+                        shapeNames[shape.ID] = shape.Name;
+                    }
+                    Dictionary<string, ControlField> controls = new Dictionary<string, ControlField>();
+                    foreach (var item in sheetData.ControlsPicture)
+                    {
+                        controls[shapeNames.ContainsKey(item.Key) ? shapeNames[item.Key] : item.Key.ToString()] = item.Value;
+                    }
+                    if (controls.Count > 0)
+                    {
+                        XmlElement controlsNode = doc.CreateElement("Controls");
+                        sheetNode.AppendChild(controlsNode);
+                        controlsNode.InnerText = JsonConvert.SerializeObject(controls, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore, ContractResolver = new Newtonsoft.Json.Serialization.CamelCasePropertyNamesContractResolver() });
+                    }
+
+                    if (sheetData.TransferValue.Count > 0)
+                    {
+                        XmlElement sendDataSettingNode = doc.CreateElement("SendDataSetting");
+                        sheetNode.AppendChild(sendDataSettingNode);
+                        sendDataSettingNode.InnerText = JsonConvert.SerializeObject(sheetData.TransferValue.ToDictionary(t => t.Key.ToString(), t => t.Value));
+                    }
+                }
+                // 绑定字段和动态区域(ListObject)重叠时由用户确认
+                return CheckFieldListObjectCellList(fieldListObjectCellList);
+            }
+            catch (Exception e)
+            {
+                LogManager.GetCurrentClassLogger().Error("FillDatasetRootElement error: " + e);
+                return false;
+            }
+        }
+
+        private static bool InRegion(Range region, Range cell)
+        {
+            return cell.Row >= region.Row && cell.Row < region.Row + region.Rows.Count
+                && cell.Column >= region.Column && cell.Column < region.Column + region.Columns.Count;
+        }
+
+        /// <summary>
+        /// 列表报表只能有一个数据集, bound on one sheet, and no hidden sheet; the error tells the count
+        /// and the sheets. Other report types always pass.
+        /// </summary>
+        public static bool ListReportAndSheetsNumsCheck(out string error)
+        {
+            error = "";
+            Workbook wb = ExcelAddin.ThisAddin.ActiveWorkbook;
+            if (wb == null || ExcelAddin.ThisAddin.GetWorkbookBindData(wb).ReportType != ReportType.LIST)
+            {
+                return true;
+            }
+            List<string> sheetNames = new List<string>();
+            HashSet<string> datasetIds = new HashSet<string>();
+            foreach (Worksheet sheet in wb.Worksheets)
+            {
+                if (sheet.Visible != NetOffice.ExcelApi.Enums.XlSheetVisibility.xlSheetVisible)
+                {
+                    error = SeldaRa.ExcelAddin_ListReport_Hidden;
+                    return false;
+                }
+                List<DatasetField> fields = FieldHelper.GetWorksheetFields(sheet).Where(f => !string.IsNullOrEmpty(f.Field.Id)).ToList();
+                if (fields.Count == 0)
+                {
+                    continue;
+                }
+                sheetNames.Add(sheet.Name);
+                foreach (DatasetField f in fields)
+                {
+                    string[] ids = f.Field.Id.Split('.');
+                    datasetIds.Add(f.BizView != null ? FieldHelper.GetDatasetId(f) : ids.Length > 1 ? ids[1] : f.Field.Id);
+                }
+            }
+            if (sheetNames.Count > 1 || datasetIds.Count > 1)
+            {
+                error = string.Format(SeldaRa.ExcelAddin_ListReport_MoreThanOneDataSet, datasetIds.Count) + string.Format(SeldaRa.ExcelAddin_ListReport_SheetNumber, string.Join(", ", sheetNames));
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
         /// Parts with blank XML or no root element count as empty. Callers skip them before reading
         /// DocumentElement.
         /// </summary>

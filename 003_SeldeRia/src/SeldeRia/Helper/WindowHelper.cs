@@ -1030,14 +1030,14 @@ namespace SeldeRia.Helper
                                 if (indexList.Count > 0)
                                 {
                                     pageConfigForm.PageConfig.HideRegions = region_index;
-                                    pageConfigForm.PageConfig.Write(ExcelAddin.ThisAddin.ActiveWorkbook);
+                                    pageConfigForm.PageConfig.Write(ExcelAddin.ThisAddin.ActiveWorkbook, null, null, null);
                                 }
                                 //区域
                                 RangeHelper.ChangeRegionRange(ref region_range, ref rangeList, sht, oldCellName, fieldRow, fieldCol, cellRow, cellCol);
                                 if (rangeList.Count > 0)
                                 {
                                     pageConfigForm.PageConfig.Regions = region_range;
-                                    pageConfigForm.PageConfig.Write(ExcelAddin.ThisAddin.ActiveWorkbook);
+                                    pageConfigForm.PageConfig.Write(ExcelAddin.ThisAddin.ActiveWorkbook, null, null, null);
                                 }
 
 

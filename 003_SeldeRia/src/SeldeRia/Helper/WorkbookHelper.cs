@@ -109,6 +109,37 @@ namespace SeldeRia.Helper
         }
 
         /// <summary>
+        /// 关闭事件和自动计算. oldAutoCalc tells whether calculation was automatic, or is null when the
+        /// mode could not be read or set, so that RecoveryEventAndAutoCalulate leaves it as it is.
+        /// </summary>
+        public static void DisableEventAndAutoCalculate(out bool? oldAutoCalc)
+        {
+            oldAutoCalc = null;
+            ExcelAddin.ThisAddin.Application.EnableEvents = false;
+            try
+            {
+                oldAutoCalc = ExcelAddin.ThisAddin.Application.Calculation == ExcelApi.Enums.XlCalculation.xlCalculationAutomatic;
+                ExcelAddin.ThisAddin.Application.Calculation = ExcelApi.Enums.XlCalculation.xlCalculationManual;
+            }
+            catch (Exception e)
+            {
+                LogManager.GetCurrentClassLogger().Error("DisableEventAndAutoCalculate error: " + e);
+            }
+        }
+
+        /// <summary>
+        /// 恢复事件, and automatic calculation when it was on before DisableEventAndAutoCalculate.
+        /// </summary>
+        public static void RecoveryEventAndAutoCalulate(bool? oldAutoCalc)
+        {
+            ExcelAddin.ThisAddin.Application.EnableEvents = true;
+            if (oldAutoCalc == true)
+            {
+                ExcelAddin.ThisAddin.Application.Calculation = ExcelApi.Enums.XlCalculation.xlCalculationAutomatic;
+            }
+        }
+
+        /// <summary>
         /// When the path lies under a OneDrive folder named by one of these environment variables,
         /// it returns the add-in's temp folder, created if needed, in place of that path. Any other
         /// path comes back unchanged.
