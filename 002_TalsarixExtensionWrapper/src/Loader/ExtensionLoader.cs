@@ -141,7 +141,6 @@ namespace Talsarix.ExtensionWrapper.Loader
                 // Loading from bytes means the dll file is not kept open.
                 var file = File.ReadAllBytes(ext.FullName);
                 Assembly.Load(file);
-                infos.Add(ext);
                 info.Append(String.Format("Success", ext.Name));
             }
             catch (Exception ex)
@@ -223,7 +222,7 @@ namespace Talsarix.ExtensionWrapper.Loader
             // from the file. Status starts as UnLoaded.
             if (info != null)
             {
-                var pattern = @"\\\\(?<name>\w+)$";
+                var pattern = @"[\\/](?<name>\w+)$";
                 var match = Regex.Match(path, pattern);
                 info.Name = match.Groups["name"].Value;
                 info.DirPath = path;

@@ -294,6 +294,7 @@ namespace NetOffice.ExcelApi
         /// <summary>Inserts (delta &gt; 0) or deletes (delta &lt; 0) whole rows or columns at `at`, moving cells, names and tables.</summary>
         internal void ShiftLines(bool rows, int at, int delta)
         {
+            Shapes.Shift(rows, at, delta);
             store.Shift(rows, at, delta);
             if (rows)
             {
