@@ -524,7 +524,7 @@ namespace SeldeRia
 				// Shifts a referenced address by the rows or columns inserted or removed before
 				// it. Only references above or to the left of this cell are moved, and rows and
 				// cols are expected in ascending order.
-				Match m = GlobalRegex.regCellRangeAddress.Match(name);
+				Match m = Regex.Match(name, @"^([A-Z]+)(\d+)$");
 				// Text that is not a cell address comes back unchanged.
 				if(m != Match.Empty)
 				{
@@ -848,9 +848,8 @@ namespace SeldeRia
 					}
 				}
 
-				// A Default parent writes an empty attribute and a None parent writes no
-				// attribute, while GetParentCell reads an empty value as None and a missing one as
-				// Default. This is the reverse of how they were written.
+				// A None parent writes an empty attribute and a Default parent writes no
+				// attribute, the way GetParentCell reads them back.
 				SetParentCell(extEle, LeftParentCell, "l");
 				SetParentCell(extEle, TopParentCell, "t");
 				
@@ -1059,7 +1058,7 @@ namespace SeldeRia
 			}
 			private static void SetParentCell(XmlElement ele, ParentCell c, string attrName)
 			{
-				if (c.Type == ParentCellType.Default)
+				if (c.Type == ParentCellType.None)
 				{
 					ele.SetAttribute(attrName, string.Empty);
 				}

@@ -178,7 +178,7 @@ namespace SeldeRia
             // Only the operand that belongs to ValueType is compared, so stale values in the other
             // members do not affect equality.
             if (this.Logic != o.Logic
-                || Filed != o.Filed
+                || !Equals(Filed, o.Filed)
                 || this.Opr != o.Opr
                 || this.ValueType != o.ValueType)
             {
