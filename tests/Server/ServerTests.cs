@@ -22,7 +22,12 @@ namespace Tests.Server
         private readonly string work = Path.Combine(Path.GetTempPath(), "TalsarixServerTests-" + Guid.NewGuid().ToString("N"));
         public readonly string Url;
 
-        public ServerFixture()
+        public ServerFixture() : this(null)
+        {
+        }
+
+        /// <summary>addinVersion: the add-in version its update file offers (a copy of the data folder with that value).</summary>
+        internal ServerFixture(string addinVersion)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -30,8 +35,22 @@ namespace Tests.Server
             probe.Stop();
             Url = "http://127.0.0.1:" + port;
             string dir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(ServerFixture).Assembly.Location), "..", "TalsarixServer"));
+            string data = Path.Combine(dir, "data");
+            if (addinVersion != null)
+            {
+                foreach (string f in Directory.GetFiles(data, "*", SearchOption.AllDirectories))
+                {
+                    string copy = Path.Combine(work, "data", f.Substring(data.Length + 1));
+                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                    File.Copy(f, copy);
+                }
+                data = Path.Combine(work, "data");
+                JObject system = JObject.Parse(File.ReadAllText(Path.Combine(data, "system.json")));
+                system["addinVersion"] = addinVersion;
+                File.WriteAllText(Path.Combine(data, "system.json"), system.ToString());
+            }
             process = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\" \"{3}\"",
-                Path.Combine(dir, "TalsarixServer.exe"), port, Path.Combine(dir, "data"), work)) { UseShellExecute = false });
+                Path.Combine(dir, "TalsarixServer.exe"), port, data, work)) { UseShellExecute = false });
             WebConnect probeConn = Connect("admin", "admin");
             for (int i = 0; i < 100 && !probeConn.TestServerConnect(200); i++) Thread.Sleep(100);
         }
