@@ -8,7 +8,7 @@ dotnet build SeldeRia.sln -nologo -v q -clp:ErrorsOnly || { echo "0 passed, 1 fa
 runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe 2>/dev/null | head -1)
 out=build/test-results.xml
 rm -f "$out"
-run=(mono "$runner" build/Tests/Tests.dll -noappdomain -parallel none -xml "$out" "$@")
+run=(timeout 2400 mono "$runner" build/Tests/Tests.dll -noappdomain -parallel none -xml "$out" "$@")
 if [ -z "${DISPLAY:-}" ] && command -v xvfb-run >/dev/null; then run=(xvfb-run -a "${run[@]}"); fi
 "${run[@]}"
 rc=$?
