@@ -93,6 +93,9 @@ namespace Talsarix.WebClient.Forms
                 settings.ListenOnSheetChange = getListenOnSheetChange();
                 settings.PublishBeforeSave = checkBoxPublishBeforeSave.Checked;
                 settings.BrowserType = radioButtonWebBrowser.Checked ? "webBrowser" : "systemBrowser";
+                // WebConnect.OpenBrowse reads the same choice from the property file.
+                if (Talsarix.Core.PropertyService.Initialized)
+                    Talsarix.Core.PropertyService.Set("UseSystemBrowse", !radioButtonWebBrowser.Checked);
                 settings.DataPath = textBoxDataPath.Text.Trim();
                 RemoteInvoker.TimeOut = TimeOut;
                 RemoteInvoker.ReadWriteTimeout = ReadWriteTimeOut;
