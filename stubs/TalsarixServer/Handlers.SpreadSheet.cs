@@ -25,7 +25,7 @@ namespace TalsarixServer
                 c.Session.Panels[panel.Id] = panel;
                 var q = new Query { Id = "SSR_" + Guid.NewGuid().ToString("N"), Kind = "SPREADSHEET", Node = report, Panel = panel };
                 c.Session.Queries[q.Id] = q;
-                var layout = new JArray(new JArray(ds["params"].Select(p => new JObject { ["id"] = p["id"], ["alias"] = p["alias"], ["name"] = p["name"], ["colspan"] = 1 })));
+                var layout = new JArray((object)new JArray(ds["params"].Select(p => new JObject { ["id"] = p["id"], ["alias"] = p["alias"], ["name"] = p["name"], ["colspan"] = 1 })));
                 return new JObject
                 {
                     ["clientId"] = q.Id, ["parameterPanelId"] = panel.Id,
@@ -72,8 +72,11 @@ namespace TalsarixServer
                     q.Panel.Displays[p.Name] = (string)p.Value[1];
                 }
                 string writeBack = Path.Combine(Store.WorkDir, "writeback", q.Node["id"] + ".bin");
-                byte[] book = File.Exists(writeBack) ? File.ReadAllBytes(writeBack) : Convert.FromBase64String((string)Store.Content((string)q.Node["id"])["template"] ?? "");
-                return new JObject { ["file"] = Convert.ToBase64String(book), ["pageCount"] = 1, ["pageCountClosed"] = true };
+                if (File.Exists(writeBack)) return new JObject { ["file"] = Convert.ToBase64String(File.ReadAllBytes(writeBack)), ["pageCount"] = 1, ["pageCountClosed"] = true };
+                JObject saved = Store.Content((string)q.Node["id"]);
+                int pages;
+                byte[] book = Fill.Run(Store, Convert.FromBase64String((string)saved["template"] ?? ""), (string)saved["define"], q.Panel.Values, c.Int(3), out pages);
+                return new JObject { ["file"] = Convert.ToBase64String(book), ["pageCount"] = pages, ["pageCountClosed"] = false };
             });
             Add(S, "getCSVData", c =>
             {
@@ -89,10 +92,9 @@ namespace TalsarixServer
                     .Select(f => (string)f["name"]).ToList();
                 var rows = Store.Rows(ds, values);
                 int max = c.Int(5, -1);
-                var csv = new StringBuilder();
-                foreach (var r in max > 0 ? rows.Take(max) : rows)
-                    csv.Append(string.Join(",", columns.Select(k => r[k].IndexOfAny(new[] { ',', '"', '\n', '\r' }) < 0 ? r[k] : "\"" + r[k].Replace("\"", "\"\"") + "\""))).Append('\n');
-                return csv.ToString();
+                // Rows are separated by "\n" with none after the last: the add-in's CSVHelper reads a trailing one as an empty row.
+                return string.Join("\n", (max > 0 ? rows.Take(max) : rows).Select(r =>
+                    string.Join(",", columns.Select(k => r[k].IndexOfAny(new[] { ',', '"', '\n', '\r' }) < 0 ? r[k] : "\"" + r[k].Replace("\"", "\"\"") + "\""))));
             });
             Add(S, "saveWriteBack", c =>
             {

@@ -145,7 +145,7 @@ namespace NetOffice.ExcelApi
 
     public class Worksheet : _Worksheet
     {
-        internal readonly Workbook workbook;
+        internal Workbook workbook;
         internal CellStore store = new CellStore();
         internal Range selection;
         internal Range activeCell;
@@ -267,6 +267,15 @@ namespace NetOffice.ExcelApi
         {
             var list = workbook.sheets.list;
             list.Remove(this);
+            // Placed before or after a sheet of another workbook, the sheet moves into that workbook.
+            var to = (Before as Worksheet ?? After as Worksheet)?.workbook ?? workbook;
+            if (to != workbook)
+            {
+                if (workbook.activeSheet == this) workbook.activeSheet = list.FirstOrDefault();
+                workbook.saved = false;
+                workbook = to;
+                list = to.sheets.list;
+            }
             if (Before is Worksheet b && list.Contains(b))
                 list.Insert(list.IndexOf(b), this);
             else if (After is Worksheet a && list.Contains(a))
