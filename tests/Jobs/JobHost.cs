@@ -52,6 +52,10 @@ namespace Tests.Jobs
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataDir);
             Thread.CurrentThread.CurrentUICulture = new CultureInfo("zh-CN");
             Script(WebBrowser);
+            // The add-in keeps its panes in static fields: a new add-in in this process must not take the last one's.
+            Type windows = typeof(ExcelAddin).Assembly.GetType("SeldeRia.Helper.WindowHelper");
+            windows.GetField("taskPane").SetValue(null, null);
+            ((System.Collections.IList)windows.GetField("_paneList").GetValue(null)).Clear();
             Addin = new ExcelAddin();
             Addin.Connect(App);
             Addin.WebConnect.updateServerInfo(new ServerInfo { serverURL = Server.Url, userName = "admin", password = "admin" });
