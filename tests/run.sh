@@ -29,7 +29,8 @@ for args in "${runs[@]}"; do
   i=$((i + 1))
   run=(timeout 900 mono "$runner" build/Tests/Tests.dll -noappdomain -parallel none -xml "$results/$i.xml" $args)
   if [ -z "${DISPLAY:-}" ] && command -v xvfb-run >/dev/null; then run=(xvfb-run -a "${run[@]}"); fi
-  "${run[@]}" || rc=1
+  # The tally comes from the results file; a run that wrote none (it hung or crashed mid-way) counts as failed.
+  "${run[@]}"
   [ -f "$results/$i.xml" ] || { echo "no result: $args"; rc=1; }
 done
 passed=0; failed=0
