@@ -126,7 +126,7 @@ namespace TalsarixServer
         {
             string text = (c.Str(0) ?? "").ToLowerInvariant();
             int limit = c.Int(2, -1);
-            var hits = Store.All.Where(n => Store.CanRead(c.User, n) && (types == null || types.Contains((string)n["type"]))
+            var hits = Store.All.Concat(Store.All.SelectMany(Store.FieldNodes)).Where(n => Store.CanRead(c.User, n) && (types == null || types.Contains((string)n["type"]))
                 && (((string)n["name"] ?? "").ToLowerInvariant().Contains(text) || ((string)n["alias"] ?? "").ToLowerInvariant().Contains(text)));
             if (limit > 0) hits = hits.Take(limit);
             return new JArray(hits.Select(n => new JArray(Store.PathOf(n).Select(Store.Element))));

@@ -62,12 +62,15 @@ namespace TalsarixServer
             return n;
         }
 
-        IEnumerable<JObject> FieldNodes(JObject ds)
+        /// <summary>A field id starts with this, then the dataset id: an augmented dataset's fields carry its type.</summary>
+        public static string FieldIdPrefix(JObject ds) { return (string)ds["fieldPrefix"] ?? FieldPrefix; }
+
+        public IEnumerable<JObject> FieldNodes(JObject ds)
         {
             if (ds["rows"] == null) yield break;
             int i = 0;
             foreach (JObject f in ds["fields"])
-                yield return new JObject { ["id"] = FieldPrefix + ds["id"] + "." + f["name"], ["pid"] = ds["id"], ["type"] = "BUSINESS_VIEW_FIELD",
+                yield return new JObject { ["id"] = FieldIdPrefix(ds) + ds["id"] + "." + f["name"], ["pid"] = ds["id"], ["type"] = "BUSINESS_VIEW_FIELD",
                     ["name"] = f["name"], ["alias"] = f["alias"], ["order"] = i++, ["dataType"] = f["dataType"] };
         }
 

@@ -129,6 +129,10 @@ namespace SeldeRia
             list.Add(CatalogElementType.DB1_FOLDER);
             list.Add(CatalogElementType.PROC_FIELD);
             list.Add(CatalogElementType.DB2_FOLDER);
+            // The server's folders (the DEFAULT_TREENODE root and those below it) and business-view
+            // fields, which the drop and double-click handlers below accept.
+            list.Add(CatalogElementType.DEFAULT_TREENODE);
+            list.Add(CatalogElementType.BUSINESS_VIEW_FIELD);
             filterTypes = list.ToArray();
             ChooseResourceFormTypes = new CatalogElementType[] { CatalogElementType.FOLDER, CatalogElementType.ANALYSIS_FOLDER, CatalogElementType.FILEFOLDER };
         }

@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
+using SeldeRia;
+using SeldeRia.Helper;
+using WordAddInBase.Tree;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    /// <summary>Issue 15: binding cells to datasets and the cell's settings.</summary>
+    public class BindingTests : IClassFixture<JobHost>, IDisposable
+    {
+        private readonly JobHost host;
+
+        public BindingTests(JobHost host)
+        {
+            this.host = host;
+            Assert.True(host.Addin.WebConnect.login());
+            LicenseHelper.ProcessLicenseInfo(new JObject { ["functions"] = new JArray("CUSTOM_DISPLAYCUSTOM_SPREADSHEET"), ["licenses"] = new JArray("SpreadSheet", "VisualQuery", "GroupReport", "ListReport") });
+            host.Addin.WebConnect.hasLogging = true;
+            JobHost.Answer(() => host.Addin.LoginTureHandle());
+            if (host.App.ActiveWorkbook == null)
+                JobHost.Answer(() => host.App.Workbooks.Add());
+        }
+
+        private NetOffice.ExcelApi.Worksheet Sheet => (NetOffice.ExcelApi.Worksheet)host.App.ActiveSheet;
+
+        public void Dispose()
+        {
+            if (host.Addin.WebConnect.hasLogging)
+                host.Addin.doLogout();
+            LicenseHelper.License = null;
+        }
+
+        private ResourcePanelControl Pane => host.Addin.TaskPaneFactory.Panes.Where(p => p.Visible).Select(p => p.ContentControl).OfType<ResourcePanelControl>().Last();
+
+        private static T Find<T>(Control c, string name) where T : Control => (T)c.Controls.Find(name, true).Single();
+
+        /// <summary>Locates the fields in the pane's tree and drops them at the cell: raises the tree's drop event as
+        /// DatasetResourceTree does once DoDragDrop (a mouse drag, not possible here) returns.</summary>
+        private List<string> Drop(string at, params string[] fields)
+        {
+            var tree = Find<MultiSelectResourceControl>(Pane, "multiSelectResourceControl1");
+            Sheet.Range(at).Select();
+            var texts = JobHost.Answer(() => Pane.Locate(fields.Select(f => "BizViewOutField.BV_SALES." + f).ToArray()));
+            var nodes = ((MWControlSuite.MWTreeView)tree.TreeView).SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>()
+                .Select(w => (AsyncTreeNode)w.Node).Where(n => n.NodeType == "BUSINESS_VIEW_FIELD").ToList();
+            var raise = (EventHandler<DragDropArgs>)typeof(DatasetResourceTree).GetField("dragAndDropEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tree.treeDataset);
+            texts.AddRange(JobHost.Answer(() => raise(tree.treeDataset, new DragDropArgs { nodes = nodes, addinStatus = host.Addin.WebConnect })));
+            return texts;
+        }
+
+        /// <summary>The pages handed to the browser, waiting a little longer than JobHost does (a save comes first).</summary>
+        private static List<string> Browsed()
+        {
+            List<string> urls = JobHost.Browsed();
+            for (int i = 0; i < 3 && urls.Count == 0; i++) urls = JobHost.Browsed();
+            return urls;
+        }
+
+        private DatasetField Field(string at) => JsonConvert.DeserializeObject<DatasetField>(Sheet.Range(at).ID);
+
+        [Fact]
+        public void Pane_DropsAFieldAtTheCell_SeveralThroughTheDirectionMenu_AndLocatesABoundCellsField()
+        {
+            Assert.Empty(Drop("B2", "region"));
+            Assert.Equal("BizViewOutField.BV_SALES.region", Field("B2").Field.Id);
+            Assert.Equal("BV_SALES", Field("B2").BizView.Id);
+
+            Drop("B3", "product", "qty");
+            var menu = (ContextMenuStrip)typeof(ExcelAddin).Assembly.GetType("SeldeRia.Helper.WindowHelper").GetField("_insertDirPopmenu").GetValue(null);
+            JobHost.Answer(() => ((ToolStripMenuItem)menu.Items["T2B"]).PerformClick());
+            Assert.Equal(ExtensionDirection.LeftToRight, Field("B4").ExtensionDir);
+            Assert.All(new[] { "B3", "B4" }, a => Assert.StartsWith("BizViewOutField.BV_SALES.", Field(a).Field.Id));
+
+            Sheet.Range("B2").Select();
+            // As the login does: the server lets reports on system datasets be located.
+            SelfQueryHelper.GetShowSystemDataset(host.Addin.WebConnect, null);
+            Assert.Empty(JobHost.Answer(() => host.Click("fieldLocation1")));
+            var tree = (MWControlSuite.MWTreeView)Find<MultiSelectResourceControl>(Pane, "multiSelectResourceControl1").TreeView;
+            Assert.Equal(new[] { "BizViewOutField.BV_SALES.region" }, tree.SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>().Select(w => ((AsyncTreeNode)w.Node).NodeId));
+        }
+
+        [Fact]
+        public void Search_ListsTheFieldsWhoseAliasMatches_UnderTheirDataset()
+        {
+            Find<TextBox>(Pane, "textBox1").Text = "amou";
+            typeof(ResourcePanelControl).GetMethod("textBox1_KeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Pane, new object[] { null, new KeyPressEventArgs('\r') });
+            var found = new List<string>();
+            Action<TreeNodeCollection> walk = null;
+            walk = ns => { foreach (AsyncTreeNode n in ns) { if (n.Nodes.Count == 0) found.Add(n.NodeId); walk(n.Nodes); } };
+            walk(Find<MultiSelectResourceControl>(Pane, "multiSelectResourceControl2").TreeView.Nodes);
+            Assert.Contains("BizViewOutField.BV_SALES.amount", found);
+            Assert.DoesNotContain("BizViewOutField.BV_SALES.qty", found);
+            Find<Button>(Pane, "buttonClear").PerformClick();
+        }
+
+        [Fact]
+        public void MoreConfigFilterAndDoubleClick_ShowThePropertyFormForTheBoundCell_OkWritesTheField()
+        {
+            Drop("C2", "amount");
+            Sheet.Range("C2").Select();
+            JobHost.Answer(() => host.Click("moreConfig"));
+            var form = host.Addin.GetPropertyForm(false);
+            Find<CheckBox>(form, "checkBoxLeftRight").Checked = false;
+            Assert.Empty(JobHost.Answer(() => Find<Button>(form, "buttonOK").PerformClick()));
+            Assert.False(Field("C2").StretchLeftRigth);
+            Assert.False(form.Visible);
+
+            foreach (Action open in new Action[] { () => host.Click("filter"), () => host.App.DoubleClick(Sheet.Range("C2")) })
+            {
+                Sheet.Range("C2").Select();
+                JobHost.Answer(open);
+                Assert.True(host.Addin.GetPropertyForm(false).Visible);
+                host.Addin.ClosePropertyForm();
+            }
+
+            // A bound cell typed over: double-click asks; No puts the field back, Yes unbinds it.
+            string shown = (string)Sheet.Range("C2").Value;
+            Sheet.Range("C2").Value = "typed";
+            Assert.Single(JobHost.Answer(() => host.App.DoubleClick(Sheet.Range("C2")), null, 1, DialogResult.No));
+            Assert.Equal(shown, Sheet.Range("C2").Value);
+            host.Addin.ClosePropertyForm();
+            Sheet.Range("C2").Value = "typed";
+            JobHost.Answer(() => host.App.DoubleClick(Sheet.Range("C2")), null, 1, DialogResult.Yes);
+            Assert.True(string.IsNullOrEmpty(Field("C2").Field.Id));
+            host.Addin.ClosePropertyForm();
+        }
+
+        [Fact]
+        public void CellFormats_AreSetAndClearedInTheField_ClearCellUnbinds()
+        {
+            Drop("D2", "amount");
+            Sheet.Range("D2").Select();
+            host.Addin.InvokeCallback("OnPressFormat", new NetOffice.OfficeApi.IRibbonControl("PelraVio2007.cellFormat.MONEY", null, host.App.ActiveWindow), true);
+            Assert.Equal(CellFormat.MONEY, Field("D2").Format);
+            host.Click("cellFormat.clear");
+            Assert.Equal(CellFormat.Size, Field("D2").Format);
+            host.Addin.InvokeCallback("OnPressFormat", new NetOffice.OfficeApi.IRibbonControl("PelraVio2007.cellFormat.QRCODE", null, host.App.ActiveWindow), true);
+            host.Click("clearCellFormat");
+            Assert.Equal(CellFormat.Size, Field("D2").Format);
+
+            host.Click("clearCell");
+            Assert.Equal("", Sheet.Range("D2").ID);
+        }
+
+        [Fact]
+        public void InsertedAndDeletedRows_MoveTheBoundCellsAndTheirParentCell()
+        {
+            Drop("E2", "region");
+            Drop("F2", "amount");
+            DatasetField amount = Field("F2");
+            amount.LeftParentCell.Type = ParentCellType.Custom;
+            amount.LeftParentCell.ParentName = "E2";
+            Sheet.Range("F2").ID = JsonConvert.SerializeObject(amount);
+
+            Sheet.Range("A1").EntireRow.Insert();
+            Assert.Equal(3, Field("E3").Row);
+            Assert.Equal("E3", Field("F3").LeftParentCell.ParentName);
+
+            Sheet.Range("A1").EntireRow.Delete();
+            Assert.Equal(2, Field("F2").Row);
+            Assert.Equal("E2", Field("F2").LeftParentCell.ParentName);
+
+            int invalidated = host.Addin.Ribbon.InvalidateCount;
+            Sheet.Range("F2").Select();
+            Assert.True(host.Addin.Ribbon.InvalidateCount > invalidated);
+        }
+
+        [Fact]
+        public void EditCellMacroGuide_SavesTheReportAndOpensTheMacroEditorOnTheCell()
+        {
+            Drop("B2", "region");
+            Sheet.Range("B2").Select();
+            JobHost.Browsed();
+            JobHost.Answer(() => host.Click("editCellMacroGuide"), f =>
+            {
+                var dlg = f as WordAddInBase.DocEdit.SaveDocDialog;
+                if (dlg == null) return;
+                dlg.FileName = "macro1";
+                f.BeginInvoke((Action)(() => Find<Button>(f, "buttonOK").PerformClick()));
+            });
+            string url = Assert.Single(Browsed());
+            Assert.Matches("/vision/macroide.jsp\\?id=[^&]+&notNeedLogon=true&isEditable=true&guideType=cell&guideTarget=" + System.Text.RegularExpressions.Regex.Escape(System.Web.HttpUtility.UrlEncode(Sheet.Name + "!$B$2")) + "&", url);
+            string rid = System.Text.RegularExpressions.Regex.Match(url, "macroide.jsp\\?id=([^&]+)").Groups[1].Value;
+
+            // A shape's macro: the saved report is saved again and the editor opens on the shape.
+            string png = System.IO.Path.GetTempFileName();
+            using (var bmp = new System.Drawing.Bitmap(4, 4)) bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            var picture = Sheet.Shapes.AddPicture(png, NetOffice.OfficeApi.Enums.MsoTriState.msoFalse, NetOffice.OfficeApi.Enums.MsoTriState.msoTrue, 10, 10, -1, -1);
+            System.IO.File.Delete(png);
+            picture.Select();
+            JobHost.Answer(() => host.Click("editShapeMacroGuide1"));
+            Assert.Matches("/vision/macroide.jsp\\?id=" + rid + "&notNeedLogon=true&isEditable=true&guideType=shape&guideTarget=" + System.Text.RegularExpressions.Regex.Escape(System.Web.HttpUtility.UrlEncode(WordAddInBase.Util.StringUtil.replaceShapeName(picture.Name))) + "&", Assert.Single(Browsed()));
+        }
+    }
+}
