@@ -112,7 +112,7 @@ namespace TalsarixServer
         System.Collections.Generic.IEnumerable<JObject> Fields(Call c, int i)
         {
             JObject ds = Store.Dataset(Store.Node(c.Str(i))) ?? throw new RmiException("Dataset " + c.Str(i) + " not found");
-            return ds["fields"].Cast<JObject>().Select(f => new JObject { ["id"] = Store.FieldPrefix + ds["id"] + "." + f["name"],
+            return ds["fields"].Cast<JObject>().Select(f => new JObject { ["id"] = Store.FieldIdPrefix(ds) + ds["id"] + "." + f["name"],
                 ["name"] = f["name"], ["alias"] = f["alias"], ["desc"] = "", ["dataType"] = f["dataType"] });
         }
     }

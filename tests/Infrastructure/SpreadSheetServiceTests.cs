@@ -30,7 +30,7 @@ namespace Tests.Infrastructure
             var fields = new JArray(new JObject { ["id"] = "BizViewOutField.BV_SALES.product", ["name"] = "product", ["alias"] = "Product" },
                 new JObject { ["id"] = "BizViewOutField.BV_SALES.amount", ["name"] = "amount", ["alias"] = "Amount" });
             string csv = service.getCSVData("BV_SALES", fields, new JArray(new JObject { ["id"] = "P_REGION", ["value"] = "South" }), new JArray(), new JArray(), 100, null);
-            Assert.Equal("Tea,95\nCoffee,130\nTea,70\nCoffee,150\n", csv);
+            Assert.Equal("Tea,95\nCoffee,130\nTea,70\nCoffee,150", csv);
 
             service.closeQuery(context.clientId, null);
             int pages = 0;

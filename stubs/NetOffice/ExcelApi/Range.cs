@@ -632,7 +632,8 @@ namespace NetOffice.ExcelApi
         {
             cell.HasArray = false;
             v = Normalize(v);
-            if (v is string s && s.StartsWith("=") && s.Length > 1)
+            // A text-formatted ("@") cell keeps "=..." as text, as Excel does.
+            if (v is string s && s.StartsWith("=") && s.Length > 1 && !"@".Equals(cell.NumberFormat))
             {
                 cell.Formula = s;
                 cell.Value = null;

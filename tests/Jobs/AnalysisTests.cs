@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using SeldeRia;
+using SeldeRia.Helper;
+using Xunit;
+using Excel = NetOffice.ExcelApi;
+
+namespace Tests.Jobs
+{
+    /// <summary>Issue 14: Excel analysis tables: refresh, clear, insert a column, sheet settings, augmented → self query, SheetChange.</summary>
+    public class AnalysisTests : IClassFixture<JobHost>, IDisposable
+    {
+        private readonly JobHost host;
+
+        public AnalysisTests(JobHost host)
+        {
+            this.host = host;
+            Assert.True(host.Addin.WebConnect.login());
+            LicenseHelper.ProcessLicenseInfo(new JObject { ["functions"] = new JArray("CUSTOM_DISPLAYCUSTOM_SPREADSHEET"), ["licenses"] = new JArray("SpreadSheet", "ExcelAnalysis") });
+            host.Addin.WebConnect.hasLogging = true;
+            JobHost.Answer(() => host.Addin.LoginTureHandle());
+        }
+
+        public void Dispose()
+        {
+            if (host.Addin.WebConnect.hasLogging)
+                host.Addin.doLogout();
+            LicenseHelper.License = null;
+            // An open window would stay in WindowHelper's static pane list and hand its pane to the next class's add-in.
+            foreach (Excel.Workbook wb in host.App.Workbooks.Cast<Excel.Workbook>().ToList())
+                wb.Close(false);
+        }
+
+        private static string Bind(string field, string dataset = "BV_SALES") => JsonConvert.SerializeObject(new DatasetField
+        {
+            Field = new ResObject { Id = "BizViewOutField." + dataset + "." + field, Name = field, Alias = field },
+            BizView = new ResObject { Id = dataset, Name = dataset, Alias = dataset },
+            ExtensionDir = ExtensionDirection.TopToBottom
+        });
+
+        /// <summary>A new analysis workbook with a table at A1: a header row, then a row bound to the fields.</summary>
+        private Excel.Worksheet Table(params string[] fields)
+        {
+            var wb = host.App.Workbooks.Add();
+            var sheet = (Excel.Worksheet)wb.Sheets[1];
+            for (int i = 0; i < fields.Length; i++)
+            {
+                sheet.Cells[1, i + 1].Value = fields[i];
+                sheet.Cells[2, i + 1].ID = Bind(fields[i]);
+            }
+            sheet.ListObjects.Add(NetOffice.ExcelApi.Enums.XlListObjectSourceType.xlSrcRange, sheet.Range(sheet.Cells[1, 1], sheet.Cells[2, fields.Length]), "", NetOffice.ExcelApi.Enums.XlYesNoGuess.xlYes);
+            return sheet;
+        }
+
+        private static T Find<T>(Control c, string name) where T : Control => (T)c.Controls.Find(name, true).Single();
+        private static void Click(Form form, string button) => form.BeginInvoke((Action)(() => Find<Button>(form, button).PerformClick()));
+
+        [Fact]
+        public void RefreshTable_FillsTheTableWithTheDatasetRows_AndClearTableEmptiesIt()
+        {
+            var sheet = Table("region", "amount");
+            sheet.Range("A2").Select();
+            Assert.Empty(JobHost.Answer(() => host.Click("refreshTable")));
+            Assert.Equal("$A$1:$B$11", sheet.ListObjects[1].Range.Address);
+            Assert.Equal(new object[] { "North", 120.5, "East", 75.0 }, new[] { sheet.Range("A2").Value, sheet.Range("B2").Value, sheet.Range("A11").Value, sheet.Range("B11").Value });
+
+            Assert.Empty(JobHost.Answer(() => host.Click("clearTable")));
+            Assert.Equal("$A$1:$B$2", sheet.ListObjects[1].Range.Address);
+            Assert.Equal(" ", sheet.Range("A2").Value);
+            Assert.Null(sheet.Range("A3").Value);
+            Assert.Contains("region", sheet.Range("A2").ID);
+        }
+
+        [Fact]
+        public void RefreshDataSet_FillsOnlyTheTableAtTheCursor_WithTheStoredParameterValues()
+        {
+            var sheet = Table("region", "amount");
+            sheet.Range("D1").Value = "product";
+            sheet.Range("D2").ID = Bind("product");
+            sheet.ListObjects.Add(NetOffice.ExcelApi.Enums.XlListObjectSourceType.xlSrcRange, sheet.Range("D1:D2"), "", NetOffice.ExcelApi.Enums.XlYesNoGuess.xlYes);
+            host.Addin.GetWorkbookBindData(host.App.ActiveWorkbook).ExecParamsInfo =
+                "{\"Region\":{\"id\":\"P_REGION\",\"alias\":\"Region\",\"values\":{\"value\":\"South\",\"displayValue\":\"South\"}}}";
+            sheet.Range("A2").Select();
+            Assert.Empty(JobHost.Answer(() => host.Click("refreshDataSet")));
+            Assert.Equal("$A$1:$B$5", sheet.ListObjects[1].Range.Address);
+            Assert.Equal(new object[] { "South", "South" }, new[] { sheet.Range("A2").Value, sheet.Range("A5").Value });
+            Assert.Equal("$D$1:$D$2", sheet.ListObjects[2].Range.Address);
+            Assert.Null(sheet.Range("D2").Value);
+        }
+
+        [Fact]
+        public void RefreshAllTable_SavesTheReport_ThenStopsWhereTheParameterPanelHasNoWebView2()
+        {
+            var sheet = Table("region", "amount");
+            sheet.Range("A2").Select();
+            var errors = new List<string>();
+            JobHost.Answer(() => host.Click("refreshAllTable"), f =>
+            {
+                if (f is WordAddInBase.DocEdit.SaveDocDialog save)
+                {
+                    save.FileName = "analysis1";
+                    Click(f, "buttonOK");
+                }
+                else if (f.GetType().Name.StartsWith("ServerException"))
+                {
+                    errors.Add(f.GetType().Name);
+                    f.BeginInvoke((Action)(() => f.Close()));
+                }
+            });
+            Assert.Empty(errors);
+            string id = host.Addin.GetWorkbookBindData(host.App.ActiveWorkbook).ReportId;
+            Assert.NotNull(new Talsarix.WebClient.Http.SpreadSheetReportModuleService(host.Addin.WebConnect).getReportDefinedXml(id));
+            Assert.Equal("$A$1:$B$2", sheet.ListObjects[1].Range.Address);
+        }
+
+        [Fact]
+        public void ClearTables_AreRefusedForATableThatMixesDatasets()
+        {
+            var sheet = Table("region", "amount");
+            sheet.Range("B2").ID = Bind("qty", "BV_OTHER");
+            sheet.Range("A3").Value = "kept";
+            sheet.ListObjects[1].Resize(sheet.Range("A1:B3"));
+            foreach (string job in new[] { "clearTable", "clearAllTable" })
+            {
+                var texts = JobHost.Answer(() => host.Click(job));
+                Assert.Contains("Sheet1!Table", Assert.Single(texts));
+            }
+            Assert.Equal("kept", sheet.Range("A3").Value);
+        }
+
+        [Fact]
+        public void AnalysisJobs_WithoutTheAnalysisLicence_SaySoAndLeaveTheTable()
+        {
+            var sheet = Table("region");
+            LicenseHelper.License.HasExcelAnalysisLicense = false;
+            foreach (string job in new[] { "refreshTable", "refreshDataSet", "refreshAllTable", "clearTable", "clearAllTable", "sheetSetting", "webSheetDisplay" })
+                Assert.Single(JobHost.Answer(() => host.Click(job)));
+            Assert.Equal("$A$1:$A$2", sheet.ListObjects[1].Range.Address);
+            Assert.Null(sheet.Range("A2").Value);
+        }
+
+        [Fact]
+        public void InsertColumns_AddATableColumnBesideTheCursor()
+        {
+            var sheet = Table("region", "amount");
+            sheet.Range("B2").Select();
+            host.Click("insertRightColumn");
+            sheet.Range("A2").Select();
+            host.Click("insertLeftColumn");
+            Assert.Equal("$A$1:$D$2", sheet.ListObjects[1].Range.Address);
+            Assert.Contains("region", sheet.Range("B2").ID);
+            Assert.Contains("amount", sheet.Range("C2").ID);
+            Assert.True(string.IsNullOrEmpty(sheet.Range("A2").ID) && string.IsNullOrEmpty(sheet.Range("D2").ID));
+        }
+
+        [Fact]
+        public void SheetSetting_StoresRowsPerPageInThePageConfig()
+        {
+            Table("region");
+            JobHost.Answer(() => host.Click("sheetSetting"), f =>
+            {
+                Find<TextBox>(f, "textBoxRowsPerPage").Text = "50";
+                Click(f, "buttonOK");
+            });
+            var config = new PageConfigForm();
+            config.Init(host.App.ActiveWorkbook);
+            Assert.Equal(50, config.PageConfig.RowsPerPage);
+        }
+
+        [Fact]
+        public void WebSheetHidden_StoresTheHiddenSheets_AndKeepsAtLeastOneShown()
+        {
+            var first = Table("region");
+            var wb = host.App.ActiveWorkbook;
+            string second = ((Excel.Worksheet)wb.Worksheets.Add()).Name;
+            first.Activate();
+            var data = host.Addin.GetWorkbookBindData(wb);
+            Func<string, bool, bool, List<string>> show = (job, one, other) => JobHost.Answer(() => host.Click(job), f =>
+            {
+                foreach (DataGridViewRow row in Find<DataGridView>(f, "dataGridView1").Rows)
+                    row.Cells[1].Value = ((string)row.Cells[0].Value == second ? other : one).ToString().ToLower();
+                // A refused OK leaves the form open: it is then cancelled.
+                f.BeginInvoke((Action)(() => { Find<Button>(f, "buttonOK").PerformClick(); if (f.Visible) Find<Button>(f, "buttonCancel").PerformClick(); }));
+            });
+            Assert.Empty(show("webSheetDisplay", true, false));
+            Assert.True(data.WebSheetHidden[second]);
+            Assert.False(data.WebSheetHidden[first.Name]);
+            Assert.Single(show("webSheetHiddenEdit", false, false));
+            Assert.True(data.WebSheetHidden[second]);
+            Assert.False(data.WebSheetHidden[first.Name]);
+        }
+
+        [Fact]
+        public void SheetChange_TurnsTextFormattedEqualsCellsInATableIntoFormulas()
+        {
+            var sheet = Table("region", "amount");
+            sheet.Range("C1").Value = "calc";
+            sheet.ListObjects[1].Resize(sheet.Range("A1:C2"));
+            var cell = sheet.Range("C2");
+            cell.NumberFormat = "@";
+            cell.Value = "=B2*2";
+            Assert.Equal("General", cell.NumberFormat);
+            Assert.Equal("=B2*2", cell.Formula);
+            Assert.True((bool)cell.HasFormula);
+            var outside = sheet.Range("E2");
+            outside.NumberFormat = "@";
+            outside.Value = "=B2";
+            Assert.False((bool)outside.HasFormula);
+        }
+
+        [Fact]
+        public void ConvertAugmentedToSelfQuery_RebindsTheCellsToANewSelfQuery_AfterAYes()
+        {
+            var sheet = (Excel.Worksheet)host.App.Workbooks.Add().Sheets[1];
+            var field = new DatasetField { Field = new ResObject { Id = "INDEX_VIEW.IV_SALES.amount", Name = "amount", Alias = "Amount" },
+                BizView = new ResObject { Id = "IV_SALES", Name = "sales_index", Alias = "Sales index" }, ExtensionDir = ExtensionDirection.TopToBottom, Row = 2, Column = 1 };
+            string id = JsonConvert.SerializeObject(field);
+            sheet.Range("A2").ID = id;
+            Assert.Single(JobHost.Answer(() => host.Click("convertAugmentedToSelfQuery"), null, 1, DialogResult.No));
+            Assert.Equal(id, sheet.Range("A2").ID);
+
+            Assert.Equal(2, JobHost.Answer(() => host.Click("convertAugmentedToSelfQuery"), null, 2, DialogResult.Yes).Count);
+            var data = host.Addin.GetWorkbookBindData(host.App.ActiveWorkbook);
+            var query = Assert.Single(data.SelfQuerys.Values);
+            Assert.Equal("IV_SALES", query.viewId);
+            Assert.Equal("INDEX_VIEW.IV_SALES.amount", Assert.Single(query.fields).referenceFieldId);
+            var bound = JsonConvert.DeserializeObject<DatasetField>(sheet.Range("A2").ID);
+            Assert.Equal(new[] { query.id, query.fields[0].id }, new[] { bound.BizView.Id, bound.Field.Id });
+            Assert.Equal("true", data.IsSelfQueryReport);
+        }
+    }
+}
