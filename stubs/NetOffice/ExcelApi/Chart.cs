@@ -123,7 +123,8 @@ namespace NetOffice.ExcelApi
                         }
                 }
                 var ext = Path.GetExtension(Filename).ToLowerInvariant();
-                bmp.Save(Filename, ext == ".jpg" || ext == ".jpeg" ? ImageFormat.Jpeg : ext == ".gif" ? ImageFormat.Gif : ImageFormat.Png);
+                // Through a stream, so the file name is mapped as every other file is (MONO_IOMAP); GDI+ takes it raw.
+                using (var file = File.Create(Filename)) bmp.Save(file, ext == ".jpg" || ext == ".jpeg" ? ImageFormat.Jpeg : ext == ".gif" ? ImageFormat.Gif : ImageFormat.Png);
             }
             return true;
         }

@@ -195,6 +195,9 @@ namespace SeldeRia.Controls
                 shape.Name = this.shapeName;
             }
             shape.Placement = radioButtonXlMove.Checked ? XlPlacement.xlMove : XlPlacement.xlFreeFloating;
+            // The new picture is left selected, as a pasted one is: the swiper's size form that
+            // follows reads the selection.
+            shape.Select();
         }
 
         /// <summary>

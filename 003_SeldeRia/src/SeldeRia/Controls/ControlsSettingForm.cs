@@ -58,7 +58,8 @@ namespace SeldeRia.Controls
             InitializeComponent();
             if (field == null)
             {
-                controlsField = new ControlField();
+                // A new field gets the choice-box style that OK writes the browser height into.
+                controlsField = new ControlField() { ChoiceBoxStyle = new ChoiceBoxStyle() };
                 object sele = ThisAddin.Application.Selection;
                 if (sele is Range)
                 {
@@ -218,9 +219,9 @@ namespace SeldeRia.Controls
                 }
             }
             //样式
-            this.comboBoxFontAlpha.Text = controlsField.Style.Alpha.ToString();
+            this.comboBoxFontAlpha.Text = controlsField.Style.Alpha;
             this.textBoxFont.Text = controlsField.Style.Font;
-            this.textBoxFontSize.Text = (controlsField.Style.FontSize).ToString();
+            this.textBoxFontSize.Text = controlsField.Style.FontSize;
 
             // Maps the stored value, e.g. "Bold|Italic", back to its localized label. If nothing
             // matches, the box stays empty and CheckSettings rejects it.
