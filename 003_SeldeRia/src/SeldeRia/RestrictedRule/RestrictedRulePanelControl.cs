@@ -42,6 +42,10 @@ namespace SeldeRia.RestrictedRule
         public RestrictedRulePanelControl()
         {
             InitializeComponent();
+            // The seven rows' styles (read by RefreahLayout) are not in the resources: Mono cannot apply
+            // a TableLayoutPanel's LayoutSettings from them.
+            for (int i = tableLayoutPanel1.RowStyles.Count; i < 7; i++)
+                tableLayoutPanel1.RowStyles.Add(i == 5 ? new RowStyle(SizeType.Percent, 100) : new RowStyle(SizeType.Absolute, i == 0 ? 64 : 35));
             this.ResizeRedraw = true;
         }
 
@@ -467,7 +471,6 @@ namespace SeldeRia.RestrictedRule
                 {
                     name = name + "[" + new SourceGrid.Cells.ColumnHeader(SeldaRa.GroupDescend) + "]";
                 }
-                listBox1.Items.Add(name);
                 if (assginee.Type == "Group")
                 {
                     images.Add(imageListAssigneeIcon.Images[0]);
@@ -480,6 +483,8 @@ namespace SeldeRia.RestrictedRule
                 {
                     images.Add(imageListAssigneeIcon.Images[2]);
                 }
+                // The item goes in after its image: adding it may draw it at once (Mono).
+                listBox1.Items.Add(name);
             }
         }
 

@@ -1,0 +1,100 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using NetOffice.OfficeApi;
+using SeldeRia;
+using SeldeRia.RestrictedRule;
+using Xunit;
+using Excel = NetOffice.ExcelApi;
+using Rule = SeldeRia.RestrictedRule.RestrictedRule;
+
+namespace Tests.Jobs
+{
+    /// <summary>Issue 19, first half: restricted rules, the list form and the rule pane.</summary>
+    public class RestrictedRuleTests : IClassFixture<JobHost>, IDisposable
+    {
+        private readonly JobHost host;
+        private readonly Excel.Workbook book;
+
+        public RestrictedRuleTests(JobHost host)
+        {
+            this.host = host;
+            book = host.App.Workbooks.Add();
+        }
+
+        public void Dispose()
+        {
+            Control().IsCancel = true;
+            Task().Visible = false;
+            book.Close(false);
+        }
+
+        private CustomTaskPane Task()
+        {
+            return host.Addin.TaskPaneFactory.Panes.Last(p => p.ContentControl is RestrictedRulePanelControl);
+        }
+
+        private RestrictedRulePanelControl Control()
+        {
+            return (RestrictedRulePanelControl)Task().ContentControl;
+        }
+
+        private static T Find<T>(Control c, string name) where T : Control
+        {
+            return (T)c.Controls.Find(name, true).Single();
+        }
+
+        private Rule RuleOn(string address, string user)
+        {
+            var rule = new Rule { ControlType = 1, Show = true, Editable = true };
+            rule.Scopes.Add(new RestrictedRuleScope { Type = "Range", Sheet = ((Excel.Worksheet)book.ActiveSheet).Name, Value = address });
+            rule.Assignees.Add(new RestrictedRuleAssignee { Type = "User", Id = user, Alias = user });
+            return rule;
+        }
+
+        [Fact]
+        public void RuleList_AddOpensThePaneOnTheSelection_OkSavesTheRule()
+        {
+            ((Excel.Worksheet)book.ActiveSheet).Range("B2:C4").Select();
+            Assert.Empty(JobHost.Answer(() => host.Click("restrictedRuleList"), form =>
+            {
+                Assert.IsType<RestrictedRuleListForm>(form);
+                form.BeginInvoke((Action)(() => Find<Button>(form, "buttonAdd").PerformClick()));
+            }));
+            RestrictedRulePanelControl pane = Control();
+            Assert.True(Task().Visible);
+            Assert.Equal("$B$2:$C$4", pane.RestrictedRule.Scopes.Single().Value);
+
+            // OK without an assignee is refused; with one the rule joins the workbook's rules.
+            Assert.Equal(new[] { SeldaRa.RestrictedRulePanelControl_PleaseSelectAssignee },
+                JobHost.Answer(() => Find<Button>(pane, "buttonOK").PerformClick(), null, 1));
+            // The user picker is a server page in WebView2, absent here: it closes at once, choosing no one.
+            JobHost.Answer(() => typeof(RestrictedRulePanelControl).GetMethod("linkLabelChooseUser_LinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(pane, new object[] { null, null }));
+            Assert.Empty(pane.RestrictedRule.Assignees);
+            pane.RestrictedRule.Assignees.Add(new RestrictedRuleAssignee { Type = "User", Id = "viewer", Alias = "viewer" });
+            Assert.Equal(new[] { SeldaRa.RestrictedRulePanelControl_SaveSuccess },
+                JobHost.Answer(() => Find<Button>(pane, "buttonOK").PerformClick(), null, 1));
+            Assert.Equal("viewer", host.Addin.getRestrictedRules(book).Single().Assignees.Single().Id);
+        }
+
+        [Fact]
+        public void RangeButton_OpensTheRuleWhoseScopeMatchesTheSelection_AndBlocksSavePreviewAndRunWhileUnsaved()
+        {
+            var rules = host.Addin.getRestrictedRules(book);
+            rules.Add(RuleOn("$A$1", "admin"));
+            rules.Add(RuleOn("$D$5:$E$6", "viewer"));
+            ((Excel.Worksheet)book.ActiveSheet).Range("D5:E6").Select();
+            Assert.Empty(JobHost.Answer(() => host.Click("restrictedRuleListRange")));
+            RestrictedRulePanelControl pane = Control();
+            Assert.Equal(rules[1].Uuid, pane.RestrictedRule.Uuid);
+
+            // An unsaved change: each of save, preview and run asks to save it; Cancel stops them.
+            Find<CheckBox>(pane, "checkBoxDisabled").Checked = true;
+            foreach (string job in new[] { "save", "preview", "execExcel" })
+                Assert.Equal(new[] { SeldaRa.RestrictedRulePanelControl_SaveRule },
+                    JobHost.Answer(() => host.Click(job), null, 1, DialogResult.Cancel));
+            Assert.False(rules[1].Disabled);
+            Assert.True(Task().Visible);
+        }
+    }
+}

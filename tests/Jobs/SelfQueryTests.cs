@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
+using SeldeRia;
+using SeldeRia.Helper;
+using SeldeRia.Module;
+using SeldeRia.SelfQuery;
+using Talsarix.WebClient;
+using Xunit;
+using Helper = SeldeRia.Helper.SelfQueryHelper;
+
+namespace Tests.Jobs
+{
+    /// <summary>Issue 19, second half: the self-query resource panel of a licensed session.</summary>
+    public class SelfQueryTests : IClassFixture<JobHost>, IDisposable
+    {
+        private readonly JobHost host;
+        private readonly SelfQueryResourcePanel panel;
+        private readonly NetOffice.ExcelApi.Workbook book;
+
+        public SelfQueryTests(JobHost host)
+        {
+            this.host = host;
+            Assert.True(host.Addin.WebConnect.login());
+            LicenseHelper.ProcessLicenseInfo(new JObject { ["functions"] = new JArray("CUSTOM_DISPLAYCUSTOM_SPREADSHEET"), ["licenses"] = new JArray("SpreadSheet") });
+            LicenseHelper.License.HasAugmentedDatasetLicense = true;
+            host.Addin.WebConnect.hasLogging = true;
+            AddinSettings.Instance.UpdateServUrl(host.Server.Url);
+            book = host.App.Workbooks.Add();
+            JobHost.Answer(() => host.Addin.LoginTureHandle());
+            // LoginTureHandle reads the self-query menu only through the login's own helper.
+            Helper.GetSelfQueryContextMenu(host.Addin.WebConnect, null);
+            var pane = host.Addin.TaskPaneFactory.Panes.Last(p => p.Visible && p.ContentControl is ResourcePanelControl).ContentControl;
+            panel = (SelfQueryResourcePanel)pane.Controls.Find("selfQueryResourcePanel", true).Single();
+        }
+
+        public void Dispose()
+        {
+            host.Addin.doLogout();
+            LicenseHelper.License = null;
+            book.Close(false);
+        }
+
+        private static readonly MethodInfo ItemClicked = typeof(SelfQueryResourcePanel).GetMethod("contextMenuStrip1_ItemClicked", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        /// <summary>The panel's context-menu command name, answering its dialogs (folder form: fill with alias, OK).</summary>
+        private List<string> Command(string name, string alias = null, params DialogResult[] results)
+        {
+            return JobHost.Answer(() => ItemClicked.Invoke(panel, new object[] { null, new ToolStripItemClickedEventArgs(new ToolStripMenuItem { Name = name, Tag = "/vision/selfquery.jsp" }) }), form =>
+            {
+                form.Controls.Find("textBoxAlias", true).Single().Text = alias;
+                form.BeginInvoke((Action)(() => ((Button)form.Controls.Find("buttonOK", true).Single()).PerformClick()));
+            }, results.Length, results);
+        }
+
+        private static void Copied()
+        {
+            Helper.CopySelfQueryData = new SeldeRia.Module.SelfQuery { id = "q", name = "sales_q", alias = "Sales", type = "SELF_QUERY", queryType = "MODEL_VIEW",
+                fields = new List<SelfQueryField> { new SelfQueryField { id = "f1", name = "region", alias = "Region" } } };
+        }
+
+        private WorkbookBindData Bind => host.Addin.GetWorkbookBindData(host.Addin.ActiveWorkbook);
+
+        [Fact]
+        public void PanelMenus_CreateRenameAndDeleteASelfQuery_WithTheirOperationLog()
+        {
+            // The server's self-query kinds; its editor page needs WebView2, absent here: the form closes, nothing is made.
+            Assert.Equal("MODEL_VIEW", Helper.SelfQueryContextMenus.Single().key);
+            Command("MODEL_VIEW");
+            Assert.Empty(Bind.SelfQuerys);
+
+            // Paste a copied query under a new alias: it joins the workbook and the tree, logged as created.
+            Copied();
+            Command("PASTE", "Sales 2");
+            SeldeRia.Module.SelfQuery query = Bind.SelfQuerys.Values.Single();
+            Assert.Equal("Sales 2", query.alias);
+            Assert.NotEqual("q", query.id);
+            var node = (WordAddInBase.Tree.AsyncTreeNode)panel.mwTreeView1.Nodes.Cast<TreeNode>().Single();
+            Assert.Equal("region", ((WordAddInBase.Tree.AsyncTreeNode)node.Nodes[0]).NodeName);
+
+            // Its properties: a new alias reaches the tree and the query.
+            panel.mwTreeView1.SelNode = node;
+            Command("PROPERTY", "Sales EU");
+            Assert.Equal("Sales EU", node.Text);
+            Assert.Equal("Sales EU", query.alias);
+
+            // Delete, confirmed: the query and its field rows go, logged as deleted.
+            panel.mwTreeView1.SelNode = node;
+            Assert.Equal(new[] { SeldaRa.NewReportForm_Delete }, Command("DELETE", null, DialogResult.Yes));
+            Assert.Empty(Bind.SelfQuerys);
+            Assert.Empty(panel.mwTreeView1.Nodes);
+            Assert.Equal(new object[] { "root" }, Bind.SelfQueryFolder.Tables["t_folder"].Rows.Cast<System.Data.DataRow>().Select(r => r["id"]));
+            Assert.Equal(new[] { "SPREAD_SHEET_REPORT_DESIGNER_CREARE_SELF_QUERY", "SPREAD_SHEET_REPORT_DESIGNER_DELETE_SELF_QUERY" },
+                Bind.SelfQueryOperationLogs.Values.Select(l => l.operationType).OrderBy(t => t).ToArray());
+        }
+
+        [Fact]
+        public void ParamDefaults_OfASelfQueryReport_UseTheParamDefineForm_WhenCellsAreBoundToAQuery()
+        {
+            Assert.Equal(new[] { SeldaRa.FormParamDefine_NoCellFieldWarnning }, JobHost.Answer(() => host.Click("paramValueSetting"), null, 1));
+
+            Copied();
+            Command("PASTE", "Sales");
+            ((NetOffice.ExcelApi.Worksheet)book.ActiveSheet).Range("A1").ID = Newtonsoft.Json.JsonConvert.SerializeObject(new DatasetField
+            {
+                Field = new ResObject { Id = "SELF_QUERY_SERVICE." + Bind.SelfQuerys.Keys.Single() + ".region", Name = "region", Alias = "Region" },
+                ExtensionDir = ExtensionDirection.TopToBottom
+            });
+            // With a cell bound to the query the form opens; its page needs WebView2, absent here (under Mono the
+            // form stays up, blank, after its Load closes it), so closing it sets nothing.
+            Form shown = null;
+            Assert.Empty(JobHost.Answer(() => host.Click("paramValueSetting"), form => { shown = form; form.BeginInvoke((Action)(() => form.Close())); }));
+            Assert.IsType<FormParamDefine>(shown);
+            Assert.True(string.IsNullOrEmpty(Bind.DefaultParamsInfo));
+            Assert.Empty(Bind.ParamDefines);
+        }
+    }
+}
