@@ -255,7 +255,7 @@ namespace TalsarixServer
                 ["id"] = id, ["name"] = p["name"], ["alias"] = p["alias"], ["desc"] = p["desc"] ?? "",
                 ["value"] = value, ["displayValue"] = display, ["defaultValue"] = p["defaultValue"] ?? "",
                 ["standByValue"] = panel == null ? null : string.Join(",", StandBy(panel, id)),
-                ["componentType"] = "COMBOBOX", ["componentDefine"] = p["componentDefine"] ?? "{}", ["paramType"] = "OLTP", ["standByType"] = "SQL",
+                ["componentType"] = p["componentType"] ?? "COMBOBOX", ["componentDefine"] = p["componentDefine"] ?? "{}", ["paramType"] = "OLTP", ["standByType"] = "SQL",
                 ["display"] = true, ["multSelect"] = false, ["manual"] = false, ["checkDescendents"] = false,
                 ["type"] = "PARAM", ["dataSource"] = ds?["id"],
             };

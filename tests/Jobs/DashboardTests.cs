@@ -122,7 +122,7 @@ namespace Tests.Jobs
             }));
             var url = host.Addin._mgr.GetSheetData(sheet).URLPictures.Values.Single();
             Assert.Equal(new[] { "WEBURL", "http://127.0.0.1/page" }, new[] { url.ResType, url.ResId });
-            // A date control needs a published date structure, which the server has none of.
+            // A date control needs a date parameter of a dataset bound on the sheet; this sheet has none.
             Assert.Equal(new[] { SeldaRa.DateSettingForm_HaveNoDateControl }, Click("control.date", ok));
             // Tab: the sheet's other objects are its targets; a named row becomes a tab.
             int button = pictures.Values.Single(p => p.Type == "BUTTON").ShapeId;
@@ -256,6 +256,24 @@ namespace Tests.Jobs
             for (int row = 1; row <= 110; row++) sheet.Range("D" + row).Value = sheet.Range("E" + row).Value = row;
             sheet.Range("D1:E110").Select();
             Assert.Equal(new[] { SeldaRa.NewReportForm_SelectCell_TooMuch }, JobHost.Answer(() => host.Click("InsertChartColumns2")));
+        }
+
+        [Fact]
+        public void DateControl_OfferedTheBoundDatasetsDateParameter_OKLeavesADatePicture()
+        {
+            LoggedIn();
+            sheet.Range("A1").Value = "Month";
+            sheet.Range("A1").ID = Newtonsoft.Json.JsonConvert.SerializeObject(new DatasetField
+            {
+                Field = new ResObject { Id = "BizViewOutField.BV_DATES.month", Name = "month", Alias = "Month" },
+                BizView = new ResObject { Id = "BV_DATES", Name = "sales_dates", Alias = "Sales dates" },
+            });
+            sheet.Range("B2:C3").Select();
+            var offered = new List<string>();
+            Assert.Equal(new[] { "DateSettingForm" }, Click("control.date", f => offered.AddRange(Drive.Get<ComboBox>(f, "comboBoxDataParam").Items.Cast<string>())));
+            Assert.Equal(new[] { "Day" }, offered);
+            ControlField field = host.Addin.GetControlPictures(sheet).Values.Single(p => p.Type == "DATE");
+            Assert.Equal(sheet.Range("B2").Left, ShapeOf(field).Left, 1);
         }
     }
 }
