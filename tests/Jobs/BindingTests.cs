@@ -198,5 +198,29 @@ namespace Tests.Jobs
             JobHost.Answer(() => host.Click("editShapeMacroGuide1"));
             Assert.Matches("/vision/macroide.jsp\\?id=" + rid + "&notNeedLogon=true&isEditable=true&guideType=shape&guideTarget=" + System.Text.RegularExpressions.Regex.Escape(System.Web.HttpUtility.UrlEncode(WordAddInBase.Util.StringUtil.replaceShapeName(picture.Name))) + "&", Assert.Single(Browsed()));
         }
+    
+        [Fact]
+        public void FieldLocation_OnAnEChartsPicture_SelectsTheFieldsOfItsSourceCells()
+        {
+            Drop("G2", "region");
+            Drop("G3", "amount");
+            string png = System.IO.Path.GetTempFileName();
+            using (var bmp = new System.Drawing.Bitmap(4, 4)) bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            var picture = Sheet.Shapes.AddPicture(png, NetOffice.OfficeApi.Enums.MsoTriState.msoFalse, NetOffice.OfficeApi.Enums.MsoTriState.msoTrue, 10, 10, -1, -1);
+            System.IO.File.Delete(png);
+            var chart = new SeldeRia.ECharts.EChartsField();
+            chart.DataSourceChoosed.Add(new SeldeRia.ECharts.CellRange { WorksheetName = Sheet.Name, Address = "G2" });
+            chart.DataSourceChoosed.Add(new SeldeRia.ECharts.CellRange { WorksheetName = Sheet.Name, Address = "G3" });
+            host.Addin.GetEChartsPictures(Sheet)[picture.ID] = chart;
+            SelfQueryHelper.GetShowSystemDataset(host.Addin.WebConnect, null);
+            var tree = (MWControlSuite.MWTreeView)Find<MultiSelectResourceControl>(Pane, "multiSelectResourceControl1").TreeView;
+            foreach (string id in new[] { "fieldLocation2", "fieldLocation3", "fieldLocation4" })
+            {
+                picture.Select();
+                Assert.Empty(JobHost.Answer(() => host.Click(id)));
+                Assert.Equal(new[] { "BizViewOutField.BV_SALES.amount", "BizViewOutField.BV_SALES.region" },
+                    tree.SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>().Select(w => ((AsyncTreeNode)w.Node).NodeId).OrderBy(n => n));
+            }
+        }
     }
 }
