@@ -46,10 +46,7 @@ namespace Tests.Forms
         /// <summary>Behind the licence check, as the program is after a login: a server session for admin.</summary>
         private void LoggedIn()
         {
-            Assert.True(host.Addin.WebConnect.login());
-            LicenseHelper.ProcessLicenseInfo(new JObject { ["functions"] = new JArray(), ["licenses"] = new JArray("SpreadSheet") });
-            host.Addin.WebConnect.hasLogging = true;
-            JobHost.Answer(() => host.Addin.LoginTureHandle());
+            host.LogIn(new string[0], "SpreadSheet");
         }
 
         /// <summary>A1 bound to the server's dataset BV_SALES, whose parameters are Region and Month.</summary>

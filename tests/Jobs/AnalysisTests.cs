@@ -19,10 +19,7 @@ namespace Tests.Jobs
         public AnalysisTests(JobHost host)
         {
             this.host = host;
-            Assert.True(host.Addin.WebConnect.login());
-            LicenseHelper.ProcessLicenseInfo(new JObject { ["functions"] = new JArray("CUSTOM_DISPLAYCUSTOM_SPREADSHEET"), ["licenses"] = new JArray("SpreadSheet", "ExcelAnalysis") });
-            host.Addin.WebConnect.hasLogging = true;
-            JobHost.Answer(() => host.Addin.LoginTureHandle());
+            host.LogIn(new[] { "CUSTOM_DISPLAYCUSTOM_SPREADSHEET" }, "SpreadSheet", "ExcelAnalysis");
         }
 
         public void Dispose()

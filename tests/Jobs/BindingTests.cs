@@ -20,10 +20,7 @@ namespace Tests.Jobs
         public BindingTests(JobHost host)
         {
             this.host = host;
-            Assert.True(host.Addin.WebConnect.login());
-            LicenseHelper.ProcessLicenseInfo(new JObject { ["functions"] = new JArray("CUSTOM_DISPLAYCUSTOM_SPREADSHEET"), ["licenses"] = new JArray("SpreadSheet", "VisualQuery", "GroupReport", "ListReport") });
-            host.Addin.WebConnect.hasLogging = true;
-            JobHost.Answer(() => host.Addin.LoginTureHandle());
+            host.LogIn(new[] { "CUSTOM_DISPLAYCUSTOM_SPREADSHEET" }, "SpreadSheet", "VisualQuery", "GroupReport", "ListReport");
             if (host.App.ActiveWorkbook == null)
                 JobHost.Answer(() => host.App.Workbooks.Add());
         }

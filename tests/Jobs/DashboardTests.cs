@@ -40,10 +40,7 @@ namespace Tests.Jobs
 
         private void LoggedIn()
         {
-            Assert.True(host.Addin.WebConnect.login());
-            LicenseHelper.ProcessLicenseInfo(new JObject { ["functions"] = new JArray(), ["licenses"] = new JArray("SpreadSheet") });
-            host.Addin.WebConnect.hasLogging = true;
-            JobHost.Answer(() => host.Addin.LoginTureHandle());
+            host.LogIn(new string[0], "SpreadSheet");
         }
 
         /// <summary>Clicks the ribbon button; each form it opens is handed to fill, then OK is clicked (or it is closed). Returns the message boxes' texts and the forms' type names.</summary>

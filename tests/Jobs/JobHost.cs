@@ -61,6 +61,16 @@ namespace Tests.Jobs
             Addin.WebConnect.updateServerInfo(new ServerInfo { serverURL = Server.Url, userName = "admin", password = "admin" });
         }
 
+        /// <summary>Behind the licence check, as the program is after a login: a server session for admin, the given
+        /// functions and licences set by the test, then the add-in's own LoginTureHandle.</summary>
+        public void LogIn(string[] functions, params string[] licenses)
+        {
+            Xunit.Assert.True(Addin.WebConnect.login());
+            SeldeRia.Helper.LicenseHelper.ProcessLicenseInfo(new Newtonsoft.Json.Linq.JObject { ["functions"] = new Newtonsoft.Json.Linq.JArray(functions), ["licenses"] = new Newtonsoft.Json.Linq.JArray(licenses) });
+            Addin.WebConnect.hasLogging = true;
+            Answer(() => Addin.LoginTureHandle());
+        }
+
         /// <summary>A ribbon click on PelraVio2007.name.</summary>
         public void Click(string name)
         {

@@ -23,10 +23,7 @@ namespace Tests.Jobs
         public RunTests(JobHost host)
         {
             this.host = host;
-            Assert.True(host.Addin.WebConnect.login());
-            LicenseHelper.ProcessLicenseInfo(new JObject { ["functions"] = new JArray("CUSTOM_DISPLAYCUSTOM_SPREADSHEET"), ["licenses"] = new JArray("SpreadSheet", "GroupReport", "ListReport") });
-            host.Addin.WebConnect.hasLogging = true;
-            JobHost.Answer(() => host.Addin.LoginTureHandle());
+            host.LogIn(new[] { "CUSTOM_DISPLAYCUSTOM_SPREADSHEET" }, "SpreadSheet", "GroupReport", "ListReport");
         }
 
         public void Dispose()

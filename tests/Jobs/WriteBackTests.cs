@@ -24,10 +24,7 @@ namespace Tests.Jobs
         public WriteBackTests(JobHost host)
         {
             this.host = host;
-            Assert.True(host.Addin.WebConnect.login());
-            LicenseHelper.ProcessLicenseInfo(new JObject { ["functions"] = new JArray("CUSTOM_DISPLAYCUSTOM_SPREADSHEET"), ["licenses"] = new JArray("SpreadSheet", "GroupReport", "ListReport") });
-            host.Addin.WebConnect.hasLogging = true;
-            JobHost.Answer(() => host.Addin.LoginTureHandle());
+            host.LogIn(new[] { "CUSTOM_DISPLAYCUSTOM_SPREADSHEET" }, "SpreadSheet", "GroupReport", "ListReport");
             sheet = (Excel.Worksheet)host.App.Workbooks.Add().Sheets[1];
             Bind("B2", "region");
         }
