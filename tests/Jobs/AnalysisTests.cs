@@ -73,6 +73,33 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void RefreshTable_RefreshesThePivotTableOnTheSheet()
+        {
+            // The Excel stand-in takes pivot tables from a saved workbook, as the add-in never creates one.
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pivot" + Guid.NewGuid().ToString("N") + ".xlsx");
+            Table("region", "amount");
+            host.App.ActiveWorkbook.SaveAs(path);
+            host.App.ActiveWorkbook.Close(false);
+            var doc = System.Xml.Linq.XDocument.Load(path);
+            var x = System.Xml.Linq.XElement.Parse("<PivotTables><PivotTables><PivotTable name='Pivot1' source='Table1' range='1,5,2,6'>"
+                + "<Field name='region' orientation='1' position='1' source='region' formula='' numberFormat='' multi='false' sortOrder='1' sortField='region'/>"
+                + "<Field name='Sum of amount' orientation='4' position='1' source='amount' formula='' numberFormat='' multi='false' sortOrder='1' sortField='amount'/>"
+                + "</PivotTable></PivotTables></PivotTables>");
+            doc.Root.Element("Sheet").Element("PivotTables").ReplaceWith(x);
+            doc.Save(path);
+            // Saved outside the add-in, the workbook reads back as a group report: the licence has analysis reports only.
+            Excel.Worksheet sheet = null;
+            Assert.Single(JobHost.Answer(() => sheet = (Excel.Worksheet)host.App.Workbooks.Open(path).Sheets[1], null, 0, DialogResult.Yes));
+            sheet.Range("A2").Select();
+            Assert.Empty(JobHost.Answer(() => host.Click("refreshTable")));
+            Assert.Equal("$A$1:$B$11", sheet.ListObjects[1].Range.Address);
+            var pivot = (Excel.PivotTable)sheet.PivotTables("Pivot1");
+            int last = pivot.TableRange1.Rows.Count;
+            Assert.Equal("Grand Total", pivot.TableRange1.Cells[last, 1].Value);
+            Assert.Equal(Enumerable.Range(2, 10).Sum(r => (double)sheet.Cells[r, 2].Value), (double)pivot.TableRange1.Cells[last, 2].Value, 6);
+        }
+
+        [Fact]
         public void RefreshDataSet_FillsOnlyTheTableAtTheCursor_WithTheStoredParameterValues()
         {
             var sheet = Table("region", "amount");

@@ -70,7 +70,20 @@ namespace NetOffice.ExcelApi
         /// <summary>Where the data comes from: a table name, or cells such as "Sheet1!R1C1:R20C4" or "Sheet1!A1:D20".</summary>
         public object SourceData { get; set; }
 
-        public bool ManualUpdate { get; set; }
+        private bool manualUpdate;
+
+        /// <summary>While true, the layout waits; setting it back to false lays the pivot out.</summary>
+        public bool ManualUpdate
+        {
+            get => manualUpdate;
+            set
+            {
+                bool waited = manualUpdate;
+                manualUpdate = value;
+                if (waited && !value)
+                    Update();
+            }
+        }
 
         public object RowFields => Fields(1);
         public object ColumnFields => Fields(2);
@@ -100,7 +113,7 @@ namespace NetOffice.ExcelApi
         /// <summary>Lays out the pivot from the cache: the first row field's shown items with the sum of each data field, and a grand total.</summary>
         public void Update()
         {
-            if (ManualUpdate)
+            if (manualUpdate)
                 return;
             var store = owner.sheet.store;
             for (int r = r1; r <= r2; r++)
