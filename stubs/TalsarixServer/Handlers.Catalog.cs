@@ -22,7 +22,13 @@ namespace TalsarixServer
                 string[] types = c.Arr(2).Values<string>().ToArray();
                 return Elements(c, Store.Children(Id(c, 0)).Where(n => types.Contains((string)n["type"]) || Holds(c.User, n, types)));
             });
-            Add(C, "getCatalogElementById", c => Readable(c, Id(c, 0)));
+            Add(C, "getCatalogElementById", c =>
+            {
+                JObject e = Readable(c, Id(c, 0));
+                // Asked by that name, the user's own folder says so in its type.
+                if (e != null && c.Str(0) == "CURRENT_USER_HOME") e["type"] = "CURRENT_USER_HOME";
+                return e;
+            });
             Add(C, "getCatalogElementByIdIgnorePurview", c => Store.Element(Store.Node(Id(c, 0))));
             Add(C, "getParentCatalogElement", c => { JObject n = Store.Node(Id(c, 0)); return n == null ? null : Readable(c, (string)n["pid"]); });
             Add(C, "getCatalogElementPath", c => PathElements(c, Id(c, 0)));

@@ -226,7 +226,7 @@ namespace Tests.Forms
                 Drive.Get<TextBox>(form, "textBoxMinValue").Text = sheet.Name + "!C1";
                 Drive.Get<TextBox>(form, "textBoxMaxValue").Text = "100";
                 Assert.Empty(Drive.Click(form));
-                Assert.Equal("P_MONTH", form.controlField.DataSource.ParamID);
+                Assert.Equal("PARAM.BV_SALES.P_MONTH", form.controlField.DataSource.ParamID);
                 Assert.Equal("1", form.controlField.SliderStyle.MinValue.SourceType);
                 Assert.Equal("0", form.controlField.SliderStyle.MaxValue.SourceType);
                 Assert.Equal("100", form.controlField.SliderStyle.MaxValue.ValueRange);

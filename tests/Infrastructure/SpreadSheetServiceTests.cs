@@ -29,7 +29,7 @@ namespace Tests.Infrastructure
             ReportContext context = service.openQuery(id, null);
             var fields = new JArray(new JObject { ["id"] = "BizViewOutField.BV_SALES.product", ["name"] = "product", ["alias"] = "Product" },
                 new JObject { ["id"] = "BizViewOutField.BV_SALES.amount", ["name"] = "amount", ["alias"] = "Amount" });
-            string csv = service.getCSVData("BV_SALES", fields, new JArray(new JObject { ["id"] = "P_REGION", ["value"] = "South" }), new JArray(), new JArray(), 100, null);
+            string csv = service.getCSVData("BV_SALES", fields, new JArray(new JObject { ["id"] = "PARAM.BV_SALES.P_REGION", ["value"] = "South" }), new JArray(), new JArray(), 100, null);
             Assert.Equal("Tea,95\nCoffee,130\nTea,70\nCoffee,150", csv);
 
             service.closeQuery(context.clientId, null);

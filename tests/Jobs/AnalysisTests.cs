@@ -107,7 +107,7 @@ namespace Tests.Jobs
             sheet.Range("D2").ID = Bind("product");
             sheet.ListObjects.Add(NetOffice.ExcelApi.Enums.XlListObjectSourceType.xlSrcRange, sheet.Range("D1:D2"), "", NetOffice.ExcelApi.Enums.XlYesNoGuess.xlYes);
             host.Addin.GetWorkbookBindData(host.App.ActiveWorkbook).ExecParamsInfo =
-                "{\"Region\":{\"id\":\"P_REGION\",\"alias\":\"Region\",\"values\":{\"value\":\"South\",\"displayValue\":\"South\"}}}";
+                "{\"Region\":{\"id\":\"PARAM.BV_SALES.P_REGION\",\"alias\":\"Region\",\"values\":{\"value\":\"South\",\"displayValue\":\"South\"}}}";
             sheet.Range("A2").Select();
             Assert.Empty(JobHost.Answer(() => host.Click("refreshDataSet")));
             Assert.Equal("$A$1:$B$5", sheet.ListObjects[1].Range.Address);

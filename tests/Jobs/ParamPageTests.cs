@@ -152,8 +152,8 @@ namespace Tests.Jobs
         {
             Design();
             Click<ParamLayoutForm>("paramLayout", f => { Find<RadioButton>(f, "rbtnAlignCenter").Checked = true; OK(f); });
-            string layout = "[[{\"id\":\"P_REGION\",\"name\":\"Region\",\"alias\":\"Region\",\"colspan\":1,\"align\":\"left\"}],"
-                + "[{\"id\":\"P_MONTH\",\"name\":\"Month\",\"alias\":\"Month\",\"colspan\":1,\"align\":\"left\"}]]";
+            string layout = "[[{\"id\":\"PARAM.BV_SALES.P_REGION\",\"name\":\"Region\",\"alias\":\"Region\",\"colspan\":1,\"align\":\"left\"}],"
+                + "[{\"id\":\"PARAM.BV_SALES.P_MONTH\",\"name\":\"Month\",\"alias\":\"Month\",\"colspan\":1,\"align\":\"left\"}]]";
             Assert.Contains("<Layout>" + layout + "</Layout>", Data.ParamLayout);
             Assert.Contains("<ParamLayout align=\"center\" />", Data.ParamLayout);
 

@@ -106,7 +106,7 @@ namespace Tests.Jobs
         public void ExecExcel_FiltersByTheStoredParameterValues_TheParameterFormNeedsWebView2()
         {
             Excel.Workbook design = Design(ReportType.GROUP, "region", DataConfigType.Group, "qty", DataConfigType.Aggregation);
-            host.Addin.GetWorkbookBindData(design).ExecParamsInfo = "{\"Month\":{\"paramId\":\"P_MONTH\",\"alias\":\"Month\",\"isDefault\":false,\"values\":{\"value\":\"Feb\",\"displayValue\":\"Feb\"}}}";
+            host.Addin.GetWorkbookBindData(design).ExecParamsInfo = "{\"Month\":{\"paramId\":\"PARAM.BV_SALES.P_MONTH\",\"alias\":\"Month\",\"isDefault\":false,\"values\":{\"value\":\"Feb\",\"displayValue\":\"Feb\"}}}";
             Assert.Equal(new[] { SeldaRa.ExcelAddin_XlsbFileNotExist }, Click("execExcel", "run2"));
             Assert.Equal(new[] { "North", "20", "South", "22", "East", "7" }, Cells(host.App.ActiveWorkbook, "A2", "B4"));
 

@@ -128,6 +128,7 @@ namespace Tests.Jobs
         public void CellWriteBack_RefusesABadPatternAndAParameterTypeWithoutParameter()
         {
             sheet.Range("B2").Select();
+            string home = null;
             var texts = Click("cellWriteBack", f =>
             {
                 AllowEdit(f, "radioNumber");
@@ -137,10 +138,12 @@ namespace Tests.Jobs
                 Find<CheckBox>(f, "checkBoxFormat").Checked = false;
                 Find<RadioButton>(f, "radioParam").Checked = true;
                 Press(f, "buttonOK");
+                Press(f, "buttonParam");
                 Find<RadioButton>(f, "radioNumber").Checked = true;
                 Press(f, "buttonOK");
-            });
+            }, f => { home = Find<TreeView>(f, "treeView1").Nodes.Cast<TreeNode>().Single().Text; Press(f, "buttonCancel"); });
             Assert.Equal(new[] { SeldaRa.FillPropForm_Regex_Error, SeldaRa.FillPropForm_NoParam }, texts);
+            Assert.Equal("Administrator", home);
             Assert.Equal(CellWriteBackType.NUMBER, Field("B2").WriteBack.Type);
             Assert.Equal(@"i,^\d+$", Field("B2").WriteBack.Format);
         }
@@ -268,6 +271,26 @@ namespace Tests.Jobs
             object kept = null;
             Click("dataTransferValue", f => { kept = Find<SourceGrid.Grid>(f, "gridRegion")[1, 3].Value; Press(f, "buttonCancel"); });
             Assert.Equal("Sheet1!$B$3", kept);
+        }
+
+        [Fact]
+        public void DataTransferValue_AParameterRow_IsFoundAgainAmongTheWorkbooksParameters()
+        {
+            sheet.Shapes.AddChart().Select();
+            Action<SourceGrid.Grid, int, int, object> edit = (g, r, c, v) => g[r, c].Editor.SetCellValue(new SourceGrid.CellContext(g, new SourceGrid.Position(r, c), g[r, c]), v);
+            Click("dataTransferValue", f =>
+            {
+                var grid = Find<SourceGrid.Grid>(f, "gridRegion");
+                Press(f, "buttonRegionAdd");
+                edit(grid, 1, 2, FillType.Parameter);
+                var month = ((SelectValueForm)f)._editor_Value_Param.Control.Items.Cast<ResObject>().Single(p => p.Alias == "Month");
+                edit(grid, 1, 3, month);
+                Press(f, "buttonOK");
+            });
+            Assert.Contains("\"paramsData\":[{\"index\":1,\"actionscope\":\"PARAM.BV_SALES.P_MONTH\"", DefineXml());
+            object kept = null;
+            Click("dataTransferValue", f => { kept = Find<SourceGrid.Grid>(f, "gridRegion")[1, 3].Value; Press(f, "buttonCancel"); });
+            Assert.Equal("PARAM.BV_SALES.P_MONTH", ((ResObject)kept).Id);
         }
     }
 }

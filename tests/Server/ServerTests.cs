@@ -156,14 +156,14 @@ namespace Tests.Server
             ParameterPanelService panel = ParameterPanelService.BuildService(CatalogElementType.SIMPLE_REPORT, server.Login());
             panel.openQuery("RPT_SALES");
 
-            Assert.True(panel.setParamValue("P_REGION", "East", "East"));
+            Assert.True(panel.setParamValue("PARAM.BV_SALES.P_REGION", "East", "East"));
 
-            Parameter region = panel.getParameterList().Single(p => p.id == "P_REGION");
+            Parameter region = panel.getParameterList().Single(p => p.id == "PARAM.BV_SALES.P_REGION");
             Assert.Equal("East", region.value);
             Assert.Equal(2, ((ClientReportService)panel.Serivce).getTotalRows());
-            Assert.Equal(new[] { "North", "South", "East" }, panel.getParamStandbyValue("P_REGION").Select(v => v[0]));
-            Assert.Equal(new[] { "Jan", "Feb" }, panel.getParamStandbyValue("P_MONTH").Select(v => v[0]));
-            Assert.True(panel.setParamValue("P_MONTH", "Feb", "Feb"));
+            Assert.Equal(new[] { "North", "South", "East" }, panel.getParamStandbyValue("PARAM.BV_SALES.P_REGION").Select(v => v[0]));
+            Assert.Equal(new[] { "Jan", "Feb" }, panel.getParamStandbyValue("PARAM.BV_SALES.P_MONTH").Select(v => v[0]));
+            Assert.True(panel.setParamValue("PARAM.BV_SALES.P_MONTH", "Feb", "Feb"));
             Assert.Equal(1, ((ClientReportService)panel.Serivce).getTotalRows());
             panel.closeQuery();
         }
@@ -195,7 +195,7 @@ namespace Tests.Server
             Assert.Equal(new[] { "Month", "Region", "Quantity" }, query.ReportView.reportBean.fields.Select(f => f.alias));
             Assert.Equal(10, report.getTotalRows());
             Assert.Equal(12, report.getRawReportData(1)[0][2].intValue);
-            Assert.Contains(panel.getParameterList(), p => p.id == "P_MONTH");
+            Assert.Contains(panel.getParameterList(), p => p.id == "PARAM.BV_SALES.P_MONTH");
 
             query.closeCombinedQuery();
             Assert.Throws<RemoteInvokerException>(() => report.getTotalRows());
@@ -211,7 +211,7 @@ namespace Tests.Server
             Assert.Equal(new[] { "region", "product", "month", "amount", "qty" }, fields.Select(f => f.name));
             Assert.Equal(Talsarix.WebClient.ValueType.DOUBLE, fields[3].dataType);
             Assert.Equal("Amount", view.getOutputFieldByID("BizViewOutField.BV_SALES.amount").alias);
-            Assert.Equal(new[] { "P_REGION", "P_MONTH" }, view.getOutputParameters().Select(p => p.id));
+            Assert.Equal(new[] { "PARAM.BV_SALES.P_REGION", "PARAM.BV_SALES.P_MONTH" }, view.getOutputParameters().Select(p => p.id));
             view.closeBusinessView();
         }
 
@@ -257,7 +257,7 @@ namespace Tests.Server
             Assert.Equal("My sales", opened.alias);
             Assert.Equal("ECH_" + id + "_1_2", service.getEChartsIds(id)[1][2]);
             ReportContext context = service.openQuery(id, null);
-            Assert.Equal(new[] { "P_REGION", "P_MONTH" }, ((JArray)context.outputParameters).Select(p => (string)p["id"]));
+            Assert.Equal(new[] { "PARAM.BV_SALES.P_REGION", "PARAM.BV_SALES.P_MONTH" }, ((JArray)context.outputParameters).Select(p => (string)p["id"]));
             service.closeQuery(context.clientId, null);
         }
 
