@@ -154,11 +154,21 @@ namespace Tests.Jobs
             DatasetField amount = Field("F2");
             amount.LeftParentCell.Type = ParentCellType.Custom;
             amount.LeftParentCell.ParentName = "E2";
+            amount.CellSendData = "{\"actioncell\":\"Sheet1!$F$2\",\"cellSendDataArray\":[{\"type\":\"cell\",\"actionscope\":\"Sheet1!$H$4\"}]}";
             Sheet.Range("F2").ID = JsonConvert.SerializeObject(amount);
+            var chart = new SeldeRia.ECharts.EChartsField { ChartOption = "{\"chartDatas\":{\"fieldList\":[{\"id\":\"Sheet1!$F$2\",\"alias\":\"amount\"}]}}" };
+            chart.DataSourceChoosed.Add(new SeldeRia.ECharts.CellRange { WorksheetName = Sheet.Name, Address = "$F$2", Alias = "amount" });
+            host.Addin.GetEChartsPictures(Sheet)[99] = chart;
+            var settings = typeof(ExcelAddin).Assembly.GetType("SeldeRia.Helper.ReportHelper");
+            settings.GetMethod("SetSettingsXml").Invoke(null, new object[] { host.App.ActiveWorkbook,
+                "<Settings><Params><Binds><Bind id=\"PARAM.BV_SALES.P_REGION\" alias=\"Region\" name=\"region\" cell=\"Sheet1!F2\" /></Binds></Params></Settings>" });
 
             Sheet.Range("A1").EntireRow.Insert();
             Assert.Equal(3, Field("E3").Row);
             Assert.Equal("E3", Field("F3").LeftParentCell.ParentName);
+            Assert.Equal("{\"actioncell\":\"Sheet1!$F$3\",\"cellSendDataArray\":[{\"type\":\"cell\",\"actionscope\":\"Sheet1!$H$5\"}]}", Field("F3").CellSendData);
+            Assert.Equal(new[] { "$F$3", "Sheet1!$F$3" }, new[] { chart.DataSourceChoosed[0].Address, (string)chart.ChartOptionJObject["chartDatas"]["fieldList"][0]["id"] });
+            Assert.Contains("cell=\"Sheet1!F3\"", (string)settings.GetMethod("GetSettingsXml").Invoke(null, new object[] { host.App.ActiveWorkbook }));
 
             Sheet.Range("A1").EntireRow.Delete();
             Assert.Equal(2, Field("F2").Row);

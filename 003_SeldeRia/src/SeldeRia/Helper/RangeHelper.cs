@@ -344,7 +344,8 @@ namespace SeldeRia.Helper
                             int colOffset = (newColumn - oldColumn);
                             range = range.Offset(0, colOffset);
                         }
-                        string newAddr = range.Address;
+                        // Keeps the sheet prefix, as for the scopes below: a sheet rename looks for it.
+                        string newAddr = addr.Substring(0, addr.LastIndexOf("!") + 1) + range.Address;
                         if (newAddr != addr)
                         {
                             obj["actioncell"] = newAddr;
