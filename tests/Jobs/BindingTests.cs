@@ -180,6 +180,19 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void CellPaging_WritesThePickedPagingIntoTheSelectedBoundCells()
+        {
+            Drop("H2", "qty");
+            DatasetField qty = Field("H2");
+            qty.Paging = (CellPaging)2;
+            Sheet.Range("H2").ID = JsonConvert.SerializeObject(qty);
+            Sheet.Range("H2").Select();
+            Assert.Empty(JobHost.Answer(() => host.Click("cellPaging"), f => f.BeginInvoke((Action)(() => Find<Button>(f, "buttonOK").PerformClick()))));
+            Assert.Equal(CellPaging.None, Field("H2").Paging);
+            Assert.Equal("BizViewOutField.BV_SALES.qty", Field("H2").Field.Id);
+        }
+
+        [Fact]
         public void EditCellMacroGuide_SavesTheReportAndOpensTheMacroEditorOnTheCell()
         {
             Drop("B2", "region");
