@@ -155,6 +155,16 @@ namespace Tests.Jobs
             tab.Select();
             host.Click("SelectTabs");
             Assert.Equal(new[] { button.Name, plain.Name, tab.Name }, ((Excel.ShapeRange)host.App.Selection).Cast<Excel.Shape>().Select(s => s.Name));
+            // ViewTabs pops up a menu of the pages (found through Mono's list of tool strips); a page's item opens its editor.
+            tab.Select();
+            host.Click("ViewTabs");
+            var menu = ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))
+                .Select(w => w.Target).OfType<ContextMenuStrip>().Last(m => m.Visible);
+            Assert.Equal(new[] { button.ID.ToString(), plain.ID.ToString() }, menu.Items.Cast<ToolStripItem>().Select(i => i.Name));
+            var opened = new List<string>();
+            JobHost.Answer(() => menu.Items[0].PerformClick(), f => { opened.Add(f.GetType().Name); f.BeginInvoke((Action)f.Close); });
+            menu.Close();
+            Assert.Equal(new[] { "ButtonSettingForm" }, opened);
             tab.Select();
             host.Click("TabAlignAll");
             Assert.Equal(new[] { 10f, 70f, 10f, 70f }, new[] { button.Left, button.Top, plain.Left, plain.Top });
