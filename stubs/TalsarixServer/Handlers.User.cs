@@ -57,11 +57,13 @@ namespace TalsarixServer
             Add("SelfQueryService", "getAugmentedParams", c => new JArray(Params(c.Str(0)).Select(p => Parameter(p, null, null))));
             Add("SelfQueryService", "refreshDefine", c =>
             {
-                JObject query = c.Obj(0);
+                // Each field is read again from the query's dataset, found by the field it refers to.
+                JObject query = c.Obj(0), ds = Store.Dataset(Store.Node((string)query["viewId"]));
                 foreach (JObject f in query["fields"] ?? new JArray())
                 {
-                    JObject n = Store.Node((string)f["id"]);
-                    if (n == null) throw new RmiException("Field " + f["id"] + " no longer exists");
+                    string source = (string)f["referenceFieldId"] ?? (string)f["id"];
+                    JObject n = ds == null ? null : Store.Field(ds, source.Substring(source.LastIndexOf('.') + 1));
+                    if (n == null) throw new RmiException("Field " + source + " no longer exists");
                     f["alias"] = n["alias"];
                     f["dataType"] = n["dataType"];
                 }

@@ -98,6 +98,38 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void PanelMenus_NewFolder_MoveAQueryIntoIt_AndSyncItsFieldsFromTheDataset()
+        {
+            Helper.CopySelfQueryData = new SeldeRia.Module.SelfQuery { id = "q", name = "sales_q", alias = "Sales", type = "SELF_QUERY", queryType = "MODEL_VIEW", viewId = "BV_SALES",
+                fields = new List<SelfQueryField> { new SelfQueryField { id = "SELF_QUERY_FIELD.q.region", name = "region", alias = "Area", referenceFieldId = "BizViewOutField.BV_SALES.region" } } };
+            Command("PASTE", "Sales");
+            var query = (WordAddInBase.Tree.AsyncTreeNode)panel.mwTreeView1.Nodes.Cast<TreeNode>().Single();
+            panel.mwTreeView1.SelNode = null;
+            JobHost.Answer(() => ItemClicked.Invoke(panel, new object[] { null, new ToolStripItemClickedEventArgs(new ToolStripMenuItem { Name = "NEW_FOLDER" }) }), form =>
+            {
+                form.Controls.Find("textBoxName", true).Single().Text = "folder_a";
+                form.BeginInvoke((Action)(() => ((Button)form.Controls.Find("buttonOK", true).Single()).PerformClick()));
+            });
+            var folder = (WordAddInBase.Tree.AsyncTreeNode)panel.mwTreeView1.Nodes.Cast<TreeNode>().Single(n => n.Text == "folder_a");
+
+            // Move to: the folder picker offers the new folder; the query's row and node go under it.
+            panel.mwTreeView1.SelNode = query;
+            JobHost.Answer(() => ItemClicked.Invoke(panel, new object[] { null, new ToolStripItemClickedEventArgs(new ToolStripMenuItem { Name = "MOVETO" }) }), form =>
+            {
+                var tree = (TreeView)form.Controls.Find("treeViewFolder", true).Single();
+                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "folder_a");
+                form.BeginInvoke((Action)(() => ((Button)form.Controls.Find("buttonOK", true).Single()).PerformClick()));
+            });
+            var moved = (WordAddInBase.Tree.AsyncTreeNode)folder.Nodes.Cast<TreeNode>().Single();
+            Assert.Equal(folder.NodeId, ((System.Data.DataRow)moved.Tag)["parentid"]);
+
+            // Sync, not keeping the aliases: the server reads the field again from the dataset.
+            panel.mwTreeView1.SelNode = moved;
+            Assert.Equal(new[] { SeldaRa.SelfQueryResourcePanel_KeepFieldAlias, SeldaRa.SelfQueryResourcePanel_SyncSuccess }, Command("SYNC", null, DialogResult.No, DialogResult.OK));
+            Assert.Equal("Region", Bind.SelfQuerys[moved.NodeId].fields.Single().alias);
+        }
+
+        [Fact]
         public void ParamDefaults_OfASelfQueryReport_UseTheParamDefineForm_WhenCellsAreBoundToAQuery()
         {
             Assert.Equal(new[] { SeldaRa.FormParamDefine_NoCellFieldWarnning }, JobHost.Answer(() => host.Click("paramValueSetting"), null, 1));
