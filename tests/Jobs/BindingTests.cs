@@ -20,7 +20,7 @@ namespace Tests.Jobs
         public BindingTests(JobHost host)
         {
             this.host = host;
-            host.LogIn(new[] { "CUSTOM_DISPLAYCUSTOM_SPREADSHEET" }, "SpreadSheet", "VisualQuery", "GroupReport", "ListReport");
+            host.LogIn(new[] { "CUSTOM_DISPLAYCUSTOM_SPREADSHEET" }, "SpreadSheet", "VisualQuery", "CombinedQuery", "GroupReport", "ListReport");
             if (host.App.ActiveWorkbook == null)
                 JobHost.Answer(() => host.App.Workbooks.Add());
         }
@@ -81,6 +81,20 @@ namespace Tests.Jobs
             Assert.Empty(JobHost.Answer(() => host.Click("fieldLocation1")));
             var tree = (MWControlSuite.MWTreeView)Find<MultiSelectResourceControl>(Pane, "multiSelectResourceControl1").TreeView;
             Assert.Equal(new[] { "BizViewOutField.BV_SALES.region" }, tree.SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>().Select(w => ((AsyncTreeNode)w.Node).NodeId));
+        }
+
+        [Fact]
+        public void Pane_OpenOnAQuery_ShowsItInTheBrowser()
+        {
+            JobHost.Answer(() => Pane.Locate("CQ_SALES"));
+            var control = Find<MultiSelectResourceControl>(Pane, "multiSelectResourceControl1");
+            var view = (MWControlSuite.MWTreeView)control.TreeView;
+            // The right click that opens the menu makes the located node the current one.
+            view.SelNode = view.SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>().Select(w => w.Node).Single(n => ((AsyncTreeNode)n).NodeId == "CQ_SALES");
+            var tree = control.treeDataset;
+            var click = typeof(DatasetResourceTree).GetMethod("doOnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Empty(JobHost.Answer(() => click.Invoke(tree, new object[] { null, new ToolStripItemClickedEventArgs(new ToolStripMenuItem { Name = "OPEN" }) })));
+            Assert.Single(Browsed(), u => u.Contains("/vision/openresource.jsp") && u.Contains("resid=CQ_SALES"));
         }
 
         [Fact]
