@@ -47,11 +47,15 @@ namespace Tests.Jobs
         private static readonly MethodInfo ItemClicked = typeof(SelfQueryResourcePanel).GetMethod("contextMenuStrip1_ItemClicked", BindingFlags.NonPublic | BindingFlags.Instance);
 
         /// <summary>The panel's context-menu command name, answering its dialogs (folder form: fill with alias, OK).</summary>
-        private List<string> Command(string name, string alias = null, params DialogResult[] results)
+        private List<string> Command(string name, string alias = null, params DialogResult[] results) =>
+            CommandWith(name, form => form.Controls.Find("textBoxAlias", true).Single().Text = alias, results);
+
+        /// <summary>The panel's context-menu command name; its form is handed to fill, then OK.</summary>
+        private List<string> CommandWith(string name, Action<Form> fill, params DialogResult[] results)
         {
             return JobHost.Answer(() => ItemClicked.Invoke(panel, new object[] { null, new ToolStripItemClickedEventArgs(new ToolStripMenuItem { Name = name, Tag = "/vision/selfquery.jsp" }) }), form =>
             {
-                form.Controls.Find("textBoxAlias", true).Single().Text = alias;
+                fill(form);
                 form.BeginInvoke((Action)(() => ((Button)form.Controls.Find("buttonOK", true).Single()).PerformClick()));
             }, results.Length, results);
         }
@@ -105,20 +109,15 @@ namespace Tests.Jobs
             Command("PASTE", "Sales");
             var query = (WordAddInBase.Tree.AsyncTreeNode)panel.mwTreeView1.Nodes.Cast<TreeNode>().Single();
             panel.mwTreeView1.SelNode = null;
-            JobHost.Answer(() => ItemClicked.Invoke(panel, new object[] { null, new ToolStripItemClickedEventArgs(new ToolStripMenuItem { Name = "NEW_FOLDER" }) }), form =>
-            {
-                form.Controls.Find("textBoxName", true).Single().Text = "folder_a";
-                form.BeginInvoke((Action)(() => ((Button)form.Controls.Find("buttonOK", true).Single()).PerformClick()));
-            });
+            CommandWith("NEW_FOLDER", form => form.Controls.Find("textBoxName", true).Single().Text = "folder_a");
             var folder = (WordAddInBase.Tree.AsyncTreeNode)panel.mwTreeView1.Nodes.Cast<TreeNode>().Single(n => n.Text == "folder_a");
 
             // Move to: the folder picker offers the new folder; the query's row and node go under it.
             panel.mwTreeView1.SelNode = query;
-            JobHost.Answer(() => ItemClicked.Invoke(panel, new object[] { null, new ToolStripItemClickedEventArgs(new ToolStripMenuItem { Name = "MOVETO" }) }), form =>
+            CommandWith("MOVETO", form =>
             {
                 var tree = (TreeView)form.Controls.Find("treeViewFolder", true).Single();
                 tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "folder_a");
-                form.BeginInvoke((Action)(() => ((Button)form.Controls.Find("buttonOK", true).Single()).PerformClick()));
             });
             var moved = (WordAddInBase.Tree.AsyncTreeNode)folder.Nodes.Cast<TreeNode>().Single();
             Assert.Equal(folder.NodeId, ((System.Data.DataRow)moved.Tag)["parentid"]);

@@ -52,6 +52,9 @@ namespace Tests.Jobs
             sheet.Range(at).ID = JsonConvert.SerializeObject(field);
         }
 
+        /// <summary>Types a value into a grid cell through its editor, as the user does.</summary>
+        private static void Edit(SourceGrid.Grid g, int r, int c, object v) => g[r, c].Editor.SetCellValue(new SourceGrid.CellContext(g, new SourceGrid.Position(r, c), g[r, c]), v);
+
         private DatasetField Field(string at) => JsonConvert.DeserializeObject<DatasetField>(sheet.Range(at).ID);
 
         /// <summary>The workbook's definition as the add-in writes it into the report.</summary>
@@ -247,13 +250,12 @@ namespace Tests.Jobs
         {
             sheet.Shapes.AddChart().Select();
             Pick("B3");
-            Action<SourceGrid.Grid, int, int, object> edit = (g, r, c, v) => g[r, c].Editor.SetCellValue(new SourceGrid.CellContext(g, new SourceGrid.Position(r, c), g[r, c]), v);
             object reverted = null;
             var texts = Click("dataTransferValue", f =>
             {
                 var grid = Find<SourceGrid.Grid>(f, "gridRegion");
                 Press(f, "buttonRegionAdd");
-                edit(grid, 1, 3, "A1");
+                Edit(grid, 1, 3, "A1");
                 reverted = grid[1, 3].Value;
                 Press(f, "buttonChooseRegion");
                 Press(f, "buttonOK");
@@ -277,14 +279,13 @@ namespace Tests.Jobs
         public void DataTransferValue_AParameterRow_IsFoundAgainAmongTheWorkbooksParameters()
         {
             sheet.Shapes.AddChart().Select();
-            Action<SourceGrid.Grid, int, int, object> edit = (g, r, c, v) => g[r, c].Editor.SetCellValue(new SourceGrid.CellContext(g, new SourceGrid.Position(r, c), g[r, c]), v);
             Click("dataTransferValue", f =>
             {
                 var grid = Find<SourceGrid.Grid>(f, "gridRegion");
                 Press(f, "buttonRegionAdd");
-                edit(grid, 1, 2, FillType.Parameter);
+                Edit(grid, 1, 2, FillType.Parameter);
                 var month = ((SelectValueForm)f)._editor_Value_Param.Control.Items.Cast<ResObject>().Single(p => p.Alias == "Month");
-                edit(grid, 1, 3, month);
+                Edit(grid, 1, 3, month);
                 Press(f, "buttonOK");
             });
             Assert.Contains("\"paramsData\":[{\"index\":1,\"actionscope\":\"PARAM.BV_SALES.P_MONTH\"", DefineXml());
