@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using Talsarix.WebClient;
 using Talsarix.WebClient.Data;
 using Talsarix.WebClient.Http;
@@ -226,14 +227,16 @@ namespace Tests.Server
         }
 
         [Fact]
-        public void LostSession_LogsInAgainAndReplaysTheCall()
+        public void LostSession_LogsInAgainAndReplaysTheCall_OnAnyThread()
         {
             WebConnect conn = server.Connect("admin", "admin");
             Assert.True(conn.CheckLogin(false));
             string first = conn.SessionId;
-            conn.CookieContainer = new CookieContainer();
+            WebConnect other = server.Connect("admin", "admin");
+            other.CookieContainer.Add(new Uri(server.Url), new Cookie("JSESSIONID", first));
+            Assert.True(new UserManagerService(other).logout());
 
-            ICatalogElement[] roots = new CatalogService(conn).getRootElements();
+            ICatalogElement[] roots = Task.Factory.StartNew(() => new CatalogService(conn).getRootElements(), TaskCreationOptions.LongRunning).Result;
 
             Assert.Contains(roots, e => e.id == "SELF_ADMIN");
             Assert.NotEqual(string.Empty, conn.SessionId);

@@ -84,10 +84,11 @@ namespace Talsarix.WebClient.Http
          public static String encode = "UTF-8";
 
          /// <summary>
-        /// Thread static initialize
+        /// Whether calls on the current thread check the login; true on every thread until turned off on it
         /// </summary>
         [ThreadStaticAttribute]
-        internal static Boolean IsCheckLogin = true;
+        private static Boolean isCheckLoginOff;
+        internal static Boolean IsCheckLogin { get { return !isCheckLoginOff; } set { isCheckLoginOff = !value; } }
 
         /// <summary>
         /// timeout, the default is 180 seconds
