@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using NetOffice.OfficeApi;
@@ -95,6 +96,37 @@ namespace Tests.Jobs
                     JobHost.Answer(() => host.Click(job), null, 1, DialogResult.Cancel));
             Assert.False(rules[1].Disabled);
             Assert.True(Task().Visible);
+        }
+
+        [Fact]
+        public void ChartAndShapeButtons_BesideAPictureRule_OpenThePaneOnTheSelectedChart_AndSaveARule()
+        {
+            var sheet = (Excel.Worksheet)book.ActiveSheet;
+            var rules = host.Addin.getRestrictedRules(book);
+            Rule picture = RuleOn("$A$1", "admin");
+            picture.Scopes[0] = new RestrictedRuleScope { Type = "Widget", Sheet = sheet.Name, Value = "图片 1" };
+            rules.Add(picture);
+            Excel.Shape chart = sheet.Shapes.AddChart2();
+            foreach (string button in new[] { "restrictedRuleListChartArea", "restrictedRuleListShape" })
+            {
+                chart.Select();
+                var opened = new List<string>();
+                Assert.Empty(JobHost.Answer(() => host.Click(button), f => { opened.Add(f.GetType().Name); f.BeginInvoke((Action)f.Close); }));
+                Assert.Empty(opened);
+                RestrictedRulePanelControl pane = Control();
+                Assert.True(Task().Visible);
+                // A new rule: the chart is taken from the sheet's objects, then saved with an assignee.
+                JobHost.Answer(() => Find<RadioButton>(pane, "radioButtonControl").PerformClick(), form => form.BeginInvoke((Action)(() =>
+                {
+                    Find<CheckedListBox>(form, "checkedListBoxObjects").SetItemChecked(0, true);
+                    Find<Button>(form, "buttonOK").PerformClick();
+                })));
+                pane.RestrictedRule.Assignees.Add(new RestrictedRuleAssignee { Type = "User", Id = "viewer", Alias = "viewer" });
+                Assert.Equal(new[] { SeldaRa.RestrictedRulePanelControl_SaveSuccess },
+                    JobHost.Answer(() => Find<Button>(pane, "buttonOK").PerformClick(), null, 1));
+                Assert.Equal("图表 1", rules.Last().Scopes.Single().Value);
+            }
+            Assert.Equal(3, rules.Count);
         }
     }
 }

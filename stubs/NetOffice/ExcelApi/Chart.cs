@@ -208,6 +208,9 @@ namespace NetOffice.ExcelApi
         {
             Parent = chart;
         }
+
+        /// <summary>The chart element's own name, not the chart's: Excel answers "Chart Area".</summary>
+        public string Name => "Chart Area";
     }
 
     public class SeriesCollection : COMObject, IEnumerable<Series>
