@@ -137,6 +137,26 @@ namespace Tests.Jobs
             Assert.Single(pictures.Values.Single(p => p.Type == "SWIPER").SubSources);
         }
 
+        [Fact]
+        public void TextBoxControl_KeepsItsFontSizeAndStyle_InTheDefinitionAndOnReopening()
+        {
+            LoggedIn();
+            sheet.Range("B2:C3").Select();
+            string bold = SeldaRa.ControlsSettingForm_FontFigure_Bold;
+            Assert.Equal(new[] { "ControlsSettingForm" }, Click("control.textbox", f =>
+            {
+                Drive.Get<TextBox>(f, "textBoxFont").Text = Drive.Get<ListBox>(f, "listBoxFont").Items[0].ToString();
+                Drive.Get<TextBox>(f, "textBoxFontFigure").Text = bold;
+                Drive.Get<TextBox>(f, "textBoxFontSize").Text = "15";
+            }));
+            Assert.Contains("\"fontFigure\":\"Bold\",\"fontSize\":\"15\"", host.DefineXml());
+            ShapeOf(host.Addin.GetControlPictures(sheet).Values.Single(p => p.Type == "TEXTBOX")).Select();
+            var shown = new List<string>();
+            Assert.Equal(new[] { "ControlsSettingForm" }, Click("pictureExtraSettings", f =>
+                shown.AddRange(new[] { Drive.Get<TextBox>(f, "textBoxFontSize").Text, Drive.Get<TextBox>(f, "textBoxFontFigure").Text })));
+            Assert.Equal(new[] { "15", bold }, shown);
+        }
+
         /// <summary>A tab control over a button picture and a plain picture, both registered as the program leaves them.</summary>
         [Fact]
         public void TabContainer_SelectAlignEditMoveAndRefreshToggle()

@@ -71,6 +71,10 @@ namespace Tests.Jobs
             Answer(() => Addin.LoginTureHandle());
         }
 
+        /// <summary>The active workbook's definition as the add-in writes it into the report.</summary>
+        public string DefineXml() => (string)typeof(ExcelAddin).Assembly.GetType("SeldeRia.Helper.ReportHelper")
+            .GetMethod("GetDefineXml").Invoke(null, new object[] { App.ActiveWorkbook, false, "" });
+
         /// <summary>A ribbon click on PelraVio2007.name.</summary>
         public void Click(string name)
         {

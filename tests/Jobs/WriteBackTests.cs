@@ -57,9 +57,7 @@ namespace Tests.Jobs
 
         private DatasetField Field(string at) => JsonConvert.DeserializeObject<DatasetField>(sheet.Range(at).ID);
 
-        /// <summary>The workbook's definition as the add-in writes it into the report.</summary>
-        private string DefineXml() => (string)typeof(ExcelAddin).Assembly.GetType("SeldeRia.Helper.ReportHelper")
-            .GetMethod("GetDefineXml").Invoke(null, new object[] { host.App.ActiveWorkbook, false, "" });
+        private string DefineXml() => host.DefineXml();
 
         /// <summary>
         /// Clicks the ribbon button; the modal forms it opens are driven by steps, in the order they

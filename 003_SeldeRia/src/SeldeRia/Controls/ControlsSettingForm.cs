@@ -729,6 +729,8 @@ namespace SeldeRia.Controls
             }
             //主题字体
             controlsField.Style.Font = this.textBoxFont.Text;
+            controlsField.Style.FontSize = this.textBoxFontSize.Text.Trim();
+            controlsField.Style.FontFigure = fontFigure[this.textBoxFontFigure.Text.Trim()];
             //绑定数据源
             if (checkBoxDataParam.Checked)
             {
