@@ -173,6 +173,27 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void SeedTemplates_TheReportTemplateOpensAsANewWorkbook_TheChartTemplateAppliesToAChart()
+        {
+            // As NewReport takes the template chosen in its picker (a WebView2 form): its bytes in a file, added as a workbook, opened.
+            byte[] body = Convert.FromBase64String(Reports.getSpreadSheetTemplate("TPL_PLAIN").template);
+            string file = Path.Combine(host.DataDir, "plain" + (body[0] == 80 ? ".xltx" : ".xlt"));
+            File.WriteAllBytes(file, body);
+            host.App.EnableEvents = false;
+            Excel.Workbook book = host.App.Workbooks.Add(file);
+            host.Addin.Open(book);
+            host.App.EnableEvents = true;
+            Assert.Equal("Title", Sheet.Range("A1").Value);
+            // As a chart is inserted from a chart template: the template in a .crtx file, applied to the new chart.
+            Excel.Chart chart = Sheet.Shapes.AddChart2().Chart;
+            chart.ChartType = NetOffice.ExcelApi.Enums.XlChartType.xlPie;
+            file = Path.Combine(host.DataDir, "bar.crtx");
+            File.WriteAllBytes(file, Convert.FromBase64String(Reports.getSpreadSheetTemplate("TPL_BAR").template));
+            chart.ApplyChartTemplate(file);
+            Assert.Equal(NetOffice.ExcelApi.Enums.XlChartType.xlColumnClustered, chart.ChartType);
+        }
+
+        [Fact]
         public void ViewAndExportXml_ShowAndWriteTheDefinition()
         {
             Design();
