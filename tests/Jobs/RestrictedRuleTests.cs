@@ -115,18 +115,23 @@ namespace Tests.Jobs
                 Assert.Empty(opened);
                 RestrictedRulePanelControl pane = Control();
                 Assert.True(Task().Visible);
-                // A new rule: the chart is taken from the sheet's objects, then saved with an assignee.
-                JobHost.Answer(() => Find<RadioButton>(pane, "radioButtonControl").PerformClick(), form => form.BeginInvoke((Action)(() =>
+                if (button == "restrictedRuleListChartArea")
                 {
-                    Find<CheckedListBox>(form, "checkedListBoxObjects").SetItemChecked(0, true);
-                    Find<Button>(form, "buttonOK").PerformClick();
-                })));
-                pane.RestrictedRule.Assignees.Add(new RestrictedRuleAssignee { Type = "User", Id = "viewer", Alias = "viewer" });
+                    // A new rule: the chart is taken from the sheet's objects, then saved with an assignee.
+                    JobHost.Answer(() => Find<RadioButton>(pane, "radioButtonControl").PerformClick(), form => form.BeginInvoke((Action)(() =>
+                    {
+                        Find<CheckedListBox>(form, "checkedListBoxObjects").SetItemChecked(0, true);
+                        Find<Button>(form, "buttonOK").PerformClick();
+                    })));
+                    pane.RestrictedRule.Assignees.Add(new RestrictedRuleAssignee { Type = "User", Id = "viewer", Alias = "viewer" });
+                }
+                // The second button finds the chart's rule again by the selected chart's name.
+                Assert.Equal("图表 1", pane.RestrictedRule.Scopes.Single().Value);
                 Assert.Equal(new[] { SeldaRa.RestrictedRulePanelControl_SaveSuccess },
                     JobHost.Answer(() => Find<Button>(pane, "buttonOK").PerformClick(), null, 1));
                 Assert.Equal("图表 1", rules.Last().Scopes.Single().Value);
             }
-            Assert.Equal(3, rules.Count);
+            Assert.Equal(2, rules.Count);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for Excel's object model (NetOffice wrapper), written from the project's callers:
+﻿// Stands in for Excel's object model (NetOffice wrapper), written from the project's callers:
 // an embedded chart: its type, plotting direction and source cells, the series it derives from
 // them (with SERIES formulas), chart templates kept in a file, and Export drawing it as an image.
 using System;
@@ -209,8 +209,8 @@ namespace NetOffice.ExcelApi
             Parent = chart;
         }
 
-        /// <summary>The chart element's own name, not the chart's: Excel answers "Chart Area".</summary>
-        public string Name => "Chart Area";
+        /// <summary>The chart's name (its ChartObject's), as Excel answers it.</summary>
+        public string Name => ((Chart)Parent).shape.Name;
     }
 
     public class SeriesCollection : COMObject, IEnumerable<Series>
