@@ -2,8 +2,6 @@
 // It creates the stand-in's Application and SeldeRia.ExcelAddin, connects them as Excel does, and shows one window:
 // the ribbon built from the XML GetCustomUI returned, the active sheet as a grid, File → New/Open/Save/Save As/Close
 // through the stand-in's Workbooks, and the add-in's visible task panes docked beside the grid.
-// For unattended runs: EXCELHOST_CLICK=id1,id2 clicks those ribbon ids after start (closing the dialogs they open);
-// EXCELHOST_SHOT=file.png pictures the screen then (and each dialog before it is closed) and exits.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -98,7 +96,6 @@ namespace ExcelHost
                 addin.Ribbon.Changed += (s, e) => Ui(RefreshRibbon);
             if (addin.TaskPaneFactory != null)
                 addin.TaskPaneFactory.PanesChanged += (s, e) => Ui(RefreshPanes);
-            Shown += (s, e) => StartUnattended();
             RefreshAll();
         }
 
@@ -413,59 +410,6 @@ namespace ExcelHost
                 host.Controls.Add(new Label { Text = pane.Title, Dock = DockStyle.Top, Font = new Font(Font, FontStyle.Bold) });
                 body.Controls.Add(host);
                 paneHosts.Add(host);
-            }
-        }
-
-        // ---- unattended runs ----
-
-        private void StartUnattended()
-        {
-            var ids = new Queue<string>((Environment.GetEnvironmentVariable("EXCELHOST_CLICK") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
-            string shot = Environment.GetEnvironmentVariable("EXCELHOST_SHOT");
-            if (ids.Count == 0 && string.IsNullOrEmpty(shot))
-                return;
-            // A dialog the add-in opens is pictured (shot-1.png, shot-2.png, ...) and closed once it has stayed open 3-6 s (the topmost first).
-            int dialogs = 0;
-            var seen = new HashSet<Form>();
-            var closer = new Timer { Interval = 3000 };
-            closer.Tick += (s, e) =>
-            {
-                var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != this && f.Visible);
-                if (form == null || seen.Add(form))
-                    return;
-                if (!string.IsNullOrEmpty(shot))
-                    Shot(System.IO.Path.ChangeExtension(shot, null) + "-" + (++dialogs) + ".png");
-                form.Close();
-            };
-            closer.Start();
-            var timer = new Timer { Interval = 1500 };
-            timer.Tick += (s, e) =>
-            {
-                timer.Stop();
-                if (ids.Count > 0)
-                {
-                    string id = ids.Dequeue().Trim();
-                    Program.Guard("click " + id, () => ClickControl(id));
-                    timer.Start();
-                    return;
-                }
-                if (!string.IsNullOrEmpty(shot))
-                {
-                    Shot(shot);
-                    Close();
-                }
-            };
-            timer.Start();
-        }
-
-        private static void Shot(string file)
-        {
-            var screen = Screen.PrimaryScreen.Bounds;
-            using (var bitmap = new Bitmap(screen.Width, screen.Height))
-            {
-                using (var g = Graphics.FromImage(bitmap))
-                    g.CopyFromScreen(screen.Location, Point.Empty, screen.Size);
-                bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Png);
             }
         }
     }
