@@ -30,7 +30,6 @@ namespace TalsarixServer
             Add(U, "isNeedEnforceChangePassword", c => c.User.mustChangePassword);
             Add(U, "isCurUserFuncTypeAccessible", c => c.User.Has(c.Str(0)));
             Add(U, "getUnifiedPromptInfo", c => (string)Store.System["prompt"] ?? "");
-            Add(U, "clearPerms", c => null);
 
             Add("ConfigClientService", "getSystemConfig", c =>
             {

@@ -9,7 +9,6 @@
 //   range.Select()                             a click/selection (raises SheetSelectionChange);
 //   sheet.Activate() / workbook.Activate()     tab or window switches (raise the (de)activate events);
 //   app.DoubleClick(range) / app.RightClick(range)  raise SheetBefore(DoubleClick|RightClick); return Cancel;
-//   range.SetResult(v)                         the value a formula cell shows (there is no calculation engine);
 //   app.InputBoxHandler                        answers InputBox (else InputBox returns false, as on Cancel);
 //   app.Macros["Name"] = args => result        what Run("book!Name", args...) invokes.
 using System;
@@ -75,7 +74,7 @@ namespace NetOffice.ExcelApi
         public ErrorCheckingOptions ErrorCheckingOptions { get; private set; }
         public SpellingOptions SpellingOptions { get; private set; }
 
-        /// <summary>There is no calculation engine: formula cells keep the value set through Range.SetResult.</summary>
+        /// <summary>There is no calculation engine: formula cells show no value.</summary>
         public void CalculateFull() { }
 
         public Names Names => activeWorkbook?.Names;

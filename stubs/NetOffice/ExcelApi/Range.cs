@@ -1,7 +1,7 @@
 // Stands in for Excel's object model (NetOffice wrapper), written from the project's callers:
 // a Range is a rectangle of a sheet's cells (or several, for "A1:B2,C3"), read and written through
 // the sheet's CellStore. Values and formulas are kept as given (formulas as text: there is no
-// calculation engine, a formula cell shows the value set through SetResult); Text is the value
+// calculation engine, a formula cell shows no value); Text is the value
 // formatted by NumberFormat. Setting cells raises SheetChange; Select raises SheetSelectionChange;
 // Insert/Delete of rows or columns move the cells, names and tables below or to the right.
 using System;
@@ -196,15 +196,6 @@ namespace NetOffice.ExcelApi
             }
         }
 
-        /// <summary>Host hook: the value a formula cell shows (there is no calculation engine). Raises no event.</summary>
-        public void SetResult(object value)
-        {
-            foreach (var a in AreaList)
-                for (int r = a.Row; r <= a.Row2; r++)
-                    for (int c = a.Column; c <= a.Col2; c++)
-                        sheet.store.GetOrAdd(r, c).Value = Normalize(value);
-        }
-
         public object Formula
         {
             get
@@ -281,12 +272,6 @@ namespace NetOffice.ExcelApi
             foreach (var a in AreaList)
                 foreach (var kv in StoredCells(a))
                     sheet.store.Set(CellStore.RowOf(kv.Key), CellStore.ColOf(kv.Key), new Cell { ID = kv.Value.ID });
-            Changed();
-        }
-
-        public void ClearContents()
-        {
-            ForStored(cell => { cell.Value = null; cell.Formula = null; cell.HasArray = false; });
             Changed();
         }
 

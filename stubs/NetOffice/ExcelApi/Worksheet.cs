@@ -285,7 +285,6 @@ namespace NetOffice.ExcelApi
             workbook.saved = false;
         }
 
-        public void Protect(object Password = null) { ProtectContents = true; }
         public void Unprotect(object Password = null) { ProtectContents = false; }
 
         /// <summary>Pastes what was copied last: a Range's cells at the active cell, or an object that pastes itself (a shape).</summary>

@@ -7,8 +7,6 @@ namespace NetOffice
 {
     public class OnDisposeEventArgs : EventArgs
     {
-        public OnDisposeEventArgs(COMObject sender) { Sender = sender; }
-        public COMObject Sender { get; private set; }
         public bool Cancel { get; set; }
     }
 
@@ -35,7 +33,7 @@ namespace NetOffice
             var handler = OnDispose;
             if (handler != null)
             {
-                var args = new OnDisposeEventArgs(this);
+                var args = new OnDisposeEventArgs();
                 handler(args);
                 if (args.Cancel)
                     return;

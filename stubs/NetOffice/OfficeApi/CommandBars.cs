@@ -73,7 +73,6 @@ namespace NetOffice.OfficeApi
             c.Parent = this;
             if (Parameter != null)
                 c.Parameter = Parameter.ToString();
-            c.Temporary = Temporary is bool b && b;
             if (Before is int pos && pos >= 1 && pos <= controls.Count)
                 controls.Insert(pos - 1, c);
             else
@@ -98,7 +97,6 @@ namespace NetOffice.OfficeApi
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
         public string Parameter { get; set; }
-        public bool Temporary { get; internal set; }
 
         public void Delete()
         {

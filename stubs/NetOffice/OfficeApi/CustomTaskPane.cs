@@ -40,15 +40,11 @@ namespace NetOffice.OfficeApi
 
         public int Height { get; set; }
 
-        public bool Deleted { get; private set; }
-
         public bool Visible
         {
             get { return visible; }
             set
             {
-                if (Deleted)
-                    throw new InvalidOperationException("The task pane has been deleted.");
                 if (visible == value)
                     return;
                 visible = value;
@@ -63,7 +59,6 @@ namespace NetOffice.OfficeApi
         {
             if (visible)
                 Visible = false;
-            Deleted = true;
             (Parent as ICTPFactory)?.Panes.Remove((CustomTaskPane)this);
             ContentControl.Dispose();
             (Parent as ICTPFactory)?.RaisePanesChanged();

@@ -19,7 +19,6 @@ namespace NetOffice.OfficeApi
 
         internal static CustomXMLNode Wrap(CustomXMLPart part, XmlNode node) => node == null ? null : new CustomXMLNode(part, node);
 
-        public CustomXMLPart OwnerPart => part;
         public string BaseName => node.LocalName;
         public string NamespaceURI => node.NamespaceURI;
         public string XML => node.OuterXml;
@@ -65,9 +64,7 @@ namespace NetOffice.OfficeApi
 
         public CustomXMLNode ParentNode => Wrap(part, node is XmlAttribute a ? a.OwnerElement : node.ParentNode is XmlDocument ? null : node.ParentNode);
         public CustomXMLNode FirstChild => Wrap(part, node.FirstChild);
-        public CustomXMLNode LastChild => Wrap(part, node.LastChild);
         public CustomXMLNode NextSibling => Wrap(part, node.NextSibling);
-        public CustomXMLNode PreviousSibling => Wrap(part, node.PreviousSibling);
         public CustomXMLNodes ChildNodes => new CustomXMLNodes(part, node.ChildNodes);
         public CustomXMLNodes Attributes => new CustomXMLNodes(part, node.Attributes);
 

@@ -13,11 +13,11 @@ namespace NetOffice.OfficeApi
         internal readonly List<CustomXMLPart> list;
         internal readonly COMObject owner;
 
-        internal CustomXMLParts(COMObject owner, List<CustomXMLPart> list = null)
+        internal CustomXMLParts(COMObject owner)
         {
             this.owner = owner;
             Parent = owner;
-            this.list = list ?? new List<CustomXMLPart>();
+            list = new List<CustomXMLPart>();
         }
 
         public int Count => list.Count;
@@ -45,11 +45,6 @@ namespace NetOffice.OfficeApi
             Changed();
             return part;
         }
-
-        public CustomXMLParts SelectByNamespace(string NamespaceURI) =>
-            new CustomXMLParts(owner, list.Where(p => p.NamespaceURI == (NamespaceURI ?? "")).ToList());
-
-        public CustomXMLPart SelectByID(string Id) => list.FirstOrDefault(p => p.Id == Id);
 
         internal void Changed()
         {

@@ -8,27 +8,18 @@ namespace NetOffice.OfficeApi
 {
     public class IRibbonUI : COMObject
     {
-        /// <summary>Ids passed to InvalidateControl since the host last cleared the list.</summary>
-        public List<string> InvalidatedControls { get; } = new List<string>();
-
         /// <summary>Number of Invalidate() calls (the whole ribbon is to be asked again).</summary>
         public int InvalidateCount { get; private set; }
 
         /// <summary>The tab last passed to ActivateTab.</summary>
         public string ActiveTab { get; private set; }
 
-        /// <summary>Raised after each Invalidate, InvalidateControl or ActivateTab, for the host.</summary>
+        /// <summary>Raised after each Invalidate or ActivateTab, for the host.</summary>
         public event EventHandler Changed;
 
         public void Invalidate()
         {
             InvalidateCount++;
-            Changed?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void InvalidateControl(string ControlID)
-        {
-            InvalidatedControls.Add(ControlID);
             Changed?.Invoke(this, EventArgs.Empty);
         }
 

@@ -21,27 +21,19 @@ namespace NetOffice.Tools
 
     public delegate void OnDisconnectionEventHandler(ext_DisconnectMode RemoveMode, ref Array custom);
 
-    /// <summary>Name, description and load behaviour under which the add-in registers.</summary>
+    /// <summary>Name, description and load behaviour under which the add-in registers (Excel's registration, not run here).</summary>
     [AttributeUsage(AttributeTargets.Class)]
     public class COMAddinAttribute : Attribute
     {
         public COMAddinAttribute(string name, string description, int loadBehavior)
         {
-            Name = name;
-            Description = description;
-            LoadBehavior = loadBehavior;
         }
-
-        public string Name { get; private set; }
-        public string Description { get; private set; }
-        public int LoadBehavior { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class RegistryLocationAttribute : Attribute
     {
-        public RegistryLocationAttribute(RegistrySaveLocation value) { Value = value; }
-        public RegistrySaveLocation Value { get; private set; }
+        public RegistryLocationAttribute(RegistrySaveLocation value) { }
     }
 
     /// <summary>Marks the add-in method (ErrorMethodKind, Exception) that receives its errors.</summary>

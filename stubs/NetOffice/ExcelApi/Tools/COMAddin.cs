@@ -7,7 +7,7 @@
 //   addin.Connect(app);      // Excel's order: OnConnection(ext_cm_AfterStartup), GetCustomUI("Microsoft.Excel.Workbook")
 //                            // and the ribbon's onLoad callback with a new IRibbonUI, CTPFactoryAvailable, OnStartupComplete
 //   addin.RibbonXml          // the ribbon XML GetCustomUI returned (null if it failed)
-//   addin.Ribbon             // the IRibbonUI given to onLoad: read InvalidateCount/InvalidatedControls/ActiveTab, or handle Changed
+//   addin.Ribbon             // the IRibbonUI given to onLoad: read InvalidateCount/ActiveTab, or handle Changed
 //   addin.InvokeCallback("OnAction", new IRibbonControl(id, tag))   // a ribbon click: calls the callback named in onAction
 //   addin.TaskPaneFactory.Panes      // the custom task panes: show the Visible ones (ContentControl, DockPosition, Width, Title);
 //                                    // TaskPaneFactory.PanesChanged tells when one is created, shown, hidden or deleted
