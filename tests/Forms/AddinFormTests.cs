@@ -21,7 +21,7 @@ using Excel = NetOffice.ExcelApi;
 
 namespace Tests.Forms
 {
-    /// <summary>Issue 8: the forms that read and write the active workbook, on the add-in connected to the Excel stand-in.</summary>
+    /// <summary>The forms that read and write the active workbook, on the add-in connected to the Excel stand-in.</summary>
     public class AddinFormTests : IClassFixture<JobHost>, IDisposable
     {
         private readonly JobHost host;

@@ -45,7 +45,7 @@ namespace Tests.Forms
         }
     }
 
-    /// <summary>Issue 8: what the forms hand back for a choice made in them, and the fields they refuse.</summary>
+    /// <summary>What the forms hand back for a choice made in them, and the fields they refuse.</summary>
     public class FormTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests.Infrastructure
 {
     /// <summary>
-    /// Issue 7: the add-in's settings file under the user's application data (Mono: $XDG_CONFIG_HOME, set to a
+    /// The add-in's settings file under the user's application data (Mono: $XDG_CONFIG_HOME, set to a
     /// temporary folder here and put back after) and the DefaultServerUrl.txt beside the add-in.
     /// </summary>
     public class AddinSettingsTests : IDisposable

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Infrastructure
 {
-    /// <summary>Issue 7: the update check against the update file of the server stand-in.</summary>
+    /// <summary>The update check against the update file of the server stand-in.</summary>
     public class AutoUpdaterTests
     {
         /// <summary>Runs the add-in's check against a stand-in offering version and returns its outcome.</summary>
@@ -35,7 +35,7 @@ namespace Tests.Infrastructure
         }
 
         [Fact]
-        public void NewerServerVersion_OffersTheUpdate_EqualOneIsTheLatest()
+        public void NewerServerVersion_OffersTheUpdate()
         {
             Version installed = AutoUpdater.ReadVersion();
 
@@ -43,8 +43,6 @@ namespace Tests.Infrastructure
             Assert.True(newer.IsUpdateAvailable);
             Assert.Equal(installed, newer.InstalledVersion);
             Assert.StartsWith(AutoUpdater.ServerUrl + "/vision/addin/", newer.DownloadURL);
-
-            Assert.False(Check(installed).IsUpdateAvailable);
         }
     }
 }

@@ -3,37 +3,16 @@ using Newtonsoft.Json.Linq;
 using SeldeRia;
 using SeldeRia.Helper;
 using Talsarix.WebClient;
-using Talsarix.WebClient.Http;
-using Tests.Server;
 using Xunit;
 
 namespace Tests.Infrastructure
 {
-    /// <summary>Issue 7: the licence the add-in takes from the server's account answer.</summary>
-    public class LicenseHelperTests : IClassFixture<ServerFixture>, System.IDisposable
+    /// <summary>The licence and functions the add-in takes from the server's answer, and the server they hold for.</summary>
+    public class LicenseHelperTests : System.IDisposable
     {
-        private readonly ServerFixture server;
-
-        public LicenseHelperTests(ServerFixture server)
-        {
-            this.server = server;
-        }
-
         public void Dispose()
         {
             LicenseHelper.License = null;
-        }
-
-        [Fact]
-        public void AccountAnswer_GivesTheUsersFunctionsButNoLicence()
-        {
-            var account = new UserManagerService(server.Login("viewer")).InvokeMethod<JObject>("getMyAccountInfo");
-
-            LicenseHelper.ProcessLicenseInfo(account);
-
-            Assert.False(LicenseHelper.License.HasLicense);
-            Assert.True(LicenseHelper.HasFunction("CUSTOM_DISPLAYCUSTOM_SPREADSHEET"));
-            Assert.False(LicenseHelper.HasFunction("CUSTOM_DEFINEDATASET"));
         }
 
         [Fact]

@@ -11,7 +11,7 @@ using Excel = NetOffice.ExcelApi;
 
 namespace Tests.Jobs
 {
-    /// <summary>Issue 14: Excel analysis tables: refresh, clear, insert a column, sheet settings, augmented → self query, SheetChange.</summary>
+    /// <summary>Excel analysis tables: refresh, clear, insert a column, sheet settings, augmented → self query, SheetChange.</summary>
     public class AnalysisTests : IClassFixture<JobHost>, IDisposable
     {
         private readonly JobHost host;

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    /// <summary>Issue 15: binding cells to datasets and the cell's settings.</summary>
+    /// <summary>Binding cells to datasets and the cell's settings.</summary>
     public class BindingTests : IClassFixture<JobHost>, IDisposable
     {
         private readonly JobHost host;

@@ -16,7 +16,7 @@ using Excel = NetOffice.ExcelApi;
 
 namespace Tests.Jobs
 {
-    /// <summary>Issue 18: charts, dashboard controls and the pictures they leave on the sheet.</summary>
+    /// <summary>Charts, dashboard controls and the pictures they leave on the sheet.</summary>
     public class DashboardTests : IClassFixture<JobHost>, IDisposable
     {
         private readonly JobHost host;

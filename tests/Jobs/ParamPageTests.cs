@@ -15,7 +15,7 @@ using Excel = NetOffice.ExcelApi;
 
 namespace Tests.Jobs
 {
-    /// <summary>Issue 17: parameter defaults, layout and broadcast; page settings, regions and hidden regions.</summary>
+    /// <summary>Parameter defaults, layout and broadcast; page settings, regions and hidden regions.</summary>
     public class ParamPageTests : IClassFixture<JobHost>, IDisposable
     {
         private readonly JobHost host;

@@ -18,7 +18,7 @@ using Excel = NetOffice.ExcelApi;
 
 namespace Tests.Jobs
 {
-    /// <summary>Issue 12: new, open, save, save as, template, definition XML, preview, parameter reference.</summary>
+    /// <summary>New, open, save, save as, template, definition XML, preview, parameter reference.</summary>
     public class ReportFileTests : IClassFixture<JobHost>, IDisposable
     {
         private readonly JobHost host;

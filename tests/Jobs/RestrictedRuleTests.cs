@@ -11,7 +11,7 @@ using Rule = SeldeRia.RestrictedRule.RestrictedRule;
 
 namespace Tests.Jobs
 {
-    /// <summary>Issue 19, first half: restricted rules, the list form and the rule pane.</summary>
+    /// <summary>Restricted rules, the list form and the rule pane.</summary>
     public class RestrictedRuleTests : IClassFixture<JobHost>, IDisposable
     {
         private readonly JobHost host;

@@ -15,7 +15,7 @@ using Excel = NetOffice.ExcelApi;
 
 namespace Tests.Jobs
 {
-    /// <summary>Issue 13: run a report in Excel, page it, reset it, write results back.</summary>
+    /// <summary>Run a report in Excel, page it, reset it, write results back.</summary>
     public class RunTests : IClassFixture<JobHost>, IDisposable
     {
         private readonly JobHost host;

@@ -14,7 +14,7 @@ using Helper = SeldeRia.Helper.SelfQueryHelper;
 
 namespace Tests.Jobs
 {
-    /// <summary>Issue 19, second half: the self-query resource panel of a licensed session.</summary>
+    /// <summary>The self-query resource panel of a licensed session.</summary>
     public class SelfQueryTests : IClassFixture<JobHost>, IDisposable
     {
         private readonly JobHost host;

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Tests.Jobs
 {
-    /// <summary>Issue 11: log in and out, settings, help and about, updates, the server's pages, the local cache.</summary>
+    /// <summary>Log in and out, settings, help and about, updates, the server's pages, the local cache.</summary>
     public class SessionTests : IClassFixture<JobHost>, IDisposable
     {
         private readonly JobHost host;

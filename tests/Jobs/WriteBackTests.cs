@@ -15,7 +15,7 @@ using Excel = NetOffice.ExcelApi;
 
 namespace Tests.Jobs
 {
-    /// <summary>Issue 16: write-back (fill-in) rules and value passing between cells and charts.</summary>
+    /// <summary>Write-back (fill-in) rules and value passing between cells and charts.</summary>
     public class WriteBackTests : IClassFixture<JobHost>, IDisposable
     {
         private readonly JobHost host;

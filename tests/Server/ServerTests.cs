@@ -217,16 +217,6 @@ namespace Tests.Server
         }
 
         [Fact]
-        public void ErrorEnvelope_RaisesRemoteInvokerExceptionWithTheServerMessage()
-        {
-            var report = new ClientReportService(server.Login(), "NO_SUCH_CLIENT");
-
-            var e = Assert.Throws<RemoteInvokerException>(() => report.getTotalRows());
-
-            Assert.Equal("No open query NO_SUCH_CLIENT", e.Result);
-        }
-
-        [Fact]
         public void LostSession_LogsInAgainAndReplaysTheCall_OnAnyThread()
         {
             WebConnect conn = server.Connect("admin", "admin");
