@@ -182,6 +182,20 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void RefreshTable_AfterInsertedColumns_LeavesThemBlankAndTheBoundColumnsInPlace()
+        {
+            var sheet = Table("region", "product", "amount");
+            sheet.Range("A2").Select();
+            host.Click("refreshTable");
+            host.Click("insertLeftColumn");
+            sheet.Range("C2").Select();
+            host.Click("insertRightColumn");
+            Assert.Empty(JobHost.Answer(() => host.Click("refreshTable")));
+            Assert.Equal("$A$1:$E$11", sheet.ListObjects[1].Range.Address);
+            Assert.Equal(new object[] { null, "North", "Tea", null, 120.5 }, Enumerable.Range(1, 5).Select(c => sheet.Cells[2, c].Value).ToArray());
+        }
+
+        [Fact]
         public void SheetSetting_StoresRowsPerPageInThePageConfig()
         {
             Table("region");

@@ -190,7 +190,7 @@ namespace NetOffice.ExcelApi
 
         public ListColumn this[object Index] => Index is int i ? new ListColumn(table, i) : this.First(c => c.Name == Convert.ToString(Index));
 
-        /// <summary>Inserts a column at the 1-based Position (at the end when null): the table's cells from there move right.</summary>
+        /// <summary>Inserts a column at the 1-based Position (at the end when null): the table's cells from there move right, names on them too.</summary>
         public ListColumn Add(object Position = null)
         {
             int pos = Position == null ? Count + 1 : Convert.ToInt32(Position);
@@ -207,6 +207,8 @@ namespace NetOffice.ExcelApi
                     store.Cells.Remove(k);
                 }
             }
+            foreach (var n in ((Worksheet)table.Parent).workbook.Names.list)
+                n.Shift((Worksheet)table.Parent, false, at, 1, table.r1, table.r2);
             table.c2++;
             table.FillHeaders();
             table.AutoFilter.Columns(Count);

@@ -107,14 +107,20 @@ namespace NetOffice.ExcelApi
             return mine.Count == theirs.Count && mine.Zip(theirs, (a, b) => a[0] == b.Row && a[1] == b.Column && a[2] == b.Row2 && a[3] == b.Col2).All(x => x);
         }
 
-        /// <summary>Follows rows/columns inserted (delta &gt; 0) or deleted (delta &lt; 0) at `at` on sheet `sh`.</summary>
-        internal void Shift(Worksheet sh, bool rows, int at, int delta)
+        /// <summary>Follows rows/columns inserted (delta &gt; 0) or deleted (delta &lt; 0) at `at` on sheet `sh`; cells moved
+        /// only within columns (rows) lo..hi move the areas that lie in that band.</summary>
+        internal void Shift(Worksheet sh, bool rows, int at, int delta, int lo = 1, int hi = int.MaxValue)
         {
             if (sheet != sh)
                 return;
             var moved = new List<int[]>();
             foreach (var a in areas)
             {
+                if ((rows ? a[1] : a[0]) < lo || (rows ? a[3] : a[2]) > hi)
+                {
+                    moved.Add(a);
+                    continue;
+                }
                 var s = CellStore.ShiftSpan(rows ? a[0] : a[1], rows ? a[2] : a[3], at, delta);
                 if (s != null)
                     moved.Add(rows ? new[] { s[0], a[1], s[1], a[3] } : new[] { a[0], s[0], a[2], s[1] });
