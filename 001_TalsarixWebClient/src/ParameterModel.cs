@@ -131,9 +131,12 @@ namespace Talsarix.WebClient
         UNKNOWN = 10,
         UNKNOW = 11,
         // Names the add-in uses, numbered on from the last one above.
-        BIGDECIMAL, BIGINT, BOOLEAN, BigDecimal_type, BigInteger_type, DATE_TIME,
-        Date, DateTime, Int, Number, String, Undefined,
-        date_type, datetime_type, decimal_type, double_type, integer_type, string_type
+        BIGDECIMAL, BIGINT, BOOLEAN,
+        Date, DateTime, Int, Number, String, Undefined, decimal_type,
+        // The add-in reads one field type answer by these names as well as by those above
+        // (FieldHelper.IsNum/IsDate beside ExtensionControl and CellHelper): each is the same type.
+        BigDecimal_type = BIGDECIMAL, BigInteger_type = BIGINT, DATE_TIME = DATETIME, date_type = DATE, datetime_type = DATETIME,
+        double_type = DOUBLE, integer_type = INTEGER, string_type = STRING
     }
 
     /// <summary>

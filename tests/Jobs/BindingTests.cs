@@ -84,6 +84,14 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void Pane_DropsANumericFieldAsASum_AndATextFieldAsACount()
+        {
+            Drop("K2", "amount");
+            Drop("L2", "region");
+            Assert.Equal(new[] { AggregationType.SUM, AggregationType.COUNT }, new[] { Field("K2").DataConfig.AggType, Field("L2").DataConfig.AggType });
+        }
+
+        [Fact]
         public void Pane_OpenOnAQuery_ShowsItInTheBrowser()
         {
             JobHost.Answer(() => Pane.Locate("CQ_SALES"));
