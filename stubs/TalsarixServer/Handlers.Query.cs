@@ -263,7 +263,7 @@ namespace TalsarixServer
 
         IEnumerable<JObject> QueryFields(Query q)
         {
-            return q.Columns.Select(name => Store.Field(q.Dataset, name)).Select(f => new JObject { ["id"] = Store.FieldPrefix + q.Dataset["id"] + "." + f["name"],
+            return q.Columns.Select(name => Store.Field(q.Dataset, name)).Select(f => new JObject { ["id"] = Store.FieldIdPrefix(q.Dataset) + q.Dataset["id"] + "." + f["name"],
                 ["name"] = f["name"], ["alias"] = f["alias"], ["desc"] = "", ["dataType"] = f["dataType"] });
         }
 

@@ -47,16 +47,15 @@ namespace TalsarixServer
 
         // ---- catalog ----
 
-        /// <summary>A stored node, or the field node of a dataset ("BizViewOutField.ds.field").</summary>
+        /// <summary>A stored node, or the field node of a dataset ("BizViewOutField.ds.field", an augmented dataset's "INDEX_VIEW.ds.field").</summary>
         public JObject Node(string id)
         {
             if (id == null) return null;
             JObject n = nodes.FirstOrDefault(x => (string)x["id"] == id);
-            if (n == null && id.StartsWith(FieldPrefix))
+            int first = id.IndexOf('.'), last = id.LastIndexOf('.');
+            if (n == null && first > 0 && last > first + 1)
             {
-                string rest = id.Substring(FieldPrefix.Length);
-                int dot = rest.LastIndexOf('.');
-                JObject ds = dot > 0 ? Node(rest.Substring(0, dot)) : null;
+                JObject ds = Node(id.Substring(first + 1, last - first - 1));
                 n = ds == null ? null : FieldNodes(ds).FirstOrDefault(f => (string)f["id"] == id);
             }
             return n;

@@ -19,7 +19,7 @@ namespace Tests.Jobs
         public AnalysisTests(JobHost host)
         {
             this.host = host;
-            host.LogIn(new[] { "CUSTOM_DISPLAYCUSTOM_SPREADSHEET" }, "SpreadSheet", "ExcelAnalysis");
+            host.LogIn(new[] { "CUSTOM_DISPLAYCUSTOM_SPREADSHEET" }, "SpreadSheet", "ExcelAnalysis", "VisualQuery", "AugmentedDataset");
         }
 
         public void Dispose()
@@ -248,6 +248,20 @@ namespace Tests.Jobs
             outside.NumberFormat = "@";
             outside.Value = "=B2";
             Assert.False((bool)outside.HasFormula);
+        }
+
+        [Fact]
+        public void Pane_DropsAugmentedFieldsAsAnAnalysisTable_ThatConvertsToASelfQuery()
+        {
+            var sheet = (Excel.Worksheet)host.App.Workbooks.Add().Sheets[1];
+            host.Drop(sheet.Range("B2"), "INDEX_VIEW.IV_SALES.region", "INDEX_VIEW.IV_SALES.amount");
+            var menu = (ContextMenuStrip)typeof(ExcelAddin).Assembly.GetType("SeldeRia.Helper.WindowHelper").GetField("_insertDirPopmenu").GetValue(null);
+            Assert.Empty(JobHost.Answer(() => ((ToolStripMenuItem)menu.Items["L2R"]).PerformClick()));
+            Assert.Equal("$B$2:$C$3", sheet.ListObjects[1].Range.Address);
+            Assert.Equal(2, JobHost.Answer(() => host.Click("convertAugmentedToSelfQuery"), null, 2, DialogResult.Yes).Count);
+            var query = Assert.Single(host.Addin.GetWorkbookBindData(host.App.ActiveWorkbook).SelfQuerys.Values);
+            Assert.Equal(new[] { "INDEX_VIEW.IV_SALES.amount", "INDEX_VIEW.IV_SALES.region" }, query.fields.Select(f => f.referenceFieldId).OrderBy(f => f));
+            Assert.Equal(query.id, JsonConvert.DeserializeObject<DatasetField>(sheet.Range("C3").ID).BizView.Id);
         }
 
         [Fact]

@@ -34,23 +34,11 @@ namespace Tests.Jobs
             LicenseHelper.License = null;
         }
 
-        private ResourcePanelControl Pane => host.Addin.TaskPaneFactory.Panes.Where(p => p.Visible).Select(p => p.ContentControl).OfType<ResourcePanelControl>().Last();
+        private ResourcePanelControl Pane => host.Pane;
 
         private static T Find<T>(Control c, string name) where T : Control => (T)c.Controls.Find(name, true).Single();
 
-        /// <summary>Locates the fields in the pane's tree and drops them at the cell: raises the tree's drop event as
-        /// DatasetResourceTree does once DoDragDrop (a mouse drag, not possible here) returns.</summary>
-        private List<string> Drop(string at, params string[] fields)
-        {
-            var tree = Find<MultiSelectResourceControl>(Pane, "multiSelectResourceControl1");
-            Sheet.Range(at).Select();
-            var texts = JobHost.Answer(() => Pane.Locate(fields.Select(f => "BizViewOutField.BV_SALES." + f).ToArray()));
-            var nodes = ((MWControlSuite.MWTreeView)tree.TreeView).SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>()
-                .Select(w => (AsyncTreeNode)w.Node).Where(n => n.NodeType == "BUSINESS_VIEW_FIELD").ToList();
-            var raise = (EventHandler<DragDropArgs>)typeof(DatasetResourceTree).GetField("dragAndDropEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tree.treeDataset);
-            texts.AddRange(JobHost.Answer(() => raise(tree.treeDataset, new DragDropArgs { nodes = nodes, addinStatus = host.Addin.WebConnect })));
-            return texts;
-        }
+        private List<string> Drop(string at, params string[] fields) => host.Drop(Sheet.Range(at), fields.Select(f => "BizViewOutField.BV_SALES." + f).ToArray());
 
         /// <summary>The pages handed to the browser, waiting a little longer than JobHost does (a save comes first).</summary>
         private static List<string> Browsed()

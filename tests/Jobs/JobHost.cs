@@ -77,6 +77,23 @@ namespace Tests.Jobs
             Addin.InvokeCallback("OnAction", new IRibbonControl("PelraVio2007." + name, null, App.ActiveWindow));
         }
 
+        /// <summary>The resource pane beside the sheet.</summary>
+        public SeldeRia.ResourcePanelControl Pane => Addin.TaskPaneFactory.Panes.Where(p => p.Visible).Select(p => p.ContentControl).OfType<SeldeRia.ResourcePanelControl>().Last();
+
+        /// <summary>Locates the fields (by id) in the pane's tree and drops them at the cell: raises the tree's drop event as
+        /// DatasetResourceTree does once DoDragDrop (a mouse drag, not possible here) returns. Returns the message boxes' texts.</summary>
+        public List<string> Drop(Excel.Range at, params string[] fieldIds)
+        {
+            var tree = (SeldeRia.MultiSelectResourceControl)Pane.Controls.Find("multiSelectResourceControl1", true).Single();
+            at.Select();
+            var texts = Answer(() => Pane.Locate(fieldIds));
+            var nodes = ((MWControlSuite.MWTreeView)tree.TreeView).SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>()
+                .Select(w => (WordAddInBase.Tree.AsyncTreeNode)w.Node).Where(n => n.NodeType == "BUSINESS_VIEW_FIELD").ToList();
+            var raise = (EventHandler<SeldeRia.DragDropArgs>)typeof(SeldeRia.DatasetResourceTree).GetField("dragAndDropEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tree.treeDataset);
+            texts.AddRange(Answer(() => raise(tree.treeDataset, new SeldeRia.DragDropArgs { nodes = nodes, addinStatus = Addin.WebConnect })));
+            return texts;
+        }
+
         /// <summary>The browsers' command lines since the last call, after waiting up to 5 s for count of them.</summary>
         public static List<string> Browsed(int count = 1)
         {
