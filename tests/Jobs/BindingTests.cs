@@ -190,16 +190,28 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void CellPaging_WritesThePickedPagingIntoTheSelectedBoundCells()
+        public void CellPaging_WritesThePickedBreakIntoTheSelectedBoundCells_ASavedReportReadsItBack()
         {
             Drop("H2", "qty");
-            DatasetField qty = Field("H2");
-            qty.Paging = (CellPaging)2;
-            Sheet.Range("H2").ID = JsonConvert.SerializeObject(qty);
+            Func<Form, CheckBox> afterRow = f => f.Controls.Find("flowLayoutPanel1", true).Single().Controls.OfType<CheckBox>().Single(b => b.Text == "AfterRow");
+            Assert.Empty(JobHost.Answer(() => host.Click("cellPaging"), f => { afterRow(f).Checked = true; f.BeginInvoke((Action)(() => Find<Button>(f, "buttonOK").PerformClick())); }));
+            Assert.Equal(CellPaging.AfterRow, Field("H2").Paging);
+
+            JobHost.Answer(() => host.Click("saveas"), f =>
+            {
+                ((WordAddInBase.DocEdit.SaveDocDialog)f).FileName = "paging";
+                f.BeginInvoke((Action)(() => Find<Button>(f, "buttonOK").PerformClick()));
+            });
+            string id = host.Addin.GetWorkbookBindData(host.App.ActiveWorkbook).ReportId;
+            Assert.Contains("<Other pageBreak=\"AfterRow\"", new Talsarix.WebClient.Http.SpreadSheetReportModuleService(host.Addin.WebConnect).getReportDefinedXml(id));
+            host.App.ActiveWorkbook.Close(false);
+            JobHost.Answer(() => host.Addin.OpenReport(host.Addin.WebConnect, id));
+            Assert.Equal(CellPaging.AfterRow, Field("H2").Paging);
             Sheet.Range("H2").Select();
-            Assert.Empty(JobHost.Answer(() => host.Click("cellPaging"), f => f.BeginInvoke((Action)(() => Find<Button>(f, "buttonOK").PerformClick()))));
-            Assert.Equal(CellPaging.None, Field("H2").Paging);
-            Assert.Equal("BizViewOutField.BV_SALES.qty", Field("H2").Field.Id);
+            bool shown = false;
+            JobHost.Answer(() => host.Click("cellPaging"), f => { shown = afterRow(f).Checked; f.BeginInvoke((Action)f.Close); });
+            Assert.True(shown);
+            host.App.ActiveWorkbook.Close(false);
         }
 
         [Fact]
