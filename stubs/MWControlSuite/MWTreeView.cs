@@ -71,6 +71,8 @@ namespace MWControlSuite
 		{
 			// Selected nodes stay marked without focus unless HighLightOnLostFocus is set false.
 			HideSelection = false;
+			// The resource pane gives it a transparent background (ResourcePanelControl.SetPanelSelectMode).
+			SetStyle(ControlStyles.SupportsTransparentBackColor, true);
 		}
 
 		/// <summary>

@@ -258,6 +258,14 @@ namespace Tests.Jobs
             var menu = (ContextMenuStrip)typeof(ExcelAddin).Assembly.GetType("SeldeRia.Helper.WindowHelper").GetField("_insertDirPopmenu").GetValue(null);
             Assert.Empty(JobHost.Answer(() => ((ToolStripMenuItem)menu.Items["L2R"]).PerformClick()));
             Assert.Equal("$B$2:$C$3", sheet.ListObjects[1].Range.Address);
+            string fieldId = JsonConvert.DeserializeObject<DatasetField>(sheet.Range("C3").ID).Field.Id;
+            sheet.Range("C3").Select();
+            SelfQueryHelper.GetShowSystemDataset(host.Addin.WebConnect, null);
+            var forms = new List<string>();
+            Assert.Empty(JobHost.Answer(() => host.Click("fieldLocation1"), f => { forms.Add(f.Text); f.BeginInvoke((Action)f.Close); }));
+            Assert.Empty(forms);
+            var tree = (MWControlSuite.MWTreeView)Find<MultiSelectResourceControl>(host.Pane, "multiSelectResourceControl1").TreeView;
+            Assert.Contains(fieldId, tree.SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>().Select(w => ((WordAddInBase.Tree.AsyncTreeNode)w.Node).NodeId));
             Assert.Equal(2, JobHost.Answer(() => host.Click("convertAugmentedToSelfQuery"), null, 2, DialogResult.Yes).Count);
             var query = Assert.Single(host.Addin.GetWorkbookBindData(host.App.ActiveWorkbook).SelfQuerys.Values);
             Assert.Equal(new[] { "INDEX_VIEW.IV_SALES.amount", "INDEX_VIEW.IV_SALES.region" }, query.fields.Select(f => f.referenceFieldId).OrderBy(f => f));
