@@ -19,7 +19,7 @@ namespace Tests.Jobs
         public AnalysisTests(JobHost host)
         {
             this.host = host;
-            host.LogIn(new[] { "CUSTOM_DISPLAYCUSTOM_SPREADSHEET" }, "SpreadSheet", "ExcelAnalysis");
+            host.LogIn(new[] { "CUSTOM_DISPLAYCUSTOM_SPREADSHEET" }, "SpreadSheet", "ExcelAnalysis", "VisualQuery", "AugmentedDataset");
         }
 
         public void Dispose()
@@ -182,6 +182,20 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void RefreshTable_AfterInsertedColumns_LeavesThemBlankAndTheBoundColumnsInPlace()
+        {
+            var sheet = Table("region", "product", "amount");
+            sheet.Range("A2").Select();
+            host.Click("refreshTable");
+            host.Click("insertLeftColumn");
+            sheet.Range("C2").Select();
+            host.Click("insertRightColumn");
+            Assert.Empty(JobHost.Answer(() => host.Click("refreshTable")));
+            Assert.Equal("$A$1:$E$11", sheet.ListObjects[1].Range.Address);
+            Assert.Equal(new object[] { null, "North", "Tea", null, 120.5 }, Enumerable.Range(1, 5).Select(c => sheet.Cells[2, c].Value).ToArray());
+        }
+
+        [Fact]
         public void SheetSetting_StoresRowsPerPageInThePageConfig()
         {
             Table("region");
@@ -234,6 +248,28 @@ namespace Tests.Jobs
             outside.NumberFormat = "@";
             outside.Value = "=B2";
             Assert.False((bool)outside.HasFormula);
+        }
+
+        [Fact]
+        public void Pane_DropsAugmentedFieldsAsAnAnalysisTable_ThatConvertsToASelfQuery()
+        {
+            var sheet = (Excel.Worksheet)host.App.Workbooks.Add().Sheets[1];
+            host.Drop(sheet.Range("B2"), "INDEX_VIEW.IV_SALES.region", "INDEX_VIEW.IV_SALES.amount");
+            var menu = (ContextMenuStrip)typeof(ExcelAddin).Assembly.GetType("SeldeRia.Helper.WindowHelper").GetField("_insertDirPopmenu").GetValue(null);
+            Assert.Empty(JobHost.Answer(() => ((ToolStripMenuItem)menu.Items["L2R"]).PerformClick()));
+            Assert.Equal("$B$2:$C$3", sheet.ListObjects[1].Range.Address);
+            string fieldId = JsonConvert.DeserializeObject<DatasetField>(sheet.Range("C3").ID).Field.Id;
+            sheet.Range("C3").Select();
+            SelfQueryHelper.GetShowSystemDataset(host.Addin.WebConnect, null);
+            var forms = new List<string>();
+            Assert.Empty(JobHost.Answer(() => host.Click("fieldLocation1"), f => { forms.Add(f.Text); f.BeginInvoke((Action)f.Close); }));
+            Assert.Empty(forms);
+            var tree = (MWControlSuite.MWTreeView)Find<MultiSelectResourceControl>(host.Pane, "multiSelectResourceControl1").TreeView;
+            Assert.Contains(fieldId, tree.SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>().Select(w => ((WordAddInBase.Tree.AsyncTreeNode)w.Node).NodeId));
+            Assert.Equal(2, JobHost.Answer(() => host.Click("convertAugmentedToSelfQuery"), null, 2, DialogResult.Yes).Count);
+            var query = Assert.Single(host.Addin.GetWorkbookBindData(host.App.ActiveWorkbook).SelfQuerys.Values);
+            Assert.Equal(new[] { "INDEX_VIEW.IV_SALES.amount", "INDEX_VIEW.IV_SALES.region" }, query.fields.Select(f => f.referenceFieldId).OrderBy(f => f));
+            Assert.Equal(query.id, JsonConvert.DeserializeObject<DatasetField>(sheet.Range("C3").ID).BizView.Id);
         }
 
         [Fact]

@@ -34,23 +34,11 @@ namespace Tests.Jobs
             LicenseHelper.License = null;
         }
 
-        private ResourcePanelControl Pane => host.Addin.TaskPaneFactory.Panes.Where(p => p.Visible).Select(p => p.ContentControl).OfType<ResourcePanelControl>().Last();
+        private ResourcePanelControl Pane => host.Pane;
 
         private static T Find<T>(Control c, string name) where T : Control => (T)c.Controls.Find(name, true).Single();
 
-        /// <summary>Locates the fields in the pane's tree and drops them at the cell: raises the tree's drop event as
-        /// DatasetResourceTree does once DoDragDrop (a mouse drag, not possible here) returns.</summary>
-        private List<string> Drop(string at, params string[] fields)
-        {
-            var tree = Find<MultiSelectResourceControl>(Pane, "multiSelectResourceControl1");
-            Sheet.Range(at).Select();
-            var texts = JobHost.Answer(() => Pane.Locate(fields.Select(f => "BizViewOutField.BV_SALES." + f).ToArray()));
-            var nodes = ((MWControlSuite.MWTreeView)tree.TreeView).SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>()
-                .Select(w => (AsyncTreeNode)w.Node).Where(n => n.NodeType == "BUSINESS_VIEW_FIELD").ToList();
-            var raise = (EventHandler<DragDropArgs>)typeof(DatasetResourceTree).GetField("dragAndDropEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tree.treeDataset);
-            texts.AddRange(JobHost.Answer(() => raise(tree.treeDataset, new DragDropArgs { nodes = nodes, addinStatus = host.Addin.WebConnect })));
-            return texts;
-        }
+        private List<string> Drop(string at, params string[] fields) => host.Drop(Sheet.Range(at), fields.Select(f => "BizViewOutField.BV_SALES." + f).ToArray());
 
         /// <summary>The pages handed to the browser, waiting a little longer than JobHost does (a save comes first).</summary>
         private static List<string> Browsed()
@@ -81,6 +69,14 @@ namespace Tests.Jobs
             Assert.Empty(JobHost.Answer(() => host.Click("fieldLocation1")));
             var tree = (MWControlSuite.MWTreeView)Find<MultiSelectResourceControl>(Pane, "multiSelectResourceControl1").TreeView;
             Assert.Equal(new[] { "BizViewOutField.BV_SALES.region" }, tree.SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>().Select(w => ((AsyncTreeNode)w.Node).NodeId));
+        }
+
+        [Fact]
+        public void Pane_DropsANumericFieldAsASum_AndATextFieldAsACount()
+        {
+            Drop("K2", "amount");
+            Drop("L2", "region");
+            Assert.Equal(new[] { AggregationType.SUM, AggregationType.COUNT }, new[] { Field("K2").DataConfig.AggType, Field("L2").DataConfig.AggType });
         }
 
         [Fact]
@@ -194,16 +190,28 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void CellPaging_WritesThePickedPagingIntoTheSelectedBoundCells()
+        public void CellPaging_WritesThePickedBreakIntoTheSelectedBoundCells_ASavedReportReadsItBack()
         {
             Drop("H2", "qty");
-            DatasetField qty = Field("H2");
-            qty.Paging = (CellPaging)2;
-            Sheet.Range("H2").ID = JsonConvert.SerializeObject(qty);
+            Func<Form, CheckBox> afterRow = f => f.Controls.Find("flowLayoutPanel1", true).Single().Controls.OfType<CheckBox>().Single(b => b.Text == "AfterRow");
+            Assert.Empty(JobHost.Answer(() => host.Click("cellPaging"), f => { afterRow(f).Checked = true; f.BeginInvoke((Action)(() => Find<Button>(f, "buttonOK").PerformClick())); }));
+            Assert.Equal(CellPaging.AfterRow, Field("H2").Paging);
+
+            JobHost.Answer(() => host.Click("saveas"), f =>
+            {
+                ((WordAddInBase.DocEdit.SaveDocDialog)f).FileName = "paging";
+                f.BeginInvoke((Action)(() => Find<Button>(f, "buttonOK").PerformClick()));
+            });
+            string id = host.Addin.GetWorkbookBindData(host.App.ActiveWorkbook).ReportId;
+            Assert.Contains("<Other pageBreak=\"AfterRow\"", new Talsarix.WebClient.Http.SpreadSheetReportModuleService(host.Addin.WebConnect).getReportDefinedXml(id));
+            host.App.ActiveWorkbook.Close(false);
+            JobHost.Answer(() => host.Addin.OpenReport(host.Addin.WebConnect, id));
+            Assert.Equal(CellPaging.AfterRow, Field("H2").Paging);
             Sheet.Range("H2").Select();
-            Assert.Empty(JobHost.Answer(() => host.Click("cellPaging"), f => f.BeginInvoke((Action)(() => Find<Button>(f, "buttonOK").PerformClick()))));
-            Assert.Equal(CellPaging.None, Field("H2").Paging);
-            Assert.Equal("BizViewOutField.BV_SALES.qty", Field("H2").Field.Id);
+            bool shown = false;
+            JobHost.Answer(() => host.Click("cellPaging"), f => { shown = afterRow(f).Checked; f.BeginInvoke((Action)f.Close); });
+            Assert.True(shown);
+            host.App.ActiveWorkbook.Close(false);
         }
 
         [Fact]
