@@ -2,7 +2,10 @@
 // cells of a saved workbook (the Excel stand-in's XML file) with the rows of their datasets, as
 // the report definition the add-in uploads describes them (Sheet n / Cells / C r c, V f = field
 // id, G t = Group/List/Summary with st = aggregation, E d = r|b extension, o = overwrite;
-// Settings/PageSetting reportType and rowsPerPage).
+// Settings/PageSetting reportType and rowsPerPage). A cell bound to a self query (SelfQuerys/
+// SelfQuery, the query as JSON) reads its view dataset's field; the query's own filters and
+// parameter definitions, made in the server's query page that the stand-in does not serve, are
+// not applied.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -55,7 +58,7 @@ namespace TalsarixServer
                     if (cell == null) sheet.Add(cell = new XElement("Cell", new XAttribute("r", r), new XAttribute("c", col)));
                     bound.Add(new Bound
                     {
-                        Cell = cell, Field = FieldOf(store, fieldId),
+                        Cell = cell, Field = FieldOf(store, report, fieldId),
                         Type = (string)v.Element("G")?.Attribute("t") ?? "G", Agg = (string)v.Element("G")?.Attribute("st") ?? "SUM",
                         Dir = (string)c.Element("E")?.Attribute("d") ?? "n", Overwrite = (string)c.Element("E")?.Attribute("o") == "true",
                     });
@@ -108,9 +111,12 @@ namespace TalsarixServer
             }
         }
 
-        static JField FieldOf(Store store, string fieldId)
+        /// <summary>A dataset's field; a field of one of the definition's self queries is the view dataset's field it refers to.</summary>
+        static JField FieldOf(Store store, XElement report, string fieldId)
         {
-            Newtonsoft.Json.Linq.JObject node = store.Node(fieldId), ds = node == null ? null : store.Dataset(store.Node((string)node["pid"]));
+            string reference = report.Elements("SelfQuerys").Elements("SelfQuery").SelectMany(q => Newtonsoft.Json.Linq.JObject.Parse(q.Value)["fields"] ?? new Newtonsoft.Json.Linq.JArray())
+                .Where(f => (string)f["id"] == fieldId).Select(f => (string)f["referenceFieldId"]).FirstOrDefault();
+            Newtonsoft.Json.Linq.JObject node = store.Node(reference ?? fieldId), ds = node == null ? null : store.Dataset(store.Node((string)node["pid"]));
             if (ds == null) throw new RmiException("No dataset field " + fieldId);
             return new JField { Name = (string)node["name"], DataType = (string)node["dataType"], Dataset = ds };
         }

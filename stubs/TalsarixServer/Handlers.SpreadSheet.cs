@@ -1,6 +1,8 @@
 // Stands in for the report server's SpreadSheetReportModuleService and its write-back import
 // servlet (/vision/ssreportImportServlet): spreadsheet reports and templates saved by the add-in
 // (kept in the working folder), opening and running them, dataset rows as CSV and write-back.
+// Rows of a self query handed in are its view dataset's; the query's own filters and parameter
+// definitions, made in the server's query page that the stand-in does not serve, are not applied.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -80,7 +82,9 @@ namespace TalsarixServer
             });
             Add(S, "getCSVData", c =>
             {
-                JObject ds = Store.Dataset(Store.Node(c.Str(0)));
+                // A self query handed in reads its view dataset, each of its fields that dataset's referenced field.
+                JObject query = c.Arr(3).Cast<JObject>().FirstOrDefault(q => (string)q["id"] == c.Str(0));
+                JObject ds = Store.Dataset(Store.Node(query == null ? c.Str(0) : (string)query["viewId"]));
                 if (!Store.CanRead(c.User, ds)) throw new RmiException("Dataset " + c.Str(0) + " not found or not readable");
                 var values = new Dictionary<string, string>();
                 foreach (JObject v in c.Arr(2))
@@ -88,7 +92,8 @@ namespace TalsarixServer
                     JToken p = ds["params"].FirstOrDefault(x => new[] { x["id"], x["name"], x["alias"] }.Any(k => (string)k == (string)v["id"] || (string)k == (string)v["alias"]));
                     if (p != null) values[(string)p["id"]] = (string)v["value"];
                 }
-                var columns = c.Arr(1).Select(f => Store.Field(ds, (string)f["id"]) ?? Store.Field(ds, (string)f["name"]) ?? throw new RmiException("No field " + f["id"] + " in " + ds["alias"]))
+                Func<JToken, string> idOf = f => (string)query?["fields"].FirstOrDefault(x => (string)x["id"] == (string)f["id"])?["referenceFieldId"] ?? (string)f["id"];
+                var columns = c.Arr(1).Select(f => Store.Field(ds, idOf(f)) ?? Store.Field(ds, (string)f["name"]) ?? throw new RmiException("No field " + f["id"] + " in " + ds["alias"]))
                     .Select(f => (string)f["name"]).ToList();
                 var rows = Store.Rows(ds, values);
                 int max = c.Int(5, -1);

@@ -193,7 +193,7 @@ namespace TalsarixServer
 
         public JObject Field(JObject ds, string name)
         {
-            if (name != null && name.StartsWith(FieldPrefix)) name = name.Substring(name.LastIndexOf('.') + 1);
+            if (name != null && name.StartsWith(FieldIdPrefix(ds))) name = name.Substring(name.LastIndexOf('.') + 1);
             return ds["fields"].Cast<JObject>().FirstOrDefault(f => (string)f["name"] == name);
         }
 

@@ -270,6 +270,10 @@ namespace Tests.Jobs
             var query = Assert.Single(host.Addin.GetWorkbookBindData(host.App.ActiveWorkbook).SelfQuerys.Values);
             Assert.Equal(new[] { "INDEX_VIEW.IV_SALES.amount", "INDEX_VIEW.IV_SALES.region" }, query.fields.Select(f => f.referenceFieldId).OrderBy(f => f));
             Assert.Equal(query.id, JsonConvert.DeserializeObject<DatasetField>(sheet.Range("C3").ID).BizView.Id);
+
+            Assert.Empty(JobHost.Answer(() => host.Click("refreshTable")));
+            Assert.Equal("$B$2:$C$12", sheet.ListObjects[1].Range.Address);
+            Assert.Equal(new object[] { "North", 120.5, "East", 75.0 }, new[] { sheet.Range("B3").Value, sheet.Range("C3").Value, sheet.Range("B12").Value, sheet.Range("C12").Value });
         }
 
         [Fact]

@@ -120,6 +120,28 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void ExecExcel_FillsCellsBoundToASelfQuery_WithTheRowsOfItsDataset()
+        {
+            Excel.Workbook design = Design(ReportType.GROUP, "region", DataConfigType.Group, "amount", DataConfigType.Aggregation);
+            var sheet = (Excel.Worksheet)design.Sheets[1];
+            for (int column = 1; column <= 2; column++)
+            {
+                var cell = (Excel.Range)sheet.Cells[2, column];
+                var field = JsonConvert.DeserializeObject<DatasetField>(cell.ID);
+                field.Field.Id = "INDEX_VIEW.IV_SALES." + field.Field.Name;
+                field.BizView = new ResObject { Id = "IV_SALES", Name = "sales_index", Alias = "Sales index" };
+                field.Row = 2;
+                field.Column = column;
+                cell.ID = JsonConvert.SerializeObject(field);
+            }
+            Assert.Equal(2, JobHost.Answer(() => host.Click("convertAugmentedToSelfQuery"), null, 2, DialogResult.Yes).Count);
+            Assert.StartsWith("BIZVIEWELEMENT.", JsonConvert.DeserializeObject<DatasetField>(sheet.Range("B2").ID).Field.Id);
+
+            Assert.Equal(new[] { SeldaRa.ExcelAddin_XlsbFileNotExist }, Click("execExcel", "run5"));
+            Assert.Equal(new[] { "North", "401", "South", "445", "East", "135" }, Cells(host.App.ActiveWorkbook, "A2", "B4"));
+        }
+
+        [Fact]
         public void ListResult_PagesByItsRowsPerPage_EachPageReplacingTheLast()
         {
             Design(ReportType.LIST, "region", DataConfigType.List, "product", DataConfigType.List, "amount", DataConfigType.List);
