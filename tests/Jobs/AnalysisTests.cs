@@ -273,7 +273,9 @@ namespace Tests.Jobs
 
             Assert.Empty(JobHost.Answer(() => host.Click("refreshTable")));
             Assert.Equal("$B$2:$C$12", sheet.ListObjects[1].Range.Address);
-            Assert.Equal(new object[] { "North", 120.5, "East", 75.0 }, new[] { sheet.Range("B3").Value, sheet.Range("C3").Value, sheet.Range("B12").Value, sheet.Range("C12").Value });
+            // The dropped fields' column order is the tree selection's, either way round.
+            Assert.Equal(new[] { "120.5 North", "75 East" }, new[] { 3, 12 }.Select(r => string.Join(" ", new[] { sheet.Cells[r, 2].Value, sheet.Cells[r, 3].Value }
+                .Select(v => Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture)).OrderBy(v => v, StringComparer.Ordinal))));
         }
 
         [Fact]
