@@ -114,9 +114,7 @@ namespace TalsarixServer
         /// <summary>A dataset's field; a field of one of the definition's self queries is the view dataset's field it refers to.</summary>
         static JField FieldOf(Store store, XElement report, string fieldId)
         {
-            string reference = report.Elements("SelfQuerys").Elements("SelfQuery").SelectMany(q => Newtonsoft.Json.Linq.JObject.Parse(q.Value)["fields"] ?? new Newtonsoft.Json.Linq.JArray())
-                .Where(f => (string)f["id"] == fieldId).Select(f => (string)f["referenceFieldId"]).FirstOrDefault();
-            Newtonsoft.Json.Linq.JObject node = store.Node(reference ?? fieldId), ds = node == null ? null : store.Dataset(store.Node((string)node["pid"]));
+            Newtonsoft.Json.Linq.JObject node = store.Node(Store.Referenced(report.Elements("SelfQuerys").Elements("SelfQuery").Select(q => Newtonsoft.Json.Linq.JObject.Parse(q.Value)), fieldId)), ds = node == null ? null : store.Dataset(store.Node((string)node["pid"]));
             if (ds == null) throw new RmiException("No dataset field " + fieldId);
             return new JField { Name = (string)node["name"], DataType = (string)node["dataType"], Dataset = ds };
         }

@@ -92,8 +92,7 @@ namespace TalsarixServer
                     JToken p = ds["params"].FirstOrDefault(x => new[] { x["id"], x["name"], x["alias"] }.Any(k => (string)k == (string)v["id"] || (string)k == (string)v["alias"]));
                     if (p != null) values[(string)p["id"]] = (string)v["value"];
                 }
-                Func<JToken, string> idOf = f => (string)query?["fields"].FirstOrDefault(x => (string)x["id"] == (string)f["id"])?["referenceFieldId"] ?? (string)f["id"];
-                var columns = c.Arr(1).Select(f => Store.Field(ds, idOf(f)) ?? Store.Field(ds, (string)f["name"]) ?? throw new RmiException("No field " + f["id"] + " in " + ds["alias"]))
+                var columns = c.Arr(1).Select(f => Store.Field(ds, Store.Referenced(c.Arr(3), (string)f["id"])) ?? Store.Field(ds, (string)f["name"]) ?? throw new RmiException("No field " + f["id"] + " in " + ds["alias"]))
                     .Select(f => (string)f["name"]).ToList();
                 var rows = Store.Rows(ds, values);
                 int max = c.Int(5, -1);

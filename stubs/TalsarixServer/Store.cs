@@ -191,6 +191,12 @@ namespace TalsarixServer
             return Rows(ds).Where(r => filters.All(f => f.Value.Contains(r[f.Key]))).ToList();
         }
 
+        /// <summary>The field id a self query's field refers to (its referenceFieldId), else the id itself.</summary>
+        public static string Referenced(IEnumerable<JToken> selfQueries, string fieldId)
+        {
+            return selfQueries.SelectMany(q => q["fields"] ?? new JArray()).Where(f => (string)f["id"] == fieldId).Select(f => (string)f["referenceFieldId"]).FirstOrDefault() ?? fieldId;
+        }
+
         public JObject Field(JObject ds, string name)
         {
             if (name != null && name.StartsWith(FieldIdPrefix(ds))) name = name.Substring(name.LastIndexOf('.') + 1);

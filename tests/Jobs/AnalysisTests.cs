@@ -274,8 +274,8 @@ namespace Tests.Jobs
             Assert.Empty(JobHost.Answer(() => host.Click("refreshTable")));
             Assert.Equal("$B$2:$C$12", sheet.ListObjects[1].Range.Address);
             // The dropped fields' column order is the tree selection's, either way round.
-            Assert.Equal(new[] { "120.5 North", "75 East" }, new[] { 3, 12 }.Select(r => string.Join(" ", new[] { sheet.Cells[r, 2].Value, sheet.Cells[r, 3].Value }
-                .Select(v => Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture)).OrderBy(v => v, StringComparer.Ordinal))));
+            int region = sheet.Range("B3").Value is string ? 2 : 3;
+            Assert.Equal(new object[] { "North", 120.5, "East", 75.0 }, new[] { sheet.Cells[3, region].Value, sheet.Cells[3, 5 - region].Value, sheet.Cells[12, region].Value, sheet.Cells[12, 5 - region].Value });
         }
 
         [Fact]
