@@ -116,7 +116,7 @@ namespace Talsarix.WebClient.Authentication
                         var ass = Assembly.LoadFile(f);
                         foreach (var t in ass.GetTypes())
                         {
-                            if (t.GetInterfaces().Contains(typeof(IAuthPlugin)))
+                            if (t.IsClass && !t.IsAbstract && t.GetInterfaces().Contains(typeof(IAuthPlugin)))
                             {
                                 _plugins.Add((IAuthPlugin)Activator.CreateInstance(t));
                             }
