@@ -72,8 +72,9 @@ namespace Talsarix.WebClient.Http
         public string getImage(string chartId, int index, int width = -1, int height = -1)
         {
             // FileMode.CreateNew throws IOException if the file already exists. This happens
-            // before the try block, so that exception reaches the caller. Nothing here deletes the
-            // file; the caller gets its path and must remove it.
+            // before the try block, so that exception reaches the caller. If the download fails the
+            // file is deleted and the error rethrown; on success the caller gets its path and must
+            // remove it.
             string savePath = DashboardService.getRandomPath();
             FileStream stream = new FileStream(savePath, FileMode.CreateNew);
             BinaryWriter binWriter = new BinaryWriter(stream);
@@ -121,6 +122,9 @@ namespace Talsarix.WebClient.Http
             }
             catch (Exception)
             {
+                binWriter.Close();
+                File.Delete(savePath);
+                throw;
             }
             finally
             {
