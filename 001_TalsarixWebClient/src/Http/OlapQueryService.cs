@@ -110,6 +110,9 @@ namespace Talsarix.WebClient.Http
 			}
 			catch (Exception)
 			{
+				w.Close();
+				File.Delete(path);
+				throw;
 			}
 			finally
 			{
@@ -148,6 +151,7 @@ namespace Talsarix.WebClient.Http
             IMember member;
             // Only the first row position is read, since every row carries the same sequence of
             // hierarchy members, so one level entry per member column is enough.
+            if (result.axes[1].positions.Count > 0)
             foreach(IMember _tempVar in result.axes[1].positions[0].members)
             {
                 member = _tempVar;
