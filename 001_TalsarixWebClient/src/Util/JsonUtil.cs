@@ -72,7 +72,7 @@ namespace Talsarix.WebClient.Util
                 ValueSystem = new JsonNetValueSystem()
             };
             JsonPathNode[] nodes = context.SelectNodes(obj, jsonPath);
-            return nodes[0].Value;
+            return nodes.Length > 0 ? nodes[0].Value : null;
         }
     }
 }
