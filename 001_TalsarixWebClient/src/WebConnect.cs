@@ -457,9 +457,11 @@ namespace Talsarix.WebClient
             //生成URL 参数
             StringBuilder url = new StringBuilder();
             url.Append(serverInfo.serverURL);
-            // Every parameter and the session id are joined with '&'. Any '?' must therefore come
-            // from path itself.
+            // Every parameter and the session id are joined with '&'. A '?' is added when path
+            // does not already contain one.
             url.Append(path);
+            if (path == null || path.IndexOf('?') < 0)
+                url.Append("?");
             if (paramDict != null)
             {
                 foreach (var param in paramDict)
