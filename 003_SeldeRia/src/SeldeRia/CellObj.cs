@@ -117,7 +117,7 @@ namespace SeldeRia
 
         public static Cell CreateCell(CellJsonObj obj)
         {
-            CellObj temp = new CellObj() { id = obj.id, name = obj.name };
+            CellObj temp = new CellObj() { id = obj.id, name = obj.name, alias = obj.alias };
             if (temp.id == "EMPTY")
             {
                 temp.alias = obj.name;
