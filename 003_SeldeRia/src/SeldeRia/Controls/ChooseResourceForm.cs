@@ -539,7 +539,10 @@ namespace SeldeRia.Controls
                             {
                                 try
                                 {
-                                    image = System.Drawing.Image.FromStream(sr);
+                                    using (Image streamImage = System.Drawing.Image.FromStream(sr))
+                                    {
+                                        image = new Bitmap(streamImage);
+                                    }
                                 }
                                 catch (Exception e)
                                 {
