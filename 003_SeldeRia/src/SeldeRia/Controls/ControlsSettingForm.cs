@@ -259,7 +259,7 @@ namespace SeldeRia.Controls
                             // can only be selected after that.
                             GetParamsObject();
                             checkBoxDataParam.Checked = comboBoxDataParam.Enabled = true;
-                            if (!string.IsNullOrEmpty(controlsField.DataSource.ParamID))
+                            if (!string.IsNullOrEmpty(controlsField.DataSource.ParamID) && paramsObjs != null)
                             {
                                 foreach (KeyValuePair<string, ResObject> p in paramsObjs.ParamDict)
                                 {
@@ -303,7 +303,7 @@ namespace SeldeRia.Controls
                         {
                             GetParamsObject();
                             checkBoxLinkParam.Checked = comboBoxLinkParam.Enabled = true;
-                            if (!string.IsNullOrEmpty(controlsField.LinkSource.ParamID))
+                            if (!string.IsNullOrEmpty(controlsField.LinkSource.ParamID) && paramsObjs != null)
                             {
                                 foreach (KeyValuePair<string, ResObject> p in paramsObjs.ParamDict)
                                 {
