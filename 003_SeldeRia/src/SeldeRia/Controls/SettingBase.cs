@@ -319,6 +319,7 @@ namespace SeldeRia.Controls
                                         if (str_ids[str_ids.Length - 1] == cCid)
                                         {
                                             row.Remove(row[j]);
+                                            break;
                                         }                                    
                                     }
                                 }
