@@ -60,6 +60,10 @@ namespace SeldeRia
             }
 
             var areas = ExcelAddin.ThisAddin.Application.Selection as NetOffice.ExcelApi.Range;
+            if (areas == null)
+            {
+                return new MemoryStream(Encoding.UTF8.GetBytes(GetDefaultXml()));
+            }
 
             // Reads the selection as Excel's persisted XML spreadsheet text, matching the format
             // this object advertises.
