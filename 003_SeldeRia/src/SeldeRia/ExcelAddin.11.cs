@@ -721,7 +721,7 @@ namespace SeldeRia
                 }
             });
 
-            if (printFlag != null)
+            if (printFlag != null && reportId != null)
             {
                 UtilityFile.DeleteSdr2File(_addInStatus);
                 UtilityFile.DeleteConfigurationFile(_addInStatus, reportId);
