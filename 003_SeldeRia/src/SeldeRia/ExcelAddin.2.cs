@@ -342,7 +342,7 @@ namespace SeldeRia
                             for (var j = 0; j < tokens.Count; j++)
                             {
                                 // 去掉maplist-map数据模式对talsarixSymbolSize的保留字的使用
-                                if (tokens[j]["seriesOptions"] != null)
+                                if (tokens[j]["seriesOptions"] is JObject)
                                 {
                                     var talsarixSymbolSize = tokens[j]["seriesOptions"]["talsarixSymbolSize"];
                                     if (talsarixSymbolSize != null && omitTalsarixSymbolSizeCellRanges.Contains(talsarixSymbolSize.ToString()))
