@@ -488,7 +488,7 @@ namespace SeldeRia
         {
             int maxRow = userrange.Rows.Count + userrange.Row - 1;
             Range startCell = cell.Offset(-(cell.Row - 1), 0);
-            for (int i = 1; i <= maxRow; i++)
+            for (int i = 0; i <= maxRow; i++)
             {
                 Range curCell = startCell.Offset(i, 0);
                 if (curCell.Row != cell.Row && !String.IsNullOrEmpty(curCell.ID))
