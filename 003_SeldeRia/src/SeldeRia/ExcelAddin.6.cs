@@ -479,7 +479,7 @@ namespace SeldeRia
 			{
 				Worksheet worksheet = this.ActiveWorkbook.ActiveSheet as Worksheet;
 				ChartArea chartArea = this.Application.Selection as ChartArea;
-				Chart chart = chartArea.Parent as Chart;
+				Chart chart = chartArea != null ? chartArea.Parent as Chart : this.Application.ActiveChart;
 				ChartObject chartObject = chart.Parent as ChartObject;
 				Shape shape = chartObject.ShapeRange[1];
 				int iD = shape.ID;
