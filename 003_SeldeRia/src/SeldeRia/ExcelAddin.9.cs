@@ -791,8 +791,8 @@ namespace SeldeRia
             string filePath = GetExcelPath(fileName);
 
             File.WriteAllBytes(filePath, body);
-            // Events stay off during the open and the read-only fallback. If the fallback itself
-            // throws, this method exits before they are turned back on.
+            // Events stay off during the open and the read-only fallback. They are turned back on
+            // even if the fallback itself throws.
             Application.EnableEvents = false;
             WindowHelper.RecordCurrentEditingRestrictedRule(ActiveWorkbook);
             Workbook workbook = null;
@@ -814,8 +814,10 @@ namespace SeldeRia
                 temp.SaveAs(filePath);
                 newWorkbookName = temp.Name;
             }
-
-            Application.EnableEvents = true;
+            finally
+            {
+                Application.EnableEvents = true;
+            }
             // The name is empty only when neither open path set it. The opened workbook is then
             // found by name again before the report definition is attached.
             if (newWorkbookName != "")
