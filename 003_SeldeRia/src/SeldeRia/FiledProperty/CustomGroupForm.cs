@@ -85,7 +85,7 @@ namespace SeldeRia.FiledProperty
             else if (sender == toolStripButtonMoveDown)
             {
                 int index = listBox1.SelectedIndex;
-                if (index < listBox1.Items.Count - 1)
+                if (index >= 0 && index < listBox1.Items.Count - 1)
                 {
                     GroupListItem select = listBox1.SelectedItem as GroupListItem;
                     listBox1.Items.RemoveAt(index);
