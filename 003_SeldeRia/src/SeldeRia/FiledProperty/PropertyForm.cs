@@ -357,7 +357,7 @@ namespace SeldeRia.FiledProperty
                 arr[1] = proc.ToString();
             }
             List<object[]> list;
-            views.TryGetValue(arr[1], out list);
+            views.TryGetValue(arr[0] == "FIELD" ? df.BizView.Id : arr[1], out list);
             if (list == null)
             {
                 list = new List<object[]>();
@@ -734,12 +734,12 @@ namespace SeldeRia.FiledProperty
         private void tabControl_SelectedIndexChanged(object sender, EventArgs e)
         {
             // The filter control is initialised once per Select. Its Tag takes this form's
-            // timestamp, so a reload is marked done.
+            // timestamp, or the current time when none is set, so a reload is marked done.
             FilterTabSelected = tabControl.SelectedTab == tabPageFilter;
             if (FilterTabSelected && filteControl1.Tag == null)
             {
                 filteControl1.Init();
-                filteControl1.Tag = this.Tag;
+                filteControl1.Tag = this.Tag ?? DateTime.Now;
             }
             // Needs selectItem to be set. The settings are checked on a clone, so selectItem.Field
             // stays unchanged until Apply or the save prompt.
