@@ -380,6 +380,11 @@ namespace SeldeRia.Fill
                 cell = SelectCellBoxUtil.ShowSelectParentCellBox(SeldaRa.FieldEditControl_SelectCell, "");
                 if (cell == null)
                 {
+                    Show();
+                    if (parentForm != null)
+                    {
+                        parentForm.Show();
+                    }
                     return;
                 }
                 if (cell.Cells.Count > 1)
