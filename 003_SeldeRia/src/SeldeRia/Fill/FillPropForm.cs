@@ -387,12 +387,17 @@ namespace SeldeRia.Fill
                 }
                 // Records the mode these settings were made for; ValiadFile compares it with
                 // OuterType.
+                var oldServerType = fileWriteBack.FileServerType;
                 fileWriteBack.FileServerType = item.Name;
                 fm.FillData(fileWriteBack);
                 var dlg = fm.ShowDialog();
                 if (dlg == DialogResult.OK)
                 {
                     fileWriteBack = fm.FileWriteBack;
+                }
+                else
+                {
+                    fileWriteBack.FileServerType = oldServerType;
                 }
             }
         }
