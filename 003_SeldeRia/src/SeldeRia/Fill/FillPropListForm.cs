@@ -137,6 +137,10 @@ namespace SeldeRia.Fill
             {//如果未启用编辑历史，则呈现所有当前选中的添加了单元格项的单元格
                 range = ExcelAddin.ThisAddin.Application.Selection as Range;
             }
+            if (range == null)
+            {
+                return;
+            }
 
             foreach (Range cell in range)
             {
@@ -241,8 +245,8 @@ namespace SeldeRia.Fill
                         string[] valueTypeStrs = { propForm.radioNumber.Text, propForm.radioDate.Text, propForm.radioSingleLine.Text, propForm.radioMultiLine.Text, propForm.radioParam.Text, propForm.radioParam.Text, propForm.radioFile.Text, propForm.radioValidation.Text };
                         int typeIndex = (int)field.WriteBack.Type;
 
-                        //为了性能考虑，对所有选中的地方做了更新
-                        for (int i = 0; i < r[0].RowsCount; i++)
+                        //只更新已写入单元格所对应的那一行
+                        for (int i = 0; i < 1; i++)
                         {
                             grid1[r[0].Start.Row + i, 1].Value = valueTypeStrs[typeIndex];
                             grid1[r[0].Start.Row + i, 2].Value = field.WriteBack.ParamId;
