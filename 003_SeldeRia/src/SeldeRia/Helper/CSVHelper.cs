@@ -29,8 +29,9 @@ namespace SeldeRia.Helper
                 if (csvContent[i] == '"')
                 {
                     // A doubled quote "" is read as one literal quote and does not toggle quote
-                    // mode. For example, a""b becomes a"b.
-                    if (i < csvContent.Length - 1 && csvContent[i + 1] == '"')
+                    // mode, except at the start of an unquoted cell where it is an empty quoted value.
+                    // For example, a""b becomes a"b.
+                    if ((inQuotes || currentValue.Length > 0) && i < csvContent.Length - 1 && csvContent[i + 1] == '"')
                     {
                         // 转义的双引号，直接添加到当前单元格的值中
                         currentValue.Append(csvContent[i]);
