@@ -72,7 +72,7 @@ namespace SeldeRia.Helper
                 if (listField.Count > 0)
                 {
                     maxRowOfFields = listField.Max(t => t.Row);
-                    if (hasFilters)
+                    if (hasFilters && tb.AutoFilter != null)
                     {
                         // All rows must be visible first. Otherwise Clear and Resize would act
                         // only on the visible cells, or fail, while the table is filtered.
@@ -294,17 +294,22 @@ namespace SeldeRia.Helper
                 }
 
                 // Events and screen updating are turned off so that cell writes do not fire the
-                // add-in's own change handlers. They are re-enabled without a finally block, so an
-                // exception in the reset leaves them off.
-                ThisAddin.Application.EnableEvents = false;
-                ThisAddin.Application.ScreenUpdating = false;
+                // add-in's own change handlers. They are re-enabled in a finally block, so an
+                // exception in the reset does not leave them off.
+                try
+                {
+                    ThisAddin.Application.EnableEvents = false;
+                    ThisAddin.Application.ScreenUpdating = false;
 
-                // Only the active sheet is cleared here. ExcelAnalysisClearAllTable is the one
-                // that walks every sheet.
-                ExcelAnalysisResetSheet(workbook.ActiveSheet as Worksheet, true, false, null);
-
-                ThisAddin.Application.EnableEvents = true;
-                ThisAddin.Application.ScreenUpdating = true;
+                    // Only the active sheet is cleared here. ExcelAnalysisClearAllTable is the one
+                    // that walks every sheet.
+                    ExcelAnalysisResetSheet(workbook.ActiveSheet as Worksheet, true, false, null);
+                }
+                finally
+                {
+                    ThisAddin.Application.EnableEvents = true;
+                    ThisAddin.Application.ScreenUpdating = true;
+                }
 
                 //刷新数据透视表
                 PivotTableHelper.ExcelAnalysisRefreshPivot(ref workbook, true);
@@ -506,36 +511,41 @@ namespace SeldeRia.Helper
         public static List<object[]> ExcelAnalysisCheckTable()
         {
 
-            // Events are off while the cell ranges are read. They are restored without a finally
-            // block, so an exception leaves them disabled.
+            // Events are off while the cell ranges are read. They are restored in a finally block,
+            // so an exception does not leave them disabled.
             ThisAddin.Application.EnableEvents = false;
 
             List<object[]> list = new List<object[]>();
 
-            //循环每一页
-            for (int i = 0; i < ThisAddin.ActiveWorkbook.Worksheets.Count; i++)
+            try
             {
-                Worksheet ws = ThisAddin.ActiveWorkbook.Worksheets[i + 1] as Worksheet;
-
-                //循环每一个报表
-                for (int j = 0; j < ws.ListObjects.Count; j++)
+                //循环每一页
+                for (int i = 0; i < ThisAddin.ActiveWorkbook.Worksheets.Count; i++)
                 {
-                    ListObject tb = ws.ListObjects[j + 1] as ListObject;
+                    Worksheet ws = ThisAddin.ActiveWorkbook.Worksheets[i + 1] as Worksheet;
 
-                    Range tbrg = tb.Range;
-                    List<DatasetField> listField = RangeHelper.GetTableField(tbrg, true);
-                    var listDataset = ThisAddin.GetDataSetByDf(listField);
-
-                    if (listDataset.Count() > 1)
+                    //循环每一个报表
+                    for (int j = 0; j < ws.ListObjects.Count; j++)
                     {
-                        list.Add(new object[] { ws.Name, tb.Name });
-                        // This continue is the last statement of the loop body and has no effect.
-                        continue;
+                        ListObject tb = ws.ListObjects[j + 1] as ListObject;
+
+                        Range tbrg = tb.Range;
+                        List<DatasetField> listField = RangeHelper.GetTableField(tbrg, true);
+                        var listDataset = ThisAddin.GetDataSetByDf(listField);
+
+                        if (listDataset.Count() > 1)
+                        {
+                            list.Add(new object[] { ws.Name, tb.Name });
+                            // This continue is the last statement of the loop body and has no effect.
+                            continue;
+                        }
                     }
                 }
             }
-
-            ThisAddin.Application.EnableEvents = true;
+            finally
+            {
+                ThisAddin.Application.EnableEvents = true;
+            }
             return list;
         }
 
@@ -900,7 +910,7 @@ namespace SeldeRia.Helper
 
         private static void RemoveListObjectFilters(Worksheet ws, ListObject lobj, Dictionary<string, List<FilterColumnInfo>> filters, List<DatasetField> listField)
         {
-            if (filters.Count > 0 && listField.Count() > 0)
+            if (filters.Count > 0 && listField.Count() > 0 && lobj.AutoFilter != null)
             {
                 WaitService.SetWaitFormCaption(string.Format(SeldaRa.ExcelAddIn_SheetNameTableName, ws.Name, lobj.Name) + SeldaRa.ExcelAddIn_RemoveFilter);
                 lobj.AutoFilter.ShowAllData();
@@ -1420,9 +1430,8 @@ namespace SeldeRia.Helper
                     lobj.Resize(ws.Range(ws.Cells[rg1.Row, rg1.Column], ws.Cells[rangeInfo.maxrow, rangeInfo.maxcol]));
                     if (wsMaxRow > rangeInfo.maxrow)
                     {
-                        // This range starts at maxrow, which is the last kept data row, and not at
-                        // maxrow + 1.
-                        ws.Range(ws.Cells[rangeInfo.maxrow, rg1.Column], ws.Cells[wsMaxRow, rangeInfo.maxcol]).Clear();
+                        // This range starts at maxrow + 1, just after the last kept data row.
+                        ws.Range(ws.Cells[rangeInfo.maxrow + 1, rg1.Column], ws.Cells[wsMaxRow, rangeInfo.maxcol]).Clear();
                     }
 
                     for (int c1 = 0; c1 < listCell.Count; c1++)
