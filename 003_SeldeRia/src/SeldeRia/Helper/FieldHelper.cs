@@ -285,8 +285,8 @@ namespace SeldeRia.Helper
                                 {
                                     catalogCache[childEle.id] = childEle;
                                 }
-                                // childEle is used here even when the lookup above returned null.
-                                var newChildren = ExcelAddin.ThisAddin.GetCatalogElementChildrenElement(childEle.id);
+                                // The children are fetched by the item's own id.
+                                var newChildren = ExcelAddin.ThisAddin.GetCatalogElementChildrenElement(item.id);
                                 if (newChildren.Count() > 0)
                                 {
                                     //将查找的父目录附加上去
@@ -302,6 +302,7 @@ namespace SeldeRia.Helper
                                         childrenCache[viewCataEle.id] = newChildren;
                                     }
                                 }
+                                childrenCache[item.id] = newChildren;
                             }
 
                             // The loop stops at the first nested dataset whose children contain
