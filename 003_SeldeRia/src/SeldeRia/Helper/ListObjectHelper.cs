@@ -262,9 +262,9 @@ namespace SeldeRia.Helper
 						// example, column 5 with 3 fields gives 3, and column 2 with 3 fields
 						// gives 1.
 						int endCol1 = cell.Column - fieldCellsAddressList.Count > 0 ? cell.Column - fieldCellsAddressList.Count + 1:1;
-						// The scan goes left at most endCol1-1 cells. On finding a foreign table,
+						// The scan goes left at most cell.Column-endCol1 cells. On finding a foreign table,
 						// the start moves to the column just right of it.
-						for (int j = 1; j < endCol1; j++)
+						for (int j = 1; j <= cell.Column - endCol1; j++)
 						{
 							Range range = cell.Offset(0, -j);
 							if (range.ListObject != null && range.ListObject.Name != cell.ListObject.Name)
