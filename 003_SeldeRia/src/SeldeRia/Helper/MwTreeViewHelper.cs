@@ -44,8 +44,8 @@ namespace SeldeRia.Helper
             {
                 System.Data.DataTable table = dataRow.Table;
                 // The node id is escaped before it is put into the Select filter expression, so
-                // quotes and special characters in ids don't break the filter.
-                System.Data.DataRow[] rows = table.Select("parentid = '" + DatatableReplaceFilter(node.NodeId) + "'");
+                // quotes in ids don't break the filter.
+                System.Data.DataRow[] rows = table.Select("parentid = '" + node.NodeId.Replace("'", "''") + "'");
 
                 for (int i = 0; i < rows.Length; i++)
                 {
