@@ -60,15 +60,15 @@ namespace SeldeRia.Helper
                 //从{paramList:[], paramsLayout:[]}中取出参数布局
                 String paramsLayout = "";
                 // context.settings must hold JSON. A missing or non-string paramsLayout falls back
-                // to "{}", which is not a CellJsonObj[][] array.
+                // to "[]", an empty layout.
                 JToken contextResult = JsonConvert.DeserializeObject<JToken>(context.settings.ToString());
                 try
                 {
-                    paramsLayout = contextResult.Value<string>("paramsLayout");
+                    paramsLayout = contextResult.Value<string>("paramsLayout") ?? "[]";
                 }
                 catch (Exception e1)
                 {
-                    paramsLayout = "{}";
+                    paramsLayout = "[]";
                 }
 
                 Dictionary<string, Newtonsoft.Json.Linq.JToken> dicParams = JsonConvert.DeserializeObject<Dictionary<string, Newtonsoft.Json.Linq.JToken>>(paramString);
