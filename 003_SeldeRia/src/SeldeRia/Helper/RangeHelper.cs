@@ -285,12 +285,11 @@ namespace SeldeRia.Helper
                                 else if (new Regex(@"^[A-Za-z]+$").IsMatch(index[0])) //列
                                 {
                                     newTarget = FillRuleForm.cellIndexToString(newRow - 1, newColumn - 1, false);
-                                    // For a whole-column region, only the first character of the
-                                    // address is kept, so this holds for single-letter columns
-                                    // only.
-                                    newTarget = newTarget.Substring(0, 1);//取列
+                                    // For a whole-column region, only the column letters of the
+                                    // address are kept.
+                                    newTarget = Regex.Replace(newTarget, "[0-9$]", "");//取列
                                     string end = FillRuleForm.cellIndexToString(1, range[range.Count].Column + (newColumn - oldColumn) - 1, false);
-                                    newTarget = newTarget + ":" + end.Substring(0, 1);
+                                    newTarget = newTarget + ":" + Regex.Replace(end, "[0-9$]", "");
                                 }
                                 else
                                 {
@@ -435,12 +434,11 @@ namespace SeldeRia.Helper
                                 }
                                 var value = ff.CellValue.Split(new char[] { ',', ':' });
                                 var indexs = updatedFillFieldsArea[ff];
-                                var cellValueClone = ff.CellValue;
-                                foreach (var a in value)
+                                var cellValueClone = "";
+                                foreach (var a in ff.CellValue)
                                 {
-                                    // Strips all address parts away, leaving only the separators
-                                    // in their original order.
-                                    cellValueClone = cellValueClone.Replace(a, "");
+                                    // Keeps only the separators, in their original order.
+                                    if (a == ',' || a == ':') { cellValueClone += a; }
                                 }
                                 string cellValue = "";
                                 for (int i = 0; i < value.Length; i++)
