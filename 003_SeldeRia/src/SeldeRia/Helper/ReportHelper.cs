@@ -583,9 +583,9 @@ namespace SeldeRia.Helper
                                                 shapNode.Add("rightPercent", (shapeLeft + shapeWidth - cellRight) / cellWidthBottom);
                                             }
                                             // The key is the shape name after sf.replaceShapeName.
-                                            // JObject.Add throws on a duplicate key, which would
-                                            // abort the save.
-                                            node.Add(sf.replaceShapeName(shape.Name), shapNode);
+                                            // A later shape with the same key replaces the earlier
+                                            // entry.
+                                            node[sf.replaceShapeName(shape.Name)] = shapNode;
                                         }
                                     }
                                 }
@@ -1360,6 +1360,10 @@ namespace SeldeRia.Helper
                         for (int i = 1; i <= Wb.Sheets.Count; i++)
                         {
                             Worksheet st = Wb.Sheets[i] as Worksheet;
+                            if (st == null)
+                            {
+                                continue;
+                            }
 
                             try
                             {
@@ -1552,6 +1556,10 @@ namespace SeldeRia.Helper
                         for (int i = 1; i <= Wb.Sheets.Count; i++)
                         {
                             Worksheet st = Wb.Sheets[i] as Worksheet;
+                            if (st == null)
+                            {
+                                continue;
+                            }
 
                             // Every sheet is unprotected as it is scanned. If protection remains,
                             // as with a password, the workbook is closed and the load fails.
@@ -2134,10 +2142,10 @@ namespace SeldeRia.Helper
                                         // scan.
                                         if (MaxColumn > maxColumnIndex)
                                         {
-                                            // The range is built as the text "start:end" from
-                                            // numbers. Excel reads that as rows, not columns, so
-                                            // this scan covers rows for the column check.
-                                            Range cols = st.Range((maxColumnIndex + 1) + ":" + MaxColumn);
+                                            // The range spans the columns after the fixed range up
+                                            // to the last used column, down to the last used row (at
+                                            // least two rows, so that Formula is an array).
+                                            Range cols = st.Range(st.Cells[1, maxColumnIndex + 1], st.Cells[Math.Max(MaxRow, 2), MaxColumn]);
                                             object[,] values = (object[,])cols.Formula;
                                             for (int i = 1; i <= values.GetLength(0); i++)
                                             {
