@@ -241,12 +241,11 @@ namespace SeldeRia.Helper
 
         public static Worksheet GetWorkSheet(Workbook Wb, string name)
         {
-            // Sheets can also hold chart sheets, and this explicit cast assumes every item is a
-            // Worksheet.
+            // Sheets can also hold chart sheets; items that are not a Worksheet are skipped.
             for (int i = 1; i <= Wb.Sheets.Count; i++)
             {
-                Worksheet wst = (Worksheet)Wb.Sheets[i];
-                if (wst.Name == name)
+                Worksheet wst = Wb.Sheets[i] as Worksheet;
+                if (wst != null && wst.Name == name)
                 {
                     return wst;
                 }
