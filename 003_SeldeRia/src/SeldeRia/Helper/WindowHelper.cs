@@ -1690,7 +1690,10 @@ namespace SeldeRia.Helper
                 {
                     // A pane whose window is gone throws here. Its entry is released and removed
                     // after the loop, because the list cannot change during foreach.
-                    item.TaskPane.Visible = false;
+                    if (item.TaskPane != null)
+                    {
+                        item.TaskPane.Visible = false;
+                    }
                 }
                 catch (Exception)
                 {
