@@ -101,11 +101,17 @@ namespace SeldeRia.Helper
         public static void SaveAsWithoutEvent(ExcelApi.Workbook workbook, String newFullName)
         {
             // Events are turned off so the SaveAs does not set off the add-in's own workbook
-            // handlers. If SaveAs throws, the old setting is not put back.
+            // handlers. The old setting is put back even if SaveAs throws.
             bool oldEnableEvent = ((ExcelApi._Application)(ExcelAddin.ThisAddin.Application)).EnableEvents;
             ((ExcelApi._Application)(ExcelAddin.ThisAddin.Application)).EnableEvents = false;
-            ((ExcelApi._Workbook)workbook).SaveAs(newFullName);
-            ((ExcelApi._Application)(ExcelAddin.ThisAddin.Application)).EnableEvents = oldEnableEvent;
+            try
+            {
+                ((ExcelApi._Workbook)workbook).SaveAs(newFullName);
+            }
+            finally
+            {
+                ((ExcelApi._Application)(ExcelAddin.ThisAddin.Application)).EnableEvents = oldEnableEvent;
+            }
         }
 
         /// <summary>
