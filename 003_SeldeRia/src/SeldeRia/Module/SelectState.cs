@@ -94,9 +94,9 @@ namespace SeldeRia.Module
             if (selectCellRange)
             {
                 isAllField = true;
-                // Iterates Target.Cells and not the clipped range, so the 100-cell cap below is
-                // what bounds the work.
-                NetOffice.ExcelApi.Range child_items = Target.Cells;
+                // Iterates the cells of the clipped range; the 100-cell cap below still bounds
+                // the work.
+                NetOffice.ExcelApi.Range child_items = range.Cells;
                 int j = 0;
                 bool checkGetSourceWorkbook = false;
                 foreach (NetOffice.ExcelApi.Range child_item in child_items)
