@@ -39,10 +39,12 @@ namespace SeldeRia.Module
             this.Workbook.OnDispose += WindowHelper.Cancel_OnDispose;
             this.Workbook.NewSheetEvent += Workbook_NewSheetEvent;
             this.SheetDatas = new List<WorkSheetData>();
-            // Sheets may include chart sheets, so "as Worksheet" can give null, and the
-            // WorkSheetData constructor would then throw.
+            // Sheets may include chart sheets, so "as Worksheet" can give null; those sheets
+            // are skipped.
             foreach (var worksheet in this.Workbook.Sheets)
             {
+                if (!(worksheet is Worksheet))
+                    continue;
                 this.SheetDatas.Add(new WorkSheetData(worksheet as Worksheet));
             }
             StopAfterMatching = false;
