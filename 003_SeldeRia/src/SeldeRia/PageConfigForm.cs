@@ -954,7 +954,7 @@ namespace SeldeRia
 
                 TitleFixed item;
 
-                foreach (Worksheet sheet in this.workbook.Sheets)
+                foreach (Worksheet sheet in this.workbook.Worksheets)
                 {
                     item = this.PageConfigDetached.TitleFixedSettings.FirstOrDefault(f => f.SheetName == sheet.Name);
                     if (item != null)
@@ -1445,13 +1445,13 @@ namespace SeldeRia
         private void textBoxColour_TextChanged(object sender, EventArgs e)
         {
             TextBox textBoxRgb = sender as TextBox;
-            var regex2 = new Regex("^[0-9a-fA-f]{6}$");
+            var regex2 = new Regex("^[0-9a-fA-F]{6}$");
             if (regex2.IsMatch(textBoxRgb.Text))
             {
                 textBoxRgb.Text = "#" + textBoxRgb.Text;
                 return;
             }
-            var regex = new Regex("^#[0-9a-fA-f]{6}$");
+            var regex = new Regex("^#[0-9a-fA-F]{6}$");
             if (textBoxRgb.Text == "" || !regex.IsMatch(textBoxRgb.Text))
             {
                 // Anything else resets the box to the default TextBox back colour, taken from a
