@@ -827,10 +827,10 @@ namespace SeldeRia
 
           if (lastParamTemp != null)
           {
-              // Free slots are the grid total minus (row + 1) × (column + span) of that cell.
+              // Free slots are the grid total minus (row × columns + column + span) of that cell.
               // Example: a 4×3 grid whose last parameter sits at row 1, column 2, span 1 gives 12
-              // − 2×3 = 6 free slots.
-              cells -= (lastParamTemp.Row.Index+1) * (lastParamTemp.Column.Index + lastParamTemp.ColumnSpan);
+              // − (1×3 + 2 + 1) = 6 free slots.
+              cells -= lastParamTemp.Row.Index * grid1.ColumnsCount + lastParamTemp.Column.Index + lastParamTemp.ColumnSpan;
           }
           // Keeps the division below from dividing by zero columns.
           if (grid1.ColumnsCount == 0)
