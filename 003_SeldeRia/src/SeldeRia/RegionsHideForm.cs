@@ -157,7 +157,10 @@ namespace SeldeRia
                 {
                     // A selection of several separate areas is rejected, so each entry is one
                     // contiguous block.
-                    if (region.Areas.Count > 1)
+                    // A selection in another workbook is rejected too, since an entry keeps only
+                    // the sheet name and is resolved against this form's workbook.
+                    var regionBook = region.Worksheet.Parent as Workbook;
+                    if (region.Areas.Count > 1 || regionBook == null || regionBook.Name != workbookName)
                     {
                         MessageBox.Show(SeldaRa.RegionsForm_RegionInvalid);
                         return;
