@@ -828,6 +828,10 @@ namespace SeldeRia
         private void refreshToolStripMenuItem_Click(object sender, EventArgs e)
         {
             AsyncTreeNode n = treeView1.SelectedNode as AsyncTreeNode;
+            if (n == null)
+            {
+                return;
+            }
             FillTreeNode(n, false);
             n.Expand();
         }
