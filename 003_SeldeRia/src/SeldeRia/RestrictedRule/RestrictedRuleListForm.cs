@@ -91,7 +91,7 @@ namespace SeldeRia.RestrictedRule
             this.grid1.SelectionMode = SourceGrid.GridSelectionMode.Row;
             this.grid1.FixedRows = 1;
             this.grid1.RowsCount = 1;//表格的行数，默认为0，如果有项目就要添加一行
-            this.grid1.EnableSort = true;
+            this.grid1.EnableSort = false;
             this.grid1.AutoScroll = false;
             //标题行的显示
             this.grid1[0, 0] = new SourceGrid.Cells.ColumnHeader(SeldaRa.ControlArea);
@@ -143,12 +143,7 @@ namespace SeldeRia.RestrictedRule
                 return;
             }
             foreach(RestrictedRule restrictedRule in restrictedRules) {
-                // A rule with no scope or no assignee gets no row. This also keeps getScope and
-                // getAssignee from cutting an empty string.
-                if (restrictedRule.Scopes.Count == 0 || restrictedRule.Assignees.Count == 0)
-                {
-                    continue;
-                }
+                // Every rule gets a row, so grid rows stay in step with list indices.
                 this.grid1.RowsCount++;
                 int rowIndex = this.grid1.RowsCount - 1;
                 this.grid1[rowIndex, 0] = new SourceGrid.Cells.Cell(getScope(restrictedRule.Scopes));
@@ -195,7 +190,7 @@ namespace SeldeRia.RestrictedRule
             }
             // This drops the last character, the separator after the final scope, so it assumes
             // the separator is one character long.
-            return display.Substring(0, display.Length - 1);//清除最后一个逗号
+            return display.Length == 0 ? display : display.Substring(0, display.Length - 1);//清除最后一个逗号
         }
 
         /// <summary>
@@ -230,7 +225,7 @@ namespace SeldeRia.RestrictedRule
                 display += new SourceGrid.Cells.ColumnHeader(SeldaRa.Comma);//每个拼接字符串后添加逗号
             }
             // This has the same single-character trailing-separator cut as getScope.
-            return display.Substring(0, display.Length - 1);//清除最后一个逗号
+            return display.Length == 0 ? display : display.Substring(0, display.Length - 1);//清除最后一个逗号
         }
 
         /// <summary>
