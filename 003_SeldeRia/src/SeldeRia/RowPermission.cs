@@ -130,12 +130,14 @@ namespace SeldeRia
                 e.Cancel = false;
                 return;
             }
+            e.Cancel = true;
             string str = await ExecuteScriptMethod("CheckCanClose()");
             // A null result, such as a page function that returns nothing, counts as permission to
             // close; any other value except "true" keeps the dialog open.
             if (str == null || str.ToLower() == "true")
             {
-                e.Cancel = false;
+                initFinish = false;
+                Close();
             }
             else
             {
