@@ -71,6 +71,7 @@ namespace SeldeRia.SelfQuery
                 }
 
 
+                Instance.Result = DialogResult.Cancel;
                 Instance.ShowDialog();
                 Instance.isFirstOpen = false;
                 return Instance.Result;
@@ -254,7 +255,7 @@ namespace SeldeRia.SelfQuery
                 o["multSelect"] = m.multSelect;
 
                 o["publicComponentType"] = m.componentType.ToString();
-                o["publicComponentDefine"] = m.componentDefine.ToString();
+                o["publicComponentDefine"] = m.componentDefine == null ? "" : m.componentDefine.ToString();
                 o["publicExtension"] = m.extension == null ? "" : m.extension.ToString();
                 if (m.componentDefine != null)
                 {
