@@ -797,7 +797,7 @@ namespace SeldeRia.SelfQuery
                             }
                             else
                             {
-                                System.Windows.Forms.MessageBox.Show(string.Format(SeldaRa.SelfQueryResourceRanel_NoAccess, SeldeRia.Helper.SelfQueryHelper.SelfQueryContextMenus.First(t => t.key == query.queryType).text), SeldaRa.System_Tip);
+                                System.Windows.Forms.MessageBox.Show(string.Format(SeldaRa.SelfQueryResourceRanel_NoAccess, SeldeRia.Helper.SelfQueryHelper.SelfQueryContextMenus.Where(t => t.key == query.queryType).Select(t => t.text).FirstOrDefault() ?? query.queryType), SeldaRa.System_Tip);
                             }
                             break;
                         case WordAddInBase.Tree.TreeContextMenuCommand.PASTE:
@@ -1107,13 +1107,17 @@ namespace SeldeRia.SelfQuery
             NetOffice.ExcelApi.Workbook workbook = ExcelAddin.ThisAddin.ActiveWorkbook;
             if (workbook != null)
             {
-                // SelNode is read here, before the selection is cleared further down. A selected
-                // query or field means the parent falls back to the top level, so only a folder
-                // can be the target.
+                // SelNode is read here, before the selection is cleared further down. For a new
+                // query, a selected query or field means the parent falls back to the top level,
+                // so only a folder can be the target. An updated query stays under its parent.
                 WordAddInBase.Tree.AsyncTreeNode currentCatalogNode = mwTreeView1.SelNode as WordAddInBase.Tree.AsyncTreeNode;
                 if (currentCatalogNode != null && (currentCatalogNode.NodeType == Talsarix.WebClient.CatalogElementType.SELF_QUERY.ToString() || currentCatalogNode.NodeType == Talsarix.WebClient.CatalogElementType.SELF_QUERY_FIELD.ToString()))
                 {
                     currentCatalogNode = null;
+                }
+                if (currentNode != null)
+                {
+                    currentCatalogNode = currentNode.Parent as WordAddInBase.Tree.AsyncTreeNode;
                 }
 
                 SeldeRia.Module.WorkbookBindData workbookBindData = ExcelAddin.ThisAddin.GetWorkbookBindData(workbook);
