@@ -197,9 +197,9 @@ namespace SeldeRia.TransferValue
             #region datepart
 
             gridRegion.ColumnsCount = 4;
-            // Overrides the designer's row selection mode and sorting, so rows stay in saved
+            // Sets row selection mode and turns off sorting, so rows stay in saved
             // order.
-            gridRegion.SelectionMode = GridSelectionMode.Column;
+            gridRegion.SelectionMode = GridSelectionMode.Row;
             gridRegion.FixedRows = 1;
             gridRegion.RowsCount = 1;
             gridRegion.EnableSort = false;
@@ -502,8 +502,9 @@ namespace SeldeRia.TransferValue
                     }
                     IsGetParamsObjs = true;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
             }
         }
