@@ -53,6 +53,9 @@ namespace SeldeRia.Tree
             checkBoxPad.Checked = (showOnMobile != null && showOnMobile.ToString() == "True");
             showOnMobile = extend["showOnPhone"];
             checkBoxPhone.Checked = (showOnMobile != null && showOnMobile.ToString() == "True");
+            showOnMobile = extend["showOnPC"];
+            if (showOnMobile != null)
+                checkBoxPC.Checked = (showOnMobile.ToString() == "True");
             ICatalogElement[] path = catalogService.getCatalogElementPath(node.NodeId);
             StringBuilder pathString = new StringBuilder();
             foreach (ICatalogElement ele in path)
