@@ -69,7 +69,7 @@ namespace SeldeRia.Util
             try
             {
                 RegistryKey hkml = Registry.CurrentUser;
-                RegistryKey myKey = hkml.OpenSubKey(path, RegistryKeyPermissionCheck.ReadSubTree, System.Security.AccessControl.RegistryRights.ReadPermissions);
+                RegistryKey myKey = hkml.OpenSubKey(path, RegistryKeyPermissionCheck.ReadSubTree, System.Security.AccessControl.RegistryRights.ReadKey);
                 return  myKey.GetValue(name).ToString();
             }
             catch (Exception)
