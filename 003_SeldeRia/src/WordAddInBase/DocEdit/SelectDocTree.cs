@@ -44,7 +44,8 @@ namespace WordAddInBase.DocEdit
             foreach (ICatalogElement element in elements)
             {
                 if (element.type == Talsarix.WebClient.CatalogElementType.FOLDER.ToString() ||
-                    element.type == Talsarix.WebClient.CatalogElementType.BIZMODELFOLDER.ToString())
+                    element.type == Talsarix.WebClient.CatalogElementType.BIZMODELFOLDER.ToString() ||
+                    element.type == Talsarix.WebClient.CatalogElementType.SPREADSHEET_REPORT.ToString())
                 {
                     childNode = new AsyncTreeNode(element.alias);
                     childNode.NodeId = element.id;
@@ -53,9 +54,10 @@ namespace WordAddInBase.DocEdit
                     childNode.NodeAlias = element.alias;
                     // The element type is the image key registered in initTree.
                     childNode.ImageKey = childNode.SelectedImageKey = element.type;
-                    // This placeholder gives the node an expand glyph before its children are
+                    // This placeholder gives a folder node an expand glyph before its children are
                     // fetched. initChildren clears it.
-                    childNode.Nodes.Add(new AsyncTreeNode("temp"));
+                    if (element.type != Talsarix.WebClient.CatalogElementType.SPREADSHEET_REPORT.ToString())
+                        childNode.Nodes.Add(new AsyncTreeNode("temp"));
                     if (childNode != null)
                     {
                         nodes.Add(childNode);
