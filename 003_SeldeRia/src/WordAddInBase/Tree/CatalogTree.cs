@@ -413,7 +413,11 @@ namespace WordAddInBase.Tree
             try
             {
                 RemoteInvoker.getBOFResource(baseURL + imagePath, ms, null);
-                image = Image.FromStream(ms); 
+                ms.Position = 0;
+                using (Image src = Image.FromStream(ms))
+                {
+                    image = new Bitmap(src);
+                }
             }
             catch (Exception)
             {
