@@ -66,13 +66,23 @@ namespace WordAddInBase.Util
 
             }
 
+            ManualResetEvent barReady = new ManualResetEvent(false);
             thred = new Thread(() =>
             {
-                bar = new PrBar(title, text, step,showCustomClose);
+                try
+                {
+                    bar = new PrBar(title, text, step,showCustomClose);
+                }
+                finally
+                {
+                    barReady.Set();
+                }
                 System.Windows.Forms.Application.Run(bar);
             });
 
             thred.Start();
+            barReady.WaitOne();
+            barReady.Close();
         }
         #region void CloseBarForm()
         /// <summary>
