@@ -655,7 +655,7 @@ namespace SeldeRia
                     }
                     // Chart ids are cleared before new ids are fetched from the server for this
                     // report.
-                    foreach (Worksheet sheet in ActiveWorkbook.Sheets)
+                    foreach (Worksheet sheet in ActiveWorkbook.Worksheets)
                     {
                         foreach (var item in _mgr.GetSheetData(sheet).EChartsPictures)
                         {
@@ -693,7 +693,7 @@ namespace SeldeRia
                         newReportId = srms.saveAsSpreadsheetReport(dlg.selectNode.NodeId, report, OperationLogHelper.getLogHeaders());
                     }
 
-                    foreach (Worksheet sheet in ActiveWorkbook.Sheets)
+                    foreach (Worksheet sheet in ActiveWorkbook.Worksheets)
                     {
                         foreach (var item in _mgr.GetSheetData(sheet).EChartsPictures)
                         {

@@ -182,7 +182,7 @@ namespace SeldeRia
 
                 SpreadSheetReportModuleService srms = new SpreadSheetReportModuleService(WebConnect);
                 srms.updateSpreadSheetReport(report, OperationLogHelper.getLogHeaders());
-                foreach (Worksheet sheet in ActiveWorkbook.Sheets)
+                foreach (Worksheet sheet in ActiveWorkbook.Worksheets)
                 {
                     foreach (var item in _mgr.GetSheetData(sheet).EChartsPictures)
                     {

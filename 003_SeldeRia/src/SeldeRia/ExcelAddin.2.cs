@@ -301,7 +301,7 @@ namespace SeldeRia
         public void RemoveEchartsRepeatedAdress(Dictionary<string, Dictionary<int, List<SeldeRia.ECharts.CellRange>>> allUpdatedECharts)
         {
             // 删除该自助表图表中重复的拖拽区域
-            foreach (NetOffice.ExcelApi.Worksheet itemSheet in this.ActiveWorkbook.Sheets)
+            foreach (NetOffice.ExcelApi.Worksheet itemSheet in this.ActiveWorkbook.Worksheets)
             {
                 // Sheets with no entry, or an empty entry, in the update map are skipped so their
                 // charts are left untouched.

@@ -90,7 +90,7 @@ namespace SeldeRia
                     _mgr.GetSheetData(sheet).SheetName = newsheetName;
                     // Every sheet is scanned, not just the renamed one, because charts, controls,
                     // transfer values and cell data on any sheet may point at the renamed sheet.
-                    foreach (Worksheet sheet1 in ActiveWorkbook.Sheets)
+                    foreach (Worksheet sheet1 in ActiveWorkbook.Worksheets)
                     {
                         //修改echart工作表名称
                         Dictionary<int, EChartsField> eCharts = _mgr.GetSheetData(sheet1).EChartsPictures;
@@ -361,7 +361,7 @@ namespace SeldeRia
                 // With no title-fixed settings there is nothing to sync and the result is false.
                 if (pageConfig.TitleFixedSettings != null && pageConfig.TitleFixedSettings.Count > 0)
                 {
-                    foreach (Worksheet sheet in Application.ActiveWorkbook.Sheets)
+                    foreach (Worksheet sheet in Application.ActiveWorkbook.Worksheets)
                     {
                         // The name the add-in recorded is compared with Excel's name. This both
                         // catches renames and locates this sheet's title-fixed setting.

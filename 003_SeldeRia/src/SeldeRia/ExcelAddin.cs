@@ -113,7 +113,7 @@ namespace SeldeRia
         public SIZI GetAllEChartsOptions()
         {
             var charts = new SIZI();
-            foreach (Worksheet sheet in ActiveWorkbook.Sheets)
+            foreach (Worksheet sheet in ActiveWorkbook.Worksheets)
             {
                 foreach (var chart in _mgr.GetSheetData(sheet).EChartsPictures)
                 {

@@ -1051,7 +1051,7 @@ namespace SeldeRia
                     }
                 }
 
-                foreach (Worksheet sheet in this.workbook.Sheets)
+                foreach (Worksheet sheet in this.workbook.Worksheets)
                 {
                     try
                     {

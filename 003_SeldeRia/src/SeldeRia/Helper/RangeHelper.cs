@@ -530,7 +530,7 @@ namespace SeldeRia.Helper
         public static void ChangeEchartsFieldRange(Worksheet sheet, string oldDollarAddr, string newDollarAddr, ref
             List<JToken> updateJToken, ref List<JToken> updateSymbolSize, ref Dictionary<string, Dictionary<int, List<CellRange>>> updatedECharts)
         {
-            foreach (Worksheet ws in ThisAddin.ActiveWorkbook.Sheets)
+            foreach (Worksheet ws in ThisAddin.ActiveWorkbook.Worksheets)
             {
                 Dictionary<int, EChartsField> eFields = ThisAddin._mgr.GetSheetData(ws).EChartsPictures;
                 foreach (KeyValuePair<int, EChartsField> kv in eFields)

@@ -1104,11 +1104,13 @@ namespace SeldeRia.Helper
                 jObj = JsonConvert.DeserializeObject<JObject>(echartsPart.DocumentElement.FirstChild.NodeValue);
             }
 
-            // The sheet loop casts every sheet to Worksheet. A chart sheet in the workbook would
-            // break the cast.
-            foreach (Worksheet sheet in ExcelAddin.ThisAddin.ActiveWorkbook.Sheets)
+            // The index counts every sheet; chart sheets are skipped.
+            foreach (object sheetObject in ExcelAddin.ThisAddin.ActiveWorkbook.Sheets)
             {
                 sheetIndex = sheetIndex + 1;
+                Worksheet sheet = sheetObject as Worksheet;
+                if (sheet == null)
+                    continue;
                 Dictionary<int, string> picIndexes = null;
                 if (echartsIds.ContainsKey(sheetIndex))
                 {
@@ -2119,7 +2121,7 @@ namespace SeldeRia.Helper
                     using (TextReader reader = new StringReader(sb.ToString()))
                     {
                         var titleFixeds = (List<TitleFixed>)serializer.Deserialize(reader);
-                        foreach (Worksheet st in Wb.Sheets)
+                        foreach (Worksheet st in Wb.Worksheets)
                         {
                             string sheetRangeInfo = "";
                             foreach (TitleFixed item in titleFixeds)
