@@ -572,7 +572,7 @@ namespace SeldeRia.Helper
                         }
                         for (int i = 0; i < jts.Count; i++)
                         {
-                            if (jts[i]["seriesOptions"] != null)
+                            if (jts[i]["seriesOptions"] is JObject)
                             {
                                 var symbolSize = jts[i]["seriesOptions"]["talsarixSymbolSize"];
                                 if (symbolSize != null && symbolSize.ToString() == oldFullAddr)
