@@ -407,7 +407,6 @@ namespace Talsarix.WebClient
         /// </summary>
         protected static string[] GetHeads(IResult data)
         {
-            ICell cell = data.cells[0];
             List<string> heads = new List<string>();
             foreach (var levelInfo in data.levelInfos)
             {
@@ -423,7 +422,7 @@ namespace Talsarix.WebClient
         protected static OlapTableCell[] GetTableCells(IResult data, bool hasHead)
         {
             List<OlapTableCell> tableCells = new List<OlapTableCell> { };
-            ICell cell = data.cells[0];
+            ICell cell;
             string[] heads = GetHeads(data);
             if (hasHead)
             {
@@ -436,7 +435,8 @@ namespace Talsarix.WebClient
                     tableCells.Add(tableCell);
                     
                 }
-                tableCells[tableCells.Count - 1].isRowEnd = true;
+                if (tableCells.Count > 0)
+                    tableCells[tableCells.Count - 1].isRowEnd = true;
             }
             for (int i = 0; i < data.rowCount; i++)
             {
