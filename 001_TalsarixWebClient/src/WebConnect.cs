@@ -492,6 +492,7 @@ namespace Talsarix.WebClient
                 // for as long as the image lives.
                 MemoryStream ms = new MemoryStream();
                  RemoteInvoker.getBOFResource(getServerInfo().serverURL + "/vision/img/catalogtree/" + type + ".gif", ms, null);
+                ms.Position = 0;
                 System.Drawing.Image img = System.Drawing.Image.FromStream(ms);
                 return img;
             }

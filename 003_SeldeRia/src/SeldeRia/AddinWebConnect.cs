@@ -123,6 +123,7 @@ namespace SeldeRia
                     // The stream stays open for the image's lifetime, as Image.FromStream needs.
                     MemoryStream ms = new MemoryStream();
                     RemoteInvoker.getBOFResource(url, ms, CookieContainer);
+                    ms.Position = 0;
                     return Image.FromStream(ms);
                 }
                 catch (Exception)

@@ -129,7 +129,12 @@ namespace WordAddInBase.DocEdit
             {
                 Talsarix.WebClient.Http.RemoteInvoker.getBOFResource(strURL + "/vision/img/catalogtree/UNKNOWN_FILE_TYPE.png", ms, null);
             }
-            Image image = Image.FromStream(ms);
+            Image image;
+            ms.Position = 0;
+            using (Image src = Image.FromStream(ms))
+            {
+                image = new Bitmap(src);
+            }
             ms.Close();
             this.treeView.ImageList.Images.Add(image);
             this.treeView.ImageList.Images.SetKeyName(this.treeView.ImageList.Images.Count - 1, catalogElemenetType);
