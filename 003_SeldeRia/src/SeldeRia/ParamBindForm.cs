@@ -169,6 +169,14 @@ namespace SeldeRia
                 Range areaRange = ShowRegionSelect(SeldaRa.FieldEditControl_SelectCell, "");
                 if (areaRange != null)
                 {
+                    // A pick in another workbook is rejected, since an entry keeps only the sheet
+                    // name and is resolved against this form's workbook.
+                    var areaBook = areaRange.Worksheet.Parent as Workbook;
+                    if (areaBook == null || areaBook.Name != workbookName)
+                    {
+                        MessageBox.Show(SeldaRa.RegionsForm_RegionInvalid);
+                        return;
+                    }
                     Range range0 = areaRange;
                     // Only one cell per sheet is bound, so a multi-cell pick keeps just its first
                     // cell.
