@@ -25,6 +25,16 @@ namespace Tests.SeldeRiaAddin
         }
 
         [Fact]
+        public void Csv_QuotedValuesKeepCommasAndQuotes_AnEmptyQuotedValueStaysEmpty()
+        {
+            var convert = typeof(ExcelAddin).Assembly.GetType("SeldeRia.Helper.CSVHelper").GetMethod("ConvertCsvToArray");
+            var rows = (string[][])convert.Invoke(null, new object[] { "a,\"\",\"b,c\"\n\"x\"\"y\",,z" });
+
+            Assert.Equal(new[] { "a", "", "b,c" }, rows[0]);
+            Assert.Equal(new[] { "x\"y", "", "z" }, rows[1]);
+        }
+
+        [Fact]
         public void LastException_IsTheInnermostCause()
         {
             var cause = new InvalidOperationException("no table");

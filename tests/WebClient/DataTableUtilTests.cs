@@ -69,6 +69,27 @@ namespace Tests.WebClient
             }
         }
 
+        [Fact]
+        public void OlapQueryResultWithNoRows_BecomesTheHeadRowOnly()
+        {
+            JObject result = new JObject
+            {
+                { "axes", new JArray(new JObject { { "positions", new JArray(new JObject { { "members", new JArray(Member("Sales", "[Measures].[Sales]")) } }) } },
+                                     new JObject { { "positions", new JArray() } }) },
+                { "cells", new JArray() }
+            };
+            using (var server = new RmiTestServer(call => call.MethodName == "executeQuery" ? RmiTestServer.Ok(result)
+                : call.MethodName == "isLogged" ? RmiTestServer.Ok(true) : RmiTestServer.Ok(new { clientId = "c1", cubeId = "cube1", parameterPanelId = "p1" })))
+            {
+                var service = new OlapQueryService(RemoteInvokerTests.Connect(server));
+                service.openOlapReport("olap1");
+                Table table = DataTableUtil.GetTable(service.ExecuteQuery());
+
+                Assert.Equal(1, table.RowCount);
+                Assert.Equal(new[] { "Sales" }, Row(table, 1));
+            }
+        }
+
         private static ClientReportView View(string multiHeaders, params string[] fieldIds)
         {
             return new ClientReportView

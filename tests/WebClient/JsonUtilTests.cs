@@ -28,6 +28,7 @@ namespace Tests.WebClient
             Assert.Equal(new[] { "A", "B" }, titles);
             Assert.Equal(40, (int)(JToken)JsonUtil.GetValeByJsonPath(Store, "$.book[?(@.category=='science')].price"));
             Assert.Empty(JsonUtil.SelectNodes(Store, "$.book[?(@.price>100)]"));
+            Assert.Null(JsonUtil.GetValeByJsonPath(Store, "$.book[?(@.price>100)].price"));
         }
     }
 }
