@@ -60,16 +60,16 @@ namespace SeldeRia
 						// The field names and file names line up by index with the streams below.
 						// Index 0 is the edited workbook and index 1 is the last executed
 						// workbook, so all three lists must keep the same order.
-						List<string> list = new List<string>();
-						list.Add("importFile");
-						list.Add("orgImportFile");
-						List<string> list2 = new List<string>();
-						list2.Add("importFile");
-						list2.Add("orgImportFile");
-						List<Stream> list3 = new List<Stream>();
-						list3.Add(new MemoryStream(activeWorkbookFileDataInternal));
-						list3.Add(new MemoryStream(workbookBindData.execExcelFileByte));
-						string text = RemoteInvoker.postMultipartData(cookieContainer, url, list, list2, list3, nameValueCollection);
+						List<string> fileKeyNames = new List<string>();
+						fileKeyNames.Add("importFile");
+						fileKeyNames.Add("orgImportFile");
+						List<string> fileNames = new List<string>();
+						fileNames.Add("importFile");
+						fileNames.Add("orgImportFile");
+						List<Stream> fileStreams = new List<Stream>();
+						fileStreams.Add(new MemoryStream(activeWorkbookFileDataInternal));
+						fileStreams.Add(new MemoryStream(workbookBindData.execExcelFileByte));
+						string text = RemoteInvoker.postMultipartData(cookieContainer, url, fileKeyNames, fileNames, fileStreams, nameValueCollection);
 						// The reply is wrapped in parentheses and only the text inside the
 						// outermost pair is kept. For example, "cb(abc)" gives num = 3 and a
 						// length of 6 - 3 = 3, so the result is "abc". If there is no '(' then num
@@ -133,8 +133,7 @@ namespace SeldeRia
 			IEnumerable<string> source = (from t in listField
 			where t.BizView != null
 			select t.BizView.Id).Distinct<string>();
-			bool flag = source.Count<string>() > 0;
-			if (flag)
+			if (source.Count<string>() > 0)
 			{
 				list.AddRange(source);
 			}
@@ -156,8 +155,7 @@ namespace SeldeRia
 			if (!flag)
 			{
 				RestrictedRulePanelControl restrictedRulePane = WindowHelper.getRestrictedRulePane();
-				bool flag2 = restrictedRulePane == null;
-				if (!flag2)
+				if (restrictedRulePane != null)
 				{
 					RestrictedRuleListForm restrictedRuleListForm = new RestrictedRuleListForm(workbookData.StopAfterMatching, workbookData.RestrictedRules, customTaskPane, restrictedRulePane, this);
 					restrictedRuleListForm.ShowDialog();
@@ -184,12 +182,10 @@ namespace SeldeRia
 		/// </summary>
 		private void pictureAjaxRefreshChange(bool pressed)
 		{
-			bool flag = !(this.Application.Selection is Picture);
-			if (!flag)
+			if (this.Application.Selection is Picture)
 			{
 				Picture picture = this.Application.Selection as Picture;
-				bool flag2 = pressed;
-				if (flag2)
+				if (pressed)
 				{
 					picture.ShapeRange.AlternativeText = new Regex("ajaxRefresh:false(\n)?").Replace(picture.ShapeRange.AlternativeText, "");
 				}
@@ -198,8 +194,7 @@ namespace SeldeRia
 					picture.ShapeRange.AlternativeText += "ajaxRefresh:false\n";
 				}
 				// Under WPS the ribbon is refreshed on a separate thread after the change.
-				bool flag3 = this.isWps();
-				if (flag3)
+				if (this.isWps())
 				{
 					new Thread(new ThreadStart(this.RefreshUIOnTime)).Start();
 				}
@@ -213,19 +208,16 @@ namespace SeldeRia
 		private void ViewTabs()
 		{
 			object selection = this.Application.Selection;
-			bool flag = selection is Picture;
-			if (flag)
+			if (selection is Picture)
 			{
 				Picture picture = selection as Picture;
 				Shape shape = picture.ShapeRange[1];
 				Worksheet worksheet = this.Application.ActiveSheet as Worksheet;
 				Dictionary<int, ControlField> controlsPicture = this._mgr.GetSheetData(worksheet).ControlsPicture;
-				bool flag2 = controlsPicture.ContainsKey(shape.ID);
-				if (flag2)
+				if (controlsPicture.ContainsKey(shape.ID))
 				{
 					ControlField controlField = controlsPicture[shape.ID];
-					bool flag3 = controlField.Type == "TAB" || controlField.Type == "SWIPER";
-					if (flag3)
+					if (controlField.Type == "TAB" || controlField.Type == "SWIPER")
 					{
 						List<string> shapeIdList = (from a in controlField.SubSources
 						select a.ShapeId).ToList<string>();
@@ -233,14 +225,12 @@ namespace SeldeRia
 						ShapeSelectForm shapeSelectForm = new ShapeSelectForm();
 						foreach (Shape shape2 in worksheet.Shapes)
 						{
-							bool flag4 = shapeIdList.Contains(shape2.ID.ToString());
-							if (flag4)
+							if (shapeIdList.Contains(shape2.ID.ToString()))
 							{
 								string text = shapeSelectForm.replaceShapeName(shape2.Name);
 								// Pictures that have a formula keep their raw shape name. Other
 								// shapes get a display name from ShapeSelectForm.
-								bool flag5 = shape2.DrawingObject is Picture && !string.IsNullOrEmpty((shape2.DrawingObject as Picture).Formula);
-								if (flag5)
+								if (shape2.DrawingObject is Picture && !string.IsNullOrEmpty((shape2.DrawingObject as Picture).Formula))
 								{
 									text = shape2.Name;
 								}
@@ -272,8 +262,7 @@ namespace SeldeRia
 			Worksheet worksheet = this.Application.ActiveSheet as Worksheet;
 			foreach (Shape shape in worksheet.Shapes)
 			{
-				bool flag = shape.ID.ToString() == toolStripMenuItem.Name;
-				if (flag)
+				if (shape.ID.ToString() == toolStripMenuItem.Name)
 				{
 					shape.Select();
 					shape.ZOrder(NetOffice.OfficeApi.Enums.MsoZOrderCmd.msoBringToFront);
@@ -292,29 +281,24 @@ namespace SeldeRia
 		private void TabAlign(string id)
 		{
 			object selection = this.Application.Selection;
-			bool flag = selection is Picture;
-			if (flag)
+			if (selection is Picture)
 			{
 				Picture picture = selection as Picture;
 				Shape shape = picture.ShapeRange[1];
 				Worksheet worksheet = this.Application.ActiveSheet as Worksheet;
 				Dictionary<int, ControlField> controlsPicture = this._mgr.GetSheetData(worksheet).ControlsPicture;
-				bool flag2 = controlsPicture.ContainsKey(shape.ID);
-				if (flag2)
+				if (controlsPicture.ContainsKey(shape.ID))
 				{
 					ControlField controlField = controlsPicture[shape.ID];
-					bool flag3 = controlField.Type == "TAB" || controlField.Type == "SWIPER";
-					if (flag3)
+					if (controlField.Type == "TAB" || controlField.Type == "SWIPER")
 					{
 						List<string> shapeIdList = (from a in controlField.SubSources
 						select a.ShapeId).ToList<string>();
 						foreach (Shape shape2 in worksheet.Shapes)
 						{
-							bool flag4 = shapeIdList.Contains(shape2.ID.ToString());
-							if (flag4)
+							if (shapeIdList.Contains(shape2.ID.ToString()))
 							{
-								bool flag5 = controlField.Type == "SWIPER";
-								if (flag5)
+								if (controlField.Type == "SWIPER")
 								{
 									shape2.Left = shape.Left;
 									shape2.Top = shape.Top;
@@ -324,11 +308,9 @@ namespace SeldeRia
 									string tabType = controlField.TabStyle.TabType;
 									// Each alignment is matched by two ribbon ids, one ending in
 									// "2" and one without. Both must be kept in sync.
-									bool flag6 = id == "PelraVio2007.TabAlignLeft" || id == "PelraVio2007.TabAlignLeft2";
-									if (flag6)
+									if (id == "PelraVio2007.TabAlignLeft" || id == "PelraVio2007.TabAlignLeft2")
 									{
-										bool flag7 = tabType == "0";
-										if (flag7)
+										if (tabType == "0")
 										{
 											shape2.Left = shape.Left;
 										}
@@ -339,11 +321,9 @@ namespace SeldeRia
 									}
 									else
 									{
-										bool flag8 = id == "PelraVio2007.TabAlignTop" || id == "PelraVio2007.TabAlignTop2";
-										if (flag8)
+										if (id == "PelraVio2007.TabAlignTop" || id == "PelraVio2007.TabAlignTop2")
 										{
-											bool flag9 = tabType == "0";
-											if (flag9)
+											if (tabType == "0")
 											{
 												shape2.Top = shape.Top + shape.Height;
 											}
@@ -354,11 +334,9 @@ namespace SeldeRia
 										}
 										else
 										{
-											bool flag10 = id == "PelraVio2007.TabAlignBottom" || id == "PelraVio2007.TabAlignBottom2";
-											if (flag10)
+											if (id == "PelraVio2007.TabAlignBottom" || id == "PelraVio2007.TabAlignBottom2")
 											{
-												bool flag11 = tabType == "0";
-												if (flag11)
+												if (tabType == "0")
 												{
 													// The sub-shape's own height is used so that its
 													// bottom edge sits on the control's top. For
@@ -373,11 +351,9 @@ namespace SeldeRia
 											}
 											else
 											{
-												bool flag12 = id == "PelraVio2007.TabAlignRight" || id == "PelraVio2007.TabAlignRight2";
-												if (flag12)
+												if (id == "PelraVio2007.TabAlignRight" || id == "PelraVio2007.TabAlignRight2")
 												{
-													bool flag13 = tabType == "0";
-													if (flag13)
+													if (tabType == "0")
 													{
 														shape2.Left = shape.Left + shape.Width - shape2.Width;
 													}
@@ -388,11 +364,9 @@ namespace SeldeRia
 												}
 												else
 												{
-													bool flag14 = id == "PelraVio2007.TabAlignAll" || id == "PelraVio2007.TabAlignAll2";
-													if (flag14)
+													if (id == "PelraVio2007.TabAlignAll" || id == "PelraVio2007.TabAlignAll2")
 													{
-														bool flag15 = tabType == "0";
-														if (flag15)
+														if (tabType == "0")
 														{
 															shape2.Left = shape.Left;
 															shape2.Top = shape.Top + shape.Height;
@@ -422,27 +396,23 @@ namespace SeldeRia
 		private void SelectTabs()
 		{
 			object selection = this.Application.Selection;
-			bool flag = selection is Picture;
-			if (flag)
+			if (selection is Picture)
 			{
 				Picture picture = selection as Picture;
 				Shape shape = picture.ShapeRange[1];
 				Worksheet worksheet = this.Application.ActiveSheet as Worksheet;
 				Dictionary<int, ControlField> controlsPicture = this._mgr.GetSheetData(worksheet).ControlsPicture;
-				bool flag2 = controlsPicture.ContainsKey(shape.ID);
-				if (flag2)
+				if (controlsPicture.ContainsKey(shape.ID))
 				{
 					ControlField controlField = controlsPicture[shape.ID];
-					bool flag3 = controlField.Type == "TAB" || controlField.Type == "SWIPER";
-					if (flag3)
+					if (controlField.Type == "TAB" || controlField.Type == "SWIPER")
 					{
 						List<string> shapeIdList = (from a in controlField.SubSources
 						select a.ShapeId).ToList<string>();
 						List<string> list = new List<string>();
 						foreach (Shape shape2 in worksheet.Shapes)
 						{
-							bool flag4 = shapeIdList.Contains(shape2.ID.ToString());
-							if (flag4)
+							if (shapeIdList.Contains(shape2.ID.ToString()))
 							{
 								list.Add(shape2.Name);
 							}
@@ -465,8 +435,7 @@ namespace SeldeRia
 			Shape shape = picture.ShapeRange[1];
 			int iD = shape.ID;
 			Dictionary<int, EChartsField> eChartsPictures = this._mgr.GetSheetData(worksheet).EChartsPictures;
-			bool flag = eChartsPictures.ContainsKey(iD);
-			if (flag)
+			if (eChartsPictures.ContainsKey(iD))
 			{
 				eChartsPictures[iD].IsExtend = !eChartsPictures[iD].IsExtend;
 			}
@@ -474,8 +443,7 @@ namespace SeldeRia
 
 		private void ToggleExChartExtend()
 		{
-			bool flag = this.Application.ActiveChart == null;
-			if (!flag)
+			if (this.Application.ActiveChart != null)
 			{
 				Worksheet worksheet = this.ActiveWorkbook.ActiveSheet as Worksheet;
 				ChartArea chartArea = this.Application.Selection as ChartArea;
@@ -486,8 +454,7 @@ namespace SeldeRia
 				Dictionary<int, ExcelChart> excelCharts = this._mgr.GetSheetData(worksheet).ExcelCharts;
 				// Charts that have not been registered yet are added as not extended before
 				// toggling, so the first toggle always turns extend on.
-				bool flag2 = !excelCharts.ContainsKey(iD);
-				if (flag2)
+				if (!excelCharts.ContainsKey(iD))
 				{
 					this.AddExChart(excelCharts, iD, false);
 				}
@@ -520,8 +487,7 @@ namespace SeldeRia
 		{
 			Range range = (this.Application.Selection as Range)[1];
 			DatasetField dataField = null;
-			bool flag = !string.IsNullOrEmpty(range.ID) && CellHelper.GetDatasetFieldByCell(range) != null;
-			if (flag)
+			if (!string.IsNullOrEmpty(range.ID) && CellHelper.GetDatasetFieldByCell(range) != null)
 			{
 				dataField = JsonConvert.DeserializeObject<DatasetField>(range.ID);
 			}
@@ -532,20 +498,17 @@ namespace SeldeRia
 				dataField.Column = range.Column;
 			}
 			CellTransferValueForm cellTransferValueForm = new CellTransferValueForm(dataField.CellSendData);
-			bool flag2 = cellTransferValueForm.ShowDialog() == DialogResult.OK;
-			if (flag2)
+			if (cellTransferValueForm.ShowDialog() == DialogResult.OK)
 			{
 				dataField.CellSendData = cellTransferValueForm.CellJson;
-				bool flag3 = this.isWps();
-				if (flag3)
+				if (this.isWps())
 				{
 					// Under WPS the range reference is fetched again after the modal dialog,
 					// before the ID is written.
 					range = (this.Application.Selection as Range)[1];
 				}
 				range.ID = JsonConvert.SerializeObject(dataField);
-				bool flag4 = range.Value == null;
-				if (flag4)
+				if (range.Value == null)
 				{
 					// An empty cell is given a single space, so the cell is not left without a
 					// value after its ID is set.
@@ -575,11 +538,9 @@ namespace SeldeRia
 				// means a new setting.
 				using (SelectValueForm selectValueForm = new SelectValueForm(transferValueField, chart.ChartType == XlChartType.xlBubble || chart.ChartType == XlChartType.xlBubble3DEffect))
 				{
-					bool flag2 = selectValueForm.ShowDialog() == DialogResult.OK;
-					if (flag2)
+					if (selectValueForm.ShowDialog() == DialogResult.OK)
 					{
-						bool flag3 = transferValue.ContainsKey(shape.ID);
-						if (flag3)
+						if (transferValue.ContainsKey(shape.ID))
 						{
 							transferValue[shape.ID] = selectValueForm.ValueField;
 						}
@@ -611,33 +572,30 @@ namespace SeldeRia
 			// The control type is the text after the last '.' of the ribbon id. For example,
 			// "x.slider" gives "slider". An id with no '.' uses the whole string.
 			int num = idMso.LastIndexOf('.');
-			string text = idMso.Substring(num + 1, idMso.Length - num - 1);
-			string text2 = text;
-			string text3 = text2;
-			if (!(text3 == "button"))
+			string controlType = idMso.Substring(num + 1, idMso.Length - num - 1);
+			if (!(controlType == "button"))
 			{
-				if (!(text3 == "combobox"))
+				if (!(controlType == "combobox"))
 				{
-					if (!(text3 == "radio") && !(text3 == "checkbox"))
+					if (!(controlType == "radio") && !(controlType == "checkbox"))
 					{
-						if (!(text3 == "slider"))
+						if (!(controlType == "slider"))
 						{
-							if (!(text3 == "iframe"))
+							if (!(controlType == "iframe"))
 							{
-								if (!(text3 == "tab"))
+								if (!(controlType == "tab"))
 								{
-									if (!(text3 == "swiper"))
+									if (!(controlType == "swiper"))
 									{
-										if (!(text3 == "marquee"))
+										if (!(controlType == "marquee"))
 										{
-											if (!(text3 == "date"))
+											if (!(controlType == "date"))
 											{
 												// Any type not handled below falls through to the
 												// generic settings form.
 												ControlsSettingForm controlsSettingForm = new ControlsSettingForm(null);
-												controlsSettingForm.controlsField.SetControlType(text);
-												bool flag2 = controlsSettingForm.ShowDialog() == DialogResult.OK;
-												if (flag2)
+												controlsSettingForm.controlsField.SetControlType(controlType);
+												if (controlsSettingForm.ShowDialog() == DialogResult.OK)
 												{
 													this.SaveControls(controlsSettingForm.controlsField);
 												}
@@ -645,9 +603,8 @@ namespace SeldeRia
 											else
 											{
 												DateSettingForm dateSettingForm = new DateSettingForm(null);
-												dateSettingForm.controlField.SetControlType(text);
-												bool flag3 = dateSettingForm.HaveParam() && dateSettingForm.ShowDialog() == DialogResult.OK;
-												if (flag3)
+												dateSettingForm.controlField.SetControlType(controlType);
+												if (dateSettingForm.HaveParam() && dateSettingForm.ShowDialog() == DialogResult.OK)
 												{
 													this.SaveControls(dateSettingForm.controlField);
 												}
@@ -656,9 +613,8 @@ namespace SeldeRia
 										else
 										{
 											MarqueeSettingForm marqueeSettingForm = new MarqueeSettingForm(null);
-											marqueeSettingForm.controlField.SetControlType(text);
-											bool flag4 = marqueeSettingForm.ShowDialog() == DialogResult.OK;
-											if (flag4)
+											marqueeSettingForm.controlField.SetControlType(controlType);
+											if (marqueeSettingForm.ShowDialog() == DialogResult.OK)
 											{
 												this.SaveControls(marqueeSettingForm.controlField);
 											}
@@ -667,11 +623,10 @@ namespace SeldeRia
 									else
 									{
 										SwiperSettingForm swiperSettingForm = new SwiperSettingForm(null);
-										swiperSettingForm.controlField.SetControlType(text);
+										swiperSettingForm.controlField.SetControlType(controlType);
 										// Init must succeed before the form is shown. After a
 										// save, the size adjustment dialog follows.
-										bool flag5 = swiperSettingForm.Init() && swiperSettingForm.ShowDialog() == DialogResult.OK;
-										if (flag5)
+										if (swiperSettingForm.Init() && swiperSettingForm.ShowDialog() == DialogResult.OK)
 										{
 											this.SaveControls(swiperSettingForm.controlField);
 											AdjustSizeForm adjustSizeForm = new AdjustSizeForm();
@@ -682,9 +637,8 @@ namespace SeldeRia
 								else
 								{
 									TabSettingForm tabSettingForm = new TabSettingForm(null);
-									tabSettingForm.controlField.SetControlType(text);
-									bool flag6 = tabSettingForm.Init() && tabSettingForm.ShowDialog() == DialogResult.OK;
-									if (flag6)
+									tabSettingForm.controlField.SetControlType(controlType);
+									if (tabSettingForm.Init() && tabSettingForm.ShowDialog() == DialogResult.OK)
 									{
 										this.SaveControls(tabSettingForm.controlField);
 									}
@@ -701,9 +655,8 @@ namespace SeldeRia
 						else
 						{
 							SliderSettingForm sliderSettingForm = new SliderSettingForm(null);
-							sliderSettingForm.controlField.SetControlType(text);
-							bool flag7 = sliderSettingForm.ShowDialog() == DialogResult.OK;
-							if (flag7)
+							sliderSettingForm.controlField.SetControlType(controlType);
+							if (sliderSettingForm.ShowDialog() == DialogResult.OK)
 							{
 								this.SaveControls(sliderSettingForm.controlField);
 							}
@@ -712,9 +665,8 @@ namespace SeldeRia
 					else
 					{
 						ChoiceSettingForm choiceSettingForm = new ChoiceSettingForm(null);
-						choiceSettingForm.controlField.SetControlType(text);
-						bool flag8 = choiceSettingForm.ShowDialog() == DialogResult.OK;
-						if (flag8)
+						choiceSettingForm.controlField.SetControlType(controlType);
+						if (choiceSettingForm.ShowDialog() == DialogResult.OK)
 						{
 							this.SaveControls(choiceSettingForm.controlField);
 						}
@@ -723,9 +675,8 @@ namespace SeldeRia
 				else
 				{
 					ComboboxSettingForm comboboxSettingForm = new ComboboxSettingForm(null);
-					comboboxSettingForm.controlField.SetControlType(text);
-					bool flag9 = comboboxSettingForm.ShowDialog() == DialogResult.OK;
-					if (flag9)
+					comboboxSettingForm.controlField.SetControlType(controlType);
+					if (comboboxSettingForm.ShowDialog() == DialogResult.OK)
 					{
 						this.SaveControls(comboboxSettingForm.controlField);
 					}
@@ -734,9 +685,8 @@ namespace SeldeRia
 			else
 			{
 				ButtonSettingForm buttonSettingForm = new ButtonSettingForm(null);
-				buttonSettingForm.controlField.SetControlType(text);
-				bool flag10 = buttonSettingForm.ShowDialog() == DialogResult.OK;
-				if (flag10)
+				buttonSettingForm.controlField.SetControlType(controlType);
+				if (buttonSettingForm.ShowDialog() == DialogResult.OK)
 				{
 					this.SaveControls(buttonSettingForm.controlField);
 				}
@@ -758,8 +708,7 @@ namespace SeldeRia
 		{
 			Worksheet worksheet = ExcelAddin.ThisAddin.ActiveWorkbook.ActiveSheet as Worksheet;
 			Dictionary<int, ControlField> controlsPicture = this._mgr.GetSheetData(worksheet).ControlsPicture;
-			bool flag = controlsPicture.ContainsKey(field.ShapeId);
-			if (flag)
+			if (controlsPicture.ContainsKey(field.ShapeId))
 			{
 				controlsPicture[field.ShapeId] = field;
 			}
@@ -785,27 +734,23 @@ namespace SeldeRia
 			int iD = shape.ID;
 			using (ControlMoveToForm controlMoveToForm = new ControlMoveToForm(list.ToArray()))
 			{
-				bool flag = controlMoveToForm.ShowDialog() == DialogResult.OK;
-				if (flag)
+				if (controlMoveToForm.ShowDialog() == DialogResult.OK)
 				{
 					Worksheet worksheet3 = null;
 					foreach (object obj2 in this.ActiveWorkbook.Worksheets)
 					{
 						Worksheet worksheet4 = (Worksheet)obj2;
-						bool flag2 = worksheet4.Name == controlMoveToForm.selectSheet;
-						if (flag2)
+						if (worksheet4.Name == controlMoveToForm.selectSheet)
 						{
 							worksheet3 = worksheet4;
 							break;
 						}
 					}
-					bool flag3 = worksheet3 != null;
-					if (flag3)
+					if (worksheet3 != null)
 					{
 						int num = 0;
 						string text = string.Empty;
-						bool flag4 = controlsPicture.ContainsKey(iD);
-						if (flag4)
+						if (controlsPicture.ContainsKey(iD))
 						{
 							// The form reports copy mode, so move is its negation. The callee
 							// fills in the new shape name and id. A non-empty name means something
@@ -814,14 +759,12 @@ namespace SeldeRia
 						}
 						else
 						{
-							bool flag5 = eChartsPictures.ContainsKey(iD);
-							if (flag5)
+							if (eChartsPictures.ContainsKey(iD))
 							{
 								this.MoveEchartsToOtherSheet(!controlMoveToForm.isCopy, shape, eChartsPictures, worksheet3, ref text, ref num, -1f, -1f);
 							}
 						}
-						bool flag6 = text != null && text != string.Empty;
-						if (flag6)
+						if (text != null && text != string.Empty)
 						{
 							// The target sheet is activated and the new shape is selected, so the
 							// user sees the result.
@@ -829,8 +772,7 @@ namespace SeldeRia
 							foreach (object obj3 in worksheet3.Shapes)
 							{
 								Shape shape2 = (Shape)obj3;
-								bool flag7 = num != shape2.ID;
-								if (!flag7)
+								if (num == shape2.ID)
 								{
 									shape2.Select();
 									break;
@@ -844,8 +786,7 @@ namespace SeldeRia
 
 		private void EditPictureExtra()
 		{
-			bool flag = this.Application.Selection is Picture;
-			if (flag)
+			if (this.Application.Selection is Picture)
 			{
 				Picture picture = this.Application.Selection as Picture;
 				Shape shape = picture.ShapeRange[1];
@@ -856,52 +797,44 @@ namespace SeldeRia
 				int iD = shape.ID;
 				// WPS does not supply the z-order position, so there it stays 0.
 				int num = 0;
-				bool flag2 = !this.isWps();
-				if (flag2)
+				if (!this.isWps())
 				{
 					num = shape.ZOrderPosition;
 				}
 				int num2 = 0;
 				DialogResult dialogResult = DialogResult.Cancel;
-				bool flag3 = controlsPicture.ContainsKey(iD);
-				if (flag3)
+				if (controlsPicture.ContainsKey(iD))
 				{
 					dialogResult = this.EditControls(shape, controlsPicture, out num2);
 				}
 				else
 				{
-					bool flag4 = eChartsPictures.ContainsKey(iD);
-					if (flag4)
+					if (eChartsPictures.ContainsKey(iD))
 					{
 						dialogResult = this.EditEChartsGraphic(shape, eChartsPictures, out num2);
 					}
 					else
 					{
-						bool flag5 = urlpictures.ContainsKey(iD);
-						if (flag5)
+						if (urlpictures.ContainsKey(iD))
 						{
 							dialogResult = this.EditUrl(shape, urlpictures, out num2);
 						}
 					}
 				}
-				bool flag6 = dialogResult == DialogResult.OK;
-				if (flag6)
+				if (dialogResult == DialogResult.OK)
 				{
 					// Editing can recreate the picture under a new shape id (num2). Every TAB or
 					// SWIPER sub-source that pointed at the old id is moved to the new one, and
 					// the old z-order is restored.
 					foreach (KeyValuePair<int, ControlField> keyValuePair in controlsPicture)
 					{
-						bool flag7 = keyValuePair.Value.Type == "TAB" || keyValuePair.Value.Type == "SWIPER";
-						if (flag7)
+						if (keyValuePair.Value.Type == "TAB" || keyValuePair.Value.Type == "SWIPER")
 						{
-							bool flag8 = keyValuePair.Value.SubSources != null;
-							if (flag8)
+							if (keyValuePair.Value.SubSources != null)
 							{
 								foreach (TabSubSource tabSubSource in keyValuePair.Value.SubSources)
 								{
-									bool flag9 = tabSubSource.ShapeId == iD.ToString();
-									if (flag9)
+									if (tabSubSource.ShapeId == iD.ToString())
 									{
 										tabSubSource.ShapeId = num2.ToString();
 									}
