@@ -148,13 +148,11 @@ namespace Talsarix.WebClient.Http
             result.rowCount = result.rowSize = result.axes[1].positions.Count;
 
             List<LevelInfo> levelInfos = new List<LevelInfo>();
-            IMember member;
             // Only the first row position is read, since every row carries the same sequence of
             // hierarchy members, so one level entry per member column is enough.
             if (result.axes[1].positions.Count > 0)
-            foreach(IMember _tempVar in result.axes[1].positions[0].members)
+            foreach(IMember member in result.axes[1].positions[0].members)
             {
-                member = _tempVar;
                 //可能存在已经被删除不存在的维度名字
                 try
                 {

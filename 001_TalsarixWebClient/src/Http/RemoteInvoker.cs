@@ -545,46 +545,46 @@ namespace Talsarix.WebClient.Http
 
             // First pass. Spaces stay one byte ('+'), and every other unsafe byte grows by two to
             // become %xx. For example, "a b" sizes to 3 + 2*2 = 7 bytes: "%61+%62".
-            int num = 0;//空格个数
-            int num2 = 0;//UrlEncoding后会增加的量
+            int spaceCount = 0;//空格个数
+            int unsafeCount = 0;//UrlEncoding后会增加的量
 
             for (int i = 0; i < count; i++)
             {
                 char ch = (char)bytes[offset + i];
                 if (ch == ' ')
                 {
-                    num++;
+                    spaceCount++;
                 }
                 else if (!IsSafe(ch))
                 {
-                    num2++;
+                    unsafeCount++;
                 }
             }
             // Returns the input array itself, not a copy, when there is nothing to escape, such as
             // when count is 0.
-            if ((!alwaysCreateReturnValue && (num == 0)) && (num2 == 0))
+            if ((!alwaysCreateReturnValue && (spaceCount == 0)) && (unsafeCount == 0))
             {
                 return bytes;
             }
-            byte[] buffer = new byte[count + (num2 * 2)];
-            int num4 = 0;
+            byte[] buffer = new byte[count + (unsafeCount * 2)];
+            int position = 0;
             for (int j = 0; j < count; j++)
             {
-                byte num6 = bytes[offset + j];
-                char ch2 = (char)num6;
+                byte value = bytes[offset + j];
+                char ch2 = (char)value;
                 if (IsSafe(ch2))
                 {
-                    buffer[num4++] = num6;
+                    buffer[position++] = value;
                 }
                 else if (ch2 == ' ')
                 {
-                    buffer[num4++] = 0x2b;
+                    buffer[position++] = 0x2b;
                 }
                 else
                 {
-                    buffer[num4++] = 0x25;
-                    buffer[num4++] = (byte)IntToHex((num6 >> 4) & 15);
-                    buffer[num4++] = (byte)IntToHex(num6 & 15);
+                    buffer[position++] = 0x25;
+                    buffer[position++] = (byte)IntToHex((value >> 4) & 15);
+                    buffer[position++] = (byte)IntToHex(value & 15);
                 }
             }
             return buffer;

@@ -711,12 +711,12 @@ namespace SeldeRia
                 catch
                 {
                 }
-                int num = NetOffice.Factory.ProxyCount;
-                int num2 = proxyCount - num;
-                totalFree += num2;
+                int remainingCount = NetOffice.Factory.ProxyCount;
+                int freedCount = proxyCount - remainingCount;
+                totalFree += freedCount;
                 if (AddinDebug)
                 {
-                    Application.Caption = "After:" + num + ",TotalFree:" + totalFree + ",CurrentFree:" + num2;
+                    Application.Caption = "After:" + remainingCount + ",TotalFree:" + totalFree + ",CurrentFree:" + freedCount;
                 }
             }
         }

@@ -395,24 +395,24 @@ namespace SeldeRia
             List<TreeNode> rightParents = GetParent(rightNode);
 
             //从根节点开始寻找第一个不同节点
-            int num1 = leftParents.Count - 1;
-            int num2 = rightParents.Count - 1;
-            while (num1 >= 0 && num2 >= 0)
+            int leftIndex = leftParents.Count - 1;
+            int rightIndex = rightParents.Count - 1;
+            while (leftIndex >= 0 && rightIndex >= 0)
             {
-                if (leftParents[num1] != rightParents[num2])
+                if (leftParents[leftIndex] != rightParents[rightIndex])
                 {
                     break;
                 }
-                num1--;
-                num2--;
+                leftIndex--;
+                rightIndex--;
             }
 
-            // num1 < 0 means the left path ran out first, so left is an ancestor of right (-1) or
+            // leftIndex < 0 means the left path ran out first, so left is an ancestor of right (-1) or
             // the same node (0). For example a root (path length 1) against its child (length 2)
             // returns -1.
-            if (num1 < 0)
+            if (leftIndex < 0)
             {
-                if (num2 >= 0)
+                if (rightIndex >= 0)
                 {
                     return -1;
                 }
@@ -421,13 +421,13 @@ namespace SeldeRia
                     return 0;
                 }
             }
-            else if (num2 < 0)
+            else if (rightIndex < 0)
             {
                 return 1;
             }
 
             //对比Index得到优先级
-            return leftParents[num1].Index.CompareTo(rightParents[num2].Index);
+            return leftParents[leftIndex].Index.CompareTo(rightParents[rightIndex].Index);
         }
 
         /// <summary>

@@ -533,10 +533,10 @@ namespace SeldeRia.Fill
                         // selection. With a modifier, the multi-select tree extends the selection
                         // itself. A click on an already selected node keeps the whole selection,
                         // so a drag can start from any selected field.
-                        bool flag1 = tree.AllowMouseModKeyShift && ((Control.ModifierKeys & (Keys.Shift)) == (Keys.Shift));
-                        bool flag2 = tree.AllowMouseModKeyControl && ((Control.ModifierKeys & (Keys.Control)) == (Keys.Control));
+                        bool shiftPressed = tree.AllowMouseModKeyShift && ((Control.ModifierKeys & (Keys.Shift)) == (Keys.Shift));
+                        bool controlPressed = tree.AllowMouseModKeyControl && ((Control.ModifierKeys & (Keys.Control)) == (Keys.Control));
 
-                        if ((!flag1) && (!flag2))
+                        if ((!shiftPressed) && (!controlPressed))
                         {
                             tree.ClearSelNodes();
                             tree.SelectNode(node, true);
