@@ -106,12 +106,19 @@ namespace Tests.Jobs
             sheet.Range("D1").Value = "product";
             sheet.Range("D2").ID = Bind("product");
             sheet.ListObjects.Add(NetOffice.ExcelApi.Enums.XlListObjectSourceType.xlSrcRange, sheet.Range("D1:D2"), "", NetOffice.ExcelApi.Enums.XlYesNoGuess.xlYes);
+            // First all ten rows, formatted; the filtered refresh below shrinks the table to four.
+            sheet.Range("A2").Select();
+            Assert.Empty(JobHost.Answer(() => host.Click("refreshDataSet")));
+            Assert.Equal("$A$1:$B$11", sheet.ListObjects[1].Range.Address);
+            sheet.Range("B2:B11").NumberFormat = "0.00";
             host.Addin.GetWorkbookBindData(host.App.ActiveWorkbook).ExecParamsInfo =
                 "{\"Region\":{\"id\":\"PARAM.BV_SALES.P_REGION\",\"alias\":\"Region\",\"values\":{\"value\":\"South\",\"displayValue\":\"South\"}}}";
             sheet.Range("A2").Select();
             Assert.Empty(JobHost.Answer(() => host.Click("refreshDataSet")));
             Assert.Equal("$A$1:$B$5", sheet.ListObjects[1].Range.Address);
             Assert.Equal(new object[] { "South", "South" }, new[] { sheet.Range("A2").Value, sheet.Range("A5").Value });
+            // The last kept row keeps its format; only the rows below it are cleared.
+            Assert.Equal(new object[] { "150.00", "" }, new object[] { sheet.Range("B5").Text, sheet.Range("B6").Text });
             Assert.Equal("$D$1:$D$2", sheet.ListObjects[2].Range.Address);
             Assert.Null(sheet.Range("D2").Value);
         }

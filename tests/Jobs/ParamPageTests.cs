@@ -145,6 +145,13 @@ namespace Tests.Jobs
             });
             Assert.Equal(new[] { "Data!D6" }, listed);
             Assert.Equal(new[] { "B3:C5" }, Settings().Regions["Data"]);
+
+            // Whole columns beyond Z follow an inserted column with all their letters.
+            pick = "AA:AB";
+            Click<RegionsForm>("regionSetting", f => { Find<Button>(f, "buttonAdd").PerformClick(); OK(f); });
+            Assert.Equal(new[] { "B3:C5", "AA:AB" }, Settings().Regions["Data"]);
+            sheet.Range("A1").EntireColumn.Insert();
+            Assert.Equal(new[] { "C3:D5", "AB:AC" }, Settings().Regions["Data"]);
         }
 
         [Fact]
