@@ -79,18 +79,32 @@ namespace Tests.Jobs
             Assert.Equal(new[] { AggregationType.SUM, AggregationType.COUNT }, new[] { Field("K2").DataConfig.AggType, Field("L2").DataConfig.AggType });
         }
 
-        [Fact]
-        public void Pane_OpenOnAQuery_ShowsItInTheBrowser()
+        /// <summary>Locates the node in the pane's tree and clicks the command in its context menu; returns the message boxes' texts.</summary>
+        private List<string> PaneCommand(string nodeId, string command, Action<Form> drive = null)
         {
-            JobHost.Answer(() => Pane.Locate("CQ_SALES"));
+            JobHost.Answer(() => Pane.Locate(nodeId));
             var control = Find<MultiSelectResourceControl>(Pane, "multiSelectResourceControl1");
             var view = (MWControlSuite.MWTreeView)control.TreeView;
             // The right click that opens the menu makes the located node the current one.
-            view.SelNode = view.SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>().Select(w => w.Node).Single(n => ((AsyncTreeNode)n).NodeId == "CQ_SALES");
-            var tree = control.treeDataset;
+            view.SelNode = view.SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>().Select(w => w.Node).Single(n => ((AsyncTreeNode)n).NodeId == nodeId);
             var click = typeof(DatasetResourceTree).GetMethod("doOnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance);
-            Assert.Empty(JobHost.Answer(() => click.Invoke(tree, new object[] { null, new ToolStripItemClickedEventArgs(new ToolStripMenuItem { Name = "OPEN" }) })));
+            return JobHost.Answer(() => click.Invoke(control.treeDataset, new object[] { null, new ToolStripItemClickedEventArgs(new ToolStripMenuItem { Name = command }) }), drive);
+        }
+
+        [Fact]
+        public void Pane_OpenOnAQuery_ShowsItInTheBrowser()
+        {
+            Assert.Empty(PaneCommand("CQ_SALES", "OPEN"));
             Assert.Single(Browsed(), u => u.Contains("/vision/openresource.jsp") && u.Contains("resid=CQ_SALES"));
+        }
+
+        [Fact]
+        public void Pane_PropertiesOfAQuery_OkKeepsItsStoredShowOnPC()
+        {
+            var catalog = new Talsarix.WebClient.Http.CatalogService(host.Addin.WebConnect);
+            catalog.updateCatalogNode("CQ_SALES", "{\"extended\":{\"showOnPC\":false}}");
+            Assert.Empty(PaneCommand("CQ_SALES", "PROPERTY", f => f.BeginInvoke((Action)(() => Find<Button>(f, "buttonOK").PerformClick()))));
+            Assert.False((bool)JObject.Parse(catalog.getCatalogElementById("CQ_SALES").extended)["showOnPC"]);
         }
 
         [Fact]
@@ -169,6 +183,10 @@ namespace Tests.Jobs
             var chart = new SeldeRia.ECharts.EChartsField { ChartOption = "{\"chartDatas\":{\"fieldList\":[{\"id\":\"Sheet1!$F$2\",\"alias\":\"amount\"}]}}" };
             chart.DataSourceChoosed.Add(new SeldeRia.ECharts.CellRange { WorksheetName = Sheet.Name, Address = "$F$2", Alias = "amount" });
             host.Addin.GetEChartsPictures(Sheet)[99] = chart;
+            // A chart whose symbol-size range was dropped before: its seriesOptions is the string "{}".
+            var sized = new SeldeRia.ECharts.EChartsField { ChartOption = "{\"chartDatas\":{\"fieldList\":[{\"id\":\"Sheet1!$E$2\",\"alias\":\"region\",\"seriesOptions\":\"{}\"}]}}" };
+            sized.DataSourceChoosed.Add(new SeldeRia.ECharts.CellRange { WorksheetName = Sheet.Name, Address = "$E$2", Alias = "region" });
+            host.Addin.GetEChartsPictures(Sheet)[98] = sized;
             var settings = typeof(ExcelAddin).Assembly.GetType("SeldeRia.Helper.ReportHelper");
             settings.GetMethod("SetSettingsXml").Invoke(null, new object[] { host.App.ActiveWorkbook,
                 "<Settings><Params><Binds><Bind id=\"PARAM.BV_SALES.P_REGION\" alias=\"Region\" name=\"region\" cell=\"Sheet1!F2\" /></Binds></Params></Settings>" });
@@ -178,6 +196,7 @@ namespace Tests.Jobs
             Assert.Equal("E3", Field("F3").LeftParentCell.ParentName);
             Assert.Equal("{\"actioncell\":\"Sheet1!$F$3\",\"cellSendDataArray\":[{\"type\":\"cell\",\"actionscope\":\"Sheet1!$H$5\"}]}", Field("F3").CellSendData);
             Assert.Equal(new[] { "$F$3", "Sheet1!$F$3" }, new[] { chart.DataSourceChoosed[0].Address, (string)chart.ChartOptionJObject["chartDatas"]["fieldList"][0]["id"] });
+            Assert.Equal(new[] { "$E$3", "Sheet1!$E$3" }, new[] { sized.DataSourceChoosed[0].Address, (string)sized.ChartOptionJObject["chartDatas"]["fieldList"][0]["id"] });
             Assert.Contains("cell=\"Sheet1!F3\"", (string)settings.GetMethod("GetSettingsXml").Invoke(null, new object[] { host.App.ActiveWorkbook }));
 
             Sheet.Range("A1").EntireRow.Delete();
