@@ -99,6 +99,24 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void RuleList_DownMovesTheSelectedRule_BesideARuleWithNoAssignee()
+        {
+            var rules = host.Addin.getRestrictedRules(book);
+            Rule e = RuleOn("$A$1", "admin"), a = RuleOn("$B$2", "viewer"), b = RuleOn("$C$3", "guest");
+            e.Assignees.Clear();
+            rules.AddRange(new[] { e, a, b });
+            // Select A's row and press Down: A swaps with B in the evaluation order; E stays first.
+            JobHost.Answer(() => host.Click("restrictedRuleList"), form => form.BeginInvoke((Action)(() =>
+            {
+                var grid = Find<SourceGrid.Grid>(form, "grid1");
+                grid.Selection.FocusRow(Enumerable.Range(1, grid.RowsCount - 1).Single(r => grid[r, 0].Tag == a));
+                Find<Button>(form, "buttonDown").PerformClick();
+                form.Close();
+            })));
+            Assert.Equal(new[] { e, b, a }, rules);
+        }
+
+        [Fact]
         public void ChartAndShapeButtons_BesideAPictureRule_OpenThePaneOnTheSelectedChart_AndSaveARule()
         {
             var sheet = (Excel.Worksheet)book.ActiveSheet;

@@ -126,6 +126,8 @@ namespace Tests.Jobs
             panel.mwTreeView1.SelNode = moved;
             Assert.Equal(new[] { SeldaRa.SelfQueryResourcePanel_KeepFieldAlias, SeldaRa.SelfQueryResourcePanel_SyncSuccess }, Command("SYNC", null, DialogResult.No, DialogResult.OK));
             Assert.Equal("Region", Bind.SelfQuerys[moved.NodeId].fields.Single().alias);
+            // The synced query stays in its folder: its row (what the tree is rebuilt from) still points at it.
+            Assert.Equal(folder.NodeId, ((System.Data.DataRow)moved.Tag)["parentid"]);
         }
 
         [Fact]
@@ -133,13 +135,17 @@ namespace Tests.Jobs
         {
             Assert.Equal(new[] { SeldaRa.FormParamDefine_NoCellFieldWarnning }, JobHost.Answer(() => host.Click("paramValueSetting"), null, 1));
 
-            Copied();
-            Command("PASTE", "Sales");
-            ((NetOffice.ExcelApi.Worksheet)book.ActiveSheet).Range("A1").ID = Newtonsoft.Json.JsonConvert.SerializeObject(new DatasetField
+            Action bindAQuery = () =>
             {
-                Field = new ResObject { Id = "SELF_QUERY_SERVICE." + Bind.SelfQuerys.Keys.Single() + ".region", Name = "region", Alias = "Region" },
-                ExtensionDir = ExtensionDirection.TopToBottom
-            });
+                Copied();
+                Command("PASTE", "Sales");
+                ((NetOffice.ExcelApi.Worksheet)host.App.ActiveSheet).Range("A1").ID = Newtonsoft.Json.JsonConvert.SerializeObject(new DatasetField
+                {
+                    Field = new ResObject { Id = "SELF_QUERY_SERVICE." + Bind.SelfQuerys.Keys.Single() + ".region", Name = "region", Alias = "Region" },
+                    ExtensionDir = ExtensionDirection.TopToBottom
+                });
+            };
+            bindAQuery();
             // With a cell bound to the query the form opens; its page needs WebView2, absent here (under Mono the
             // form stays up, blank, after its Load closes it), so closing it sets nothing.
             Form shown = null;
@@ -147,6 +153,17 @@ namespace Tests.Jobs
             Assert.IsType<FormParamDefine>(shown);
             Assert.True(string.IsNullOrEmpty(Bind.DefaultParamsInfo));
             Assert.Empty(Bind.ParamDefines);
+
+            // Reopened (the same dialog) and confirmed, its page handing the parameters back unchanged: the defaults are written.
+            JobHost.Answer(() => host.Click("paramValueSetting"), form => form.BeginInvoke((Action)(() =>
+                new FormParamDefine.ScriptHelper((FormParamDefine)form).doOk(JObject.Parse(((FormParamDefine)form).getData())["parameters"].ToString()))));
+            Assert.Equal("{}", Bind.DefaultParamsInfo);
+            // In another workbook, opened once more and closed with X: that workbook's defaults stay unset.
+            NetOffice.ExcelApi.Workbook other = host.App.Workbooks.Add();
+            bindAQuery();
+            Assert.Empty(JobHost.Answer(() => host.Click("paramValueSetting"), form => form.BeginInvoke((Action)(() => form.Close()))));
+            Assert.Null(Bind.DefaultParamsInfo);
+            other.Close(false);
         }
     }
 }
