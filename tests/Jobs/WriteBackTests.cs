@@ -106,6 +106,11 @@ namespace Tests.Jobs
             object shown = null;
             Click("fillRule", f => { shown = Find<DataGridView>(f, "dataGridViewColumns").Rows[0].Cells[1].Value; Press(f, "buttonCancel"); });
             Assert.Equal("C6:D7", shown);
+
+            // A part that begins like another ("B2" in "B20") is replaced as a whole part only.
+            Click("fillRule", f => { Find<DataGridView>(f, "dataGridViewColumns").Rows.Add("BackValueCell", "B2:B20"); Press(f, "buttonOK"); });
+            ((Excel.Range)sheet.Rows[3]).Insert();
+            Assert.Contains("<Column type=\"BackValueCell\" value=\"B2:B21\" />", DefineXml());
         }
 
         [Fact]
@@ -271,6 +276,27 @@ namespace Tests.Jobs
             object kept = null;
             Click("dataTransferValue", f => { kept = Find<SourceGrid.Grid>(f, "gridRegion")[1, 3].Value; Press(f, "buttonCancel"); });
             Assert.Equal("Sheet1!$B$3", kept);
+        }
+
+        [Fact]
+        public void DataTransferValue_DeleteRemovesTheClickedRowOnly()
+        {
+            sheet.Shapes.AddChart().Select();
+            int left = -1;
+            bool pickable = false;
+            Click("dataTransferValue", f =>
+            {
+                var grid = Find<SourceGrid.Grid>(f, "gridRegion");
+                Press(f, "buttonRegionAdd");
+                Press(f, "buttonRegionAdd");
+                grid.Selection.Focus(new SourceGrid.Position(1, 3), true);
+                pickable = Find<Button>(f, "buttonChooseRegion").Enabled;
+                Press(f, "buttonRegionDelete");
+                left = grid.RowsCount - 1;
+                Press(f, "buttonCancel");
+            });
+            Assert.True(pickable);
+            Assert.Equal(1, left);
         }
 
         [Fact]
