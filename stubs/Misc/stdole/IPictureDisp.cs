@@ -1,5 +1,5 @@
 // Stand-in for stdole.IPictureDisp, the OLE picture the add-in's ribbon callback OnGetImage returns and
-// ExcelAddin.11 casts to (written from those callers). Without OLE under Mono, the picture carries the
+// ExcelAddin.GetMsoImage casts to (written from those callers). Without OLE under Mono, the picture carries the
 // .NET image itself: StdPicture wraps an Image for OnGetImage to hand back, and Image reads it out.
 using System.Drawing;
 
