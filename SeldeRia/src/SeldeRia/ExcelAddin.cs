@@ -37,9 +37,8 @@ using System.Web;
 using System.Windows.Forms;
 using System.Xml;
 using WordAddInBase.DocEdit;
-using SIZI=System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<int, string>>;
+using SheetChartOptions=System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<int, string>>;
 using WebView2Control = Microsoft.Web.WebView2.WinForms.WebView2;
-using stringClass = System.String;
 
 namespace SeldeRia
 {
@@ -68,15 +67,15 @@ namespace SeldeRia
             }
         }
 
-        public static stringClass ParentNone { get { return SeldaRa.ParentCell_None; } }
-        public static stringClass ParentDefault { get { return SeldaRa.ParentCell_Default; } }
-        public static stringClass ParentCustom { get { return SeldaRa.ParentCell_Custom; } }
+        public static string ParentNone { get { return SeldaRa.ParentCell_None; } }
+        public static string ParentDefault { get { return SeldaRa.ParentCell_Default; } }
+        public static string ParentCustom { get { return SeldaRa.ParentCell_Custom; } }
         private DatasetField[] selectField;
 
-        public List<stringClass> leftParentItems = new List<stringClass>();
-        public List<stringClass> topParentItems = new List<stringClass>();
+        public List<string> leftParentItems = new List<string>();
+        public List<string> topParentItems = new List<string>();
         public bool listenOnSheetChange = true;
-        private stringClass assemblyPath = "";
+        private string assemblyPath = "";
         /*扩展点*/
         public int excelMaxRow = 100;
 
@@ -86,7 +85,7 @@ namespace SeldeRia
 
         private List<IControl> controls = new List<IControl>();
 
-        public Dictionary<stringClass, stringClass> SheetPage = new Dictionary<stringClass, stringClass>();
+        public Dictionary<string, string> SheetPage = new Dictionary<string, string>();
 
         /// <summary>
         /// 是否启动后首次登录
@@ -97,9 +96,9 @@ namespace SeldeRia
 
         private bool hasSetWebBrowserReg = false;
 
-        private Dictionary<stringClass, stringClass> _customUIDict = new Dictionary<stringClass, stringClass>();
-        private Dictionary<stringClass, Tuple<stringClass, stringClass>[]> _customUIDrodownItemsDict = new Dictionary<stringClass, Tuple<stringClass, stringClass>[]>();
-        private Dictionary<stringClass, List<Tuple<System.Drawing.Size, System.Drawing.Bitmap>>> imageCache = new Dictionary<stringClass, List<Tuple<System.Drawing.Size, System.Drawing.Bitmap>>>();
+        private Dictionary<string, string> _customUIDict = new Dictionary<string, string>();
+        private Dictionary<string, Tuple<string, string>[]> _customUIDrodownItemsDict = new Dictionary<string, Tuple<string, string>[]>();
+        private Dictionary<string, List<Tuple<System.Drawing.Size, System.Drawing.Bitmap>>> imageCache = new Dictionary<string, List<Tuple<System.Drawing.Size, System.Drawing.Bitmap>>>();
 
         public CommandBarButton btnLocation;
         public CommandBarButton editCellMacro;
@@ -110,16 +109,16 @@ namespace SeldeRia
         public bool connect = false;
         public event EventHandler<ServerActionEventArgs> ServerActionEvent;
 
-        public SIZI GetAllEChartsOptions()
+        public SheetChartOptions GetAllEChartsOptions()
         {
-            var charts = new SIZI();
+            var charts = new SheetChartOptions();
             foreach (Worksheet sheet in ActiveWorkbook.Worksheets)
             {
                 foreach (var chart in _mgr.GetSheetData(sheet).EChartsPictures)
                 {
                     if (!charts.ContainsKey(sheet.Name))
                     {
-                        charts.Add(sheet.Name, new Dictionary<int, stringClass>());
+                        charts.Add(sheet.Name, new Dictionary<int, string>());
                     }
                     chart.Value.CheckMapId();
                     charts[sheet.Name].Add(chart.Key, chart.Value.ChartOption);
@@ -161,12 +160,12 @@ namespace SeldeRia
                 return;
             }
 
-            stringClass language = AddinSettings.Instance.Language;
+            string language = AddinSettings.Instance.Language;
             Culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
             // An empty or "default" language setting falls back to the thread's current UI culture
             // name. Any other value is used as a culture name as it stands, so an unknown name
             // makes the CultureInfo constructor below throw.
-            stringClass cultureName = (stringClass.IsNullOrEmpty(language) || language == "default") ?
+            string cultureName = (string.IsNullOrEmpty(language) || language == "default") ?
                 Culture.Name : language;
             // "zh-TW" is mapped to the neutral "zh-Hant" culture. Every "en*" name collapses to
             // neutral "en", so "en-GB" and "en-US" both load the same English resources.
@@ -221,13 +220,13 @@ namespace SeldeRia
             if (IntPtr.Size == 4)
             {
                 // 32-bit
-                stringClass sciPath = Path.Combine(assemblyPath, "SciLexer.dll");
+                string sciPath = Path.Combine(assemblyPath, "SciLexer.dll");
                 LoadLibrary(sciPath);
             }
             else
             {
                 // 64-bit
-                stringClass sciPath = Path.Combine(assemblyPath, "SciLexer64.dll");
+                string sciPath = Path.Combine(assemblyPath, "SciLexer64.dll");
                 LoadLibrary(sciPath);
             }
 
@@ -257,7 +256,7 @@ namespace SeldeRia
             // The three parent-cell captions must stay at indexes 0, 1 and 2, because
             // ResourceService_LanguageChanged rewrites those indexes in place when the language
             // changes.
-            foreach (stringClass str in new stringClass[] { ParentNone, ParentDefault, ParentCustom })
+            foreach (string str in new string[] { ParentNone, ParentDefault, ParentCustom })
             {
                 leftParentItems.Add(str);
                 topParentItems.Add(str);
@@ -350,7 +349,7 @@ namespace SeldeRia
         /// T, the search stops and returns false without checking later controls that share the
         /// same Id.
         /// </summary>
-        private bool OnEvent<T>(stringClass id, Action<T> act)
+        private bool OnEvent<T>(string id, Action<T> act)
         {
             var handled = false;
             try
@@ -427,17 +426,17 @@ namespace SeldeRia
         {
             #region 自动升级
             AutoUpdater.ProductName = "Talsarix SpreadSheet for Excel";
-            stringClass UpdaterPath = new FileInfo(Assembly.GetExecutingAssembly().Location).Directory + "\\" + AddinSettings.Instance.AddinInfo.ApplicationName;
+            string UpdaterPath = new FileInfo(Assembly.GetExecutingAssembly().Location).Directory + "\\" + AddinSettings.Instance.AddinInfo.ApplicationName;
             AutoUpdater.UpdateInstallerLocation = Path.Combine(UpdaterPath, "AutoUpdate");
             AutoUpdate(false, AddinSettings.Instance.ReadServInfo().serverURL, true);
             #endregion
         }
 
-        public static void AutoUpdate(bool checkNewVersion, stringClass serverUrl, bool silentNoUpdate)
+        public static void AutoUpdate(bool checkNewVersion, string serverUrl, bool silentNoUpdate)
         {
             try
             {
-                stringClass configPath = Path.Combine(Path.GetDirectoryName(typeof(LogConfigUtil).Assembly.Location), "SSReportConfig.xml");
+                string configPath = Path.Combine(Path.GetDirectoryName(typeof(LogConfigUtil).Assembly.Location), "SSReportConfig.xml");
                 if (!File.Exists(configPath))
                 {
                     if (checkNewVersion)
@@ -464,7 +463,7 @@ namespace SeldeRia
                     {
                         AutoUpdater.DownloadDialogTitle = downloadDialogTitle.Value;
                     }
-                    stringClass url = xmlNode.Value;
+                    string url = xmlNode.Value;
                     url = url.Replace("{server_url}", serverUrl);
                     if (checkNewVersion)
                     {
@@ -485,7 +484,7 @@ namespace SeldeRia
 
         private static void ConfigProductName()
         {
-            stringClass configPath = Path.Combine(Path.GetDirectoryName(typeof(LogConfigUtil).Assembly.Location), "SSReportConfig.xml");
+            string configPath = Path.Combine(Path.GetDirectoryName(typeof(LogConfigUtil).Assembly.Location), "SSReportConfig.xml");
             if (!File.Exists(configPath))
             {
                 return;
@@ -554,11 +553,11 @@ namespace SeldeRia
                 Log.Error(args.Exception);
                 if (!args.SilentNoUpdate)
                 {
-                    stringClass msg = SeldaRa.ExcelAddin_AutoUpdater_Error;
+                    string msg = SeldaRa.ExcelAddin_AutoUpdater_Error;
                     ServerInfo serInfo = ThisAddin.WebConnect.getServerInfo();
                     // When the server reports an add-in value and the user is not logged in, the
                     // CAS tip replaces the raw exception message.
-                    if (serInfo != null && !stringClass.IsNullOrEmpty(serInfo.addin) && !ThisAddin.WebConnect.hasLogging)
+                    if (serInfo != null && !string.IsNullOrEmpty(serInfo.addin) && !ThisAddin.WebConnect.hasLogging)
                     {
                         msg += SeldaRa.ExcelAddin_AutoUpdater_CASTip;
                     }
@@ -649,7 +648,7 @@ namespace SeldeRia
                     base.TaskPaneFactory.OnDispose += WindowHelper.Cancel_OnDispose;
                     foreach (TaskPaneInfo taskPaneInstance in TaskPanes)
                     {
-                        stringClass Title = taskPaneInstance.Title;
+                        string Title = taskPaneInstance.Title;
                         _CustomTaskPane customTaskPane = base.TaskPaneFactory.CreateCTP(taskPaneInstance.Type.FullName, Title);
                         taskPaneInstance.Pane = customTaskPane;
                         taskPaneInstance.IsLoaded = true;
@@ -662,7 +661,7 @@ namespace SeldeRia
                             taskPane.OnConnection(Application, array);
                         }
 
-                        foreach (KeyValuePair<stringClass, object> changedProperty in taskPaneInstance.ChangedProperties)
+                        foreach (KeyValuePair<string, object> changedProperty in taskPaneInstance.ChangedProperties)
                         {
                             if (changedProperty.Key != "Title")
                             {
@@ -787,7 +786,7 @@ namespace SeldeRia
         /// CellFormat value. Adding the same format twice replaces the stored reference but leaves
         /// both buttons in the menu.
         /// </summary>
-        private void AddFmtButton(CellFormat btn, stringClass caption)
+        private void AddFmtButton(CellFormat btn, string caption)
         {
             btnFormatArr[(int)btn] = (CommandBarButton)popupFormat.Controls.Add(MsoControlType.msoControlButton, null, null, null, true);
             btnFormatArr[(int)btn].Caption = caption;
@@ -803,7 +802,7 @@ namespace SeldeRia
         public Func<ServerInfo, ServerInfo> ServerInfoExtensionRevertFunc;
         private bool loginResult;
         private PageConfigForm form;
-        private stringClass excelDir;
+        private string excelDir;
 
         public NetOffice.ExcelApi.Workbook savingWorkbook = null;
     }
