@@ -151,21 +151,21 @@ namespace Talsarix.WebClient.Http
             // Only the first row position is read, since every row carries the same sequence of
             // hierarchy members, so one level entry per member column is enough.
             if (result.axes[1].positions.Count > 0)
-            foreach(IMember member in result.axes[1].positions[0].members)
-            {
-                //可能存在已经被删除不存在的维度名字
-                try
+                foreach(IMember member in result.axes[1].positions[0].members)
                 {
-                    levelInfos.Add(getLevelInfoListByMemberName(member.uniqueName));
+                    //可能存在已经被删除不存在的维度名字
+                    try
+                    {
+                        levelInfos.Add(getLevelInfoListByMemberName(member.uniqueName));
+                    }
+                    catch(Exception)
+                    {
+                        // If the lookup fails, for instance because the dimension no longer exists,
+                        // the member caption stands in for both the name and the alias, so levelInfos
+                        // keeps one entry per member in order.
+                        levelInfos.Add(new LevelInfo { alias = member.caption, desc = string.Empty, name = member.caption });
+                    }
                 }
-                catch(Exception)
-                {
-                    // If the lookup fails, for instance because the dimension no longer exists,
-                    // the member caption stands in for both the name and the alias, so levelInfos
-                    // keeps one entry per member in order.
-                    levelInfos.Add(new LevelInfo { alias = member.caption, desc = string.Empty, name = member.caption });
-                }
-            }
             result.levelInfos = levelInfos.ToArray();
 			return result;
 		}
