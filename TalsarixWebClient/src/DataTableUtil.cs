@@ -471,6 +471,8 @@ namespace Talsarix.WebClient
         public static Table GetTable(IResult data, bool hasHead)
         {
             Table result = GetTable(GetTableCells(data, hasHead));
+            // Without the head row the first row holds data, so no row counts as a header.
+            if (!hasHead) result.HeadRowCount = 0;
             // Heads is overwritten with the full head list even when hasHead is false.
             result.Heads = GetHeads(data);
             return result;

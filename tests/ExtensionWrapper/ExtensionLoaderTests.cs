@@ -84,6 +84,10 @@ namespace Tests.ExtensionWrapper
             AddExtension("NeedsMissing", true, "Nowhere");
             AddExtension("NeedsNoDll", true, "NoDll");
             var healthy = AddExtension("Healthy", true);
+            // Two extensions that need each other, and one that needs itself, can't be loaded.
+            AddExtension("CycleA", true, "CycleB");
+            AddExtension("CycleB", true, "CycleA");
+            AddExtension("Itself", true, "Itself");
             var loaded = new List<string>();
             var log = new List<string>();
 
@@ -93,6 +97,7 @@ namespace Tests.ExtensionWrapper
             Assert.Equal(ExtensionLoadStatus.Faild, infos["NeedsMissing"].Status);
             Assert.Equal(ExtensionLoadStatus.Faild, infos["NeedsNoDll"].Status);
             Assert.Equal(ExtensionLoadStatus.Successed, infos["Healthy"].Status);
+            Assert.All(new[] { "CycleA", "CycleB", "Itself" }, n => Assert.Equal(ExtensionLoadStatus.Faild, infos[n].Status));
             Assert.Equal(new[] { healthy }, loaded);
             Assert.Contains(log, l => l.Contains("plugin[NeedsMissing]") && l.Contains("Can not find dependence ext Nowhere"));
             Assert.Contains(log, l => l.Contains("plugin[NoDll]") && l.Contains("Fail reason") && l.Contains(tag + "NoDll.dll"));

@@ -295,10 +295,23 @@ namespace Tests.Jobs
             sheet.Range("A2").ID = id;
             Assert.Single(JobHost.Answer(() => host.Click("convertAugmentedToSelfQuery"), null, 1, DialogResult.No));
             Assert.Equal(id, sheet.Range("A2").ID);
+            // A chart on the dataset, sorted by a field it doesn't show.
+            string png = System.IO.Path.GetTempFileName();
+            using (var bmp = new System.Drawing.Bitmap(4, 4)) bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            var picture = sheet.Shapes.AddPicture(png, NetOffice.OfficeApi.Enums.MsoTriState.msoFalse, NetOffice.OfficeApi.Enums.MsoTriState.msoTrue, 10, 10, -1, -1);
+            System.IO.File.Delete(png);
+            var chart = new SeldeRia.ECharts.EChartsField { ChartOption = "{\"chartDatas\":{\"datasetMode\":\"true\",\"fieldList\":[{\"id\":\"INDEX_VIEW.IV_SALES.amount\"}]},"
+                + "\"dataProcessing\":{\"sort\":{\"sortField\":\"INDEX_VIEW.IV_SALES.region\"}}}" };
+            host.Addin.GetEChartsPictures(sheet)[picture.ID] = chart;
 
             Assert.Equal(2, JobHost.Answer(() => host.Click("convertAugmentedToSelfQuery"), null, 2, DialogResult.Yes).Count);
             var data = host.Addin.GetWorkbookBindData(host.App.ActiveWorkbook);
-            var query = Assert.Single(data.SelfQuerys.Values);
+            var chartQuery = data.SelfQuerys[chart.DatasetId];
+            // The chart's query holds the sort field too, in its stored definition and in the folder tree.
+            Assert.Equal(new[] { "INDEX_VIEW.IV_SALES.amount", "INDEX_VIEW.IV_SALES.region" },
+                JsonConvert.DeserializeObject<SeldeRia.Module.SelfQuery>((string)chartQuery.queryDefine).fields.Select(f => f.referenceFieldId));
+            Assert.Equal(2, data.SelfQueryFolder.Tables["t_folder"].Select("parentid = '" + chartQuery.id + "'").Length);
+            var query = Assert.Single(data.SelfQuerys.Values, q => q != chartQuery);
             Assert.Equal("IV_SALES", query.viewId);
             Assert.Equal("INDEX_VIEW.IV_SALES.amount", Assert.Single(query.fields).referenceFieldId);
             var bound = JsonConvert.DeserializeObject<DatasetField>(sheet.Range("A2").ID);

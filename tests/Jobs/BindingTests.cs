@@ -69,6 +69,15 @@ namespace Tests.Jobs
             Assert.Empty(JobHost.Answer(() => host.Click("fieldLocation1")));
             var tree = (MWControlSuite.MWTreeView)Find<MultiSelectResourceControl>(Pane, "multiSelectResourceControl1").TreeView;
             Assert.Equal(new[] { "BizViewOutField.BV_SALES.region" }, tree.SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>().Select(w => ((AsyncTreeNode)w.Node).NodeId));
+
+            // A self-query field dropped into this column is refused, and the column keeps its binding.
+            Func<int> columnB = () => host.App.Names.Cast<NetOffice.ExcelApi.Name>().Count(n => n.Comment == "SSRRANGE" && n.RefersToRange.Column == 2);
+            Assert.Equal(1, columnB());
+            var selfQueryField = new AsyncTreeNode { NodeId = "SELF_QUERY_SERVICE.q.region", NodeName = "region" };
+            new AsyncTreeNode { NodeId = "q", NodeType = "SELF_QUERY" }.Nodes.Add(selfQueryField);
+            Sheet.Range("B5").Select();
+            Assert.Equal(new[] { string.Format(SeldaRa.ReportHelper_PublishReportTypeWarningOnly, SeldaRa.SelfQuery) }, host.Drop(new List<AsyncTreeNode> { selfQueryField }));
+            Assert.Equal(1, columnB());
         }
 
         [Fact]

@@ -138,7 +138,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void TextBoxControl_KeepsItsFontSizeAndStyle_InTheDefinitionAndOnReopening()
+        public void TextBoxControl_KeepsItsFontSizeStyleAndColours_InTheDefinitionAndOnReopening()
         {
             LoggedIn();
             sheet.Range("B2:C3").Select();
@@ -148,13 +148,16 @@ namespace Tests.Jobs
                 Drive.Get<TextBox>(f, "textBoxFont").Text = Drive.Get<ListBox>(f, "listBoxFont").Items[0].ToString();
                 Drive.Get<TextBox>(f, "textBoxFontFigure").Text = bold;
                 Drive.Get<TextBox>(f, "textBoxFontSize").Text = "15";
+                Drive.Get<Label>(f, "labelFontColour").BackColor = System.Drawing.Color.FromArgb(255, 128, 0);
+                Drive.Get<ComboBox>(f, "comboBoxFontAlpha").Text = "128";
             }));
-            Assert.Contains("\"fontFigure\":\"Bold\",\"fontSize\":\"15\"", host.DefineXml());
+            Assert.Contains("\"fontColor\":\"255,128,0\",\"fontFigure\":\"Bold\",\"fontSize\":\"15\",\"alpha\":\"128\"", host.DefineXml());
             ShapeOf(host.Addin.GetControlPictures(sheet).Values.Single(p => p.Type == "TEXTBOX")).Select();
             var shown = new List<string>();
             Assert.Equal(new[] { "ControlsSettingForm" }, Click("pictureExtraSettings", f =>
-                shown.AddRange(new[] { Drive.Get<TextBox>(f, "textBoxFontSize").Text, Drive.Get<TextBox>(f, "textBoxFontFigure").Text })));
-            Assert.Equal(new[] { "15", bold }, shown);
+                shown.AddRange(new[] { Drive.Get<TextBox>(f, "textBoxFontSize").Text, Drive.Get<TextBox>(f, "textBoxFontFigure").Text,
+                    Drive.Get<Label>(f, "labelFontColour").BackColor.ToArgb().ToString("X") })));
+            Assert.Equal(new[] { "15", bold, "FFFF8000" }, shown);
         }
 
         /// <summary>A tab control over a button picture and a plain picture, both registered as the program leaves them.</summary>

@@ -93,9 +93,16 @@ namespace Tests.Jobs
             var texts = Answer(() => Pane.Locate(fieldIds));
             var nodes = ((MWControlSuite.MWTreeView)tree.TreeView).SelNodes.Values.Cast<MWControlSuite.MWTreeNodeWrapper>()
                 .Select(w => (WordAddInBase.Tree.AsyncTreeNode)w.Node).Where(n => n.NodeType == "BUSINESS_VIEW_FIELD").ToList();
-            var raise = (EventHandler<SeldeRia.DragDropArgs>)typeof(SeldeRia.DatasetResourceTree).GetField("dragAndDropEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tree.treeDataset);
-            texts.AddRange(Answer(() => raise(tree.treeDataset, new SeldeRia.DragDropArgs { nodes = nodes, addinStatus = Addin.WebConnect })));
+            texts.AddRange(Drop(nodes));
             return texts;
+        }
+
+        /// <summary>Drops the tree nodes at the selected cell, as the pane's tree hands them on.</summary>
+        public List<string> Drop(List<WordAddInBase.Tree.AsyncTreeNode> nodes)
+        {
+            var tree = (SeldeRia.MultiSelectResourceControl)Pane.Controls.Find("multiSelectResourceControl1", true).Single();
+            var raise = (EventHandler<SeldeRia.DragDropArgs>)typeof(SeldeRia.DatasetResourceTree).GetField("dragAndDropEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tree.treeDataset);
+            return Answer(() => raise(tree.treeDataset, new SeldeRia.DragDropArgs { nodes = nodes, addinStatus = Addin.WebConnect }));
         }
 
         /// <summary>The browsers' command lines since the last call, after waiting up to 5 s for count of them.</summary>

@@ -122,6 +122,8 @@ namespace Tests.Jobs
             foreach (string at in new[] { "B2", "C2" })
                 Assert.Equal(new object[] { CellWriteBackType.TEXT, false }, new object[] { Field(at).WriteBack.Type, Field(at).WriteBack.Nullable });
             Assert.Contains("<WriteBack type=\"TEXT\"", DefineXml());
+            // An OK refused for its missing parameter, then Cancel, leaves the cells' write-back as it was.
+            Assert.Equal(new[] { SeldaRa.FillPropForm_NoParam }, Click("cellWriteBack", f => { Find<RadioButton>(f, "radioParam").Checked = true; Press(f, "buttonOK"); Press(f, "buttonCancel"); }));
 
             bool preset = false;
             Click("cellWriteBack", f => { preset = Find<RadioButton>(f, "radioSingleLine").Checked; Find<CheckBox>(f, "checkBoxAllowEdit").Checked = false; Press(f, "buttonOK"); });

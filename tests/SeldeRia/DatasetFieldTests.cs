@@ -105,6 +105,8 @@ namespace Tests.SeldeRiaAddin
         {
             AssertSame(Aggregated(), ThroughCellId(Aggregated()), true);
             AssertSame(Grouped(), ThroughCellId(Grouped()), true);
+            // A clone (the property form edits one) keeps them too.
+            AssertSame(Aggregated(), (DatasetField)Aggregated().Clone(), true);
         }
 
         [Fact]

@@ -28,8 +28,9 @@ namespace Tests.SeldeRiaAddin
         public void Csv_QuotedValuesKeepCommasAndQuotes_AnEmptyQuotedValueStaysEmpty()
         {
             var convert = typeof(ExcelAddin).Assembly.GetType("SeldeRia.Helper.CSVHelper").GetMethod("ConvertCsvToArray");
-            var rows = (string[][])convert.Invoke(null, new object[] { "a,\"\",\"b,c\"\n\"x\"\"y\",,z" });
+            var rows = (string[][])convert.Invoke(null, new object[] { "a,\"\",\"b,c\"\r\n\"x\"\"y\",,z" });
 
+            // A CRLF line end leaves no \r in the row's last value.
             Assert.Equal(new[] { "a", "", "b,c" }, rows[0]);
             Assert.Equal(new[] { "x\"y", "", "z" }, rows[1]);
         }

@@ -66,6 +66,10 @@ namespace Tests.WebClient
                 Assert.Equal(new[] { "2023", "East", "1,000", "" }, Row(table, 2));
                 Assert.Equal(new[] { "2024", "West", "3", "4" }, Row(table, 3));
                 Assert.Equal(Row(table, 1), table.Heads);
+                // Without the head row, every row is a data row.
+                Table body = DataTableUtil.GetTable(service.ExecuteQuery(), false);
+                Assert.Equal(new[] { 2, 0 }, new[] { body.RowCount, body.HeadRowCount });
+                Assert.Equal(Row(table, 2), Row(body, 1));
             }
         }
 

@@ -314,7 +314,6 @@ namespace SeldeRia
 
 			public object Clone()
 			{
-				// Format, FormatErrorMessage and FileWriteBack are not carried into the copy.
 				return new CellWriteBack
 				{
 					Type = Type,
@@ -326,6 +325,9 @@ namespace SeldeRia
 					OnlyModifyInsertRow = OnlyModifyInsertRow,
 					Nullable = Nullable,
                     IsTrim = IsTrim,
+					Format = Format,
+					FormatErrorMessage = FormatErrorMessage,
+					FileWriteBack = FileWriteBack == null ? null : (FileWriteBack)FileWriteBack.Clone(),
 				};
 			}
 
@@ -1100,8 +1102,7 @@ namespace SeldeRia
 
 			/// <summary>
 			/// Copies the settings and clones the reference-type parts. BizView is shared rather
-			/// than cloned, and TemplateCell, SourceWorkbookName, CustomVal and CellSendData are
-			/// not copied.
+			/// than cloned, and TemplateCell and SourceWorkbookName are not copied.
 			/// </summary>
 			public void Assign(DatasetField other)
 			{
@@ -1116,6 +1117,7 @@ namespace SeldeRia
 				UseParentAsFilter = other.UseParentAsFilter;
 				FilterCondition = (ConditionGroup)other.FilterCondition.Clone();
 				Sort = other.Sort;
+				CustomVal = other.CustomVal;
 				Filter = (ResultsetFilter)other.Filter.Clone();
 				StretchLeftRigth = other.StretchLeftRigth;
 				StretchTopBottom = other.StretchTopBottom;
@@ -1125,6 +1127,7 @@ namespace SeldeRia
 				CustomFormatClassName = other.CustomFormatClassName;
 				NumberBits = other.NumberBits;
 				Paging = other.Paging;
+				CellSendData = other.CellSendData;
 				if (other.WriteBack != null)
 					WriteBack = (CellWriteBack)other.WriteBack.Clone();
 				else

@@ -78,9 +78,9 @@ namespace SeldeRia
                 param += "&" + item.Key + "=" + HttpUtility.UrlEncode(item.Value, Encoding.UTF8);
             }
             var url = UrlPath + param + "&isWebBrowserCrl=true";
-            var l = System.Globalization.CultureInfo.CurrentCulture.Name;
-            // Only "zh-Hant" is mapped, to "tw"; every other culture name such as "en-US" is
-            // passed on unchanged.
+            // The add-in's UI culture, where zh-TW is set as "zh-Hant". Only "zh-Hant" is mapped,
+            // to "tw"; every other culture name such as "en-US" is passed on unchanged.
+            var l = System.Globalization.CultureInfo.CurrentUICulture.Name;
             l = l.Equals("zh-Hant") ? "tw" : l;
             url += "&l=" + l;
             var sessionID = ThisAddin.WebConnect.GetSessionID();

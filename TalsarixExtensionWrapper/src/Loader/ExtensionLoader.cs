@@ -80,12 +80,15 @@ namespace Talsarix.ExtensionWrapper.Loader
             info.Append(String.Format("  Now is loading plugin[{0}]...", ext.Name));
             var result = true;
 
+            // Marked failed while it loads, so a dependency cycle that leads back here fails
+            // instead of recursing without end.
+            ext.Status = ExtensionLoadStatus.Faild;
             // Dependencies load first. The library itself loads only if all of them succeeded.
             result = LoadDependencies(ext.Dependencies, ref error);
             result = result ? LoadExtendAssembly(ext, ref info, ref error) : result;
             WriteLog(ext, result, info, error);
-            // Status is set only after the attempt, so a failed dependency leaves this extension
-            // Faild as well.
+            // The final status is set after the attempt, so a failed dependency leaves this
+            // extension Faild as well.
             ext.Status = result ? ExtensionLoadStatus.Successed : ExtensionLoadStatus.Faild;
             return result;
         }

@@ -219,6 +219,10 @@ namespace SeldeRia.Controls
                 }
             }
             //样式
+            // Colours are stored as "r,g,b"; a label whose colour was never set keeps its own.
+            if (!string.IsNullOrEmpty(controlsField.Style.BackgroundColor)) this.labelBackGroundColour.BackColor = RGB(controlsField.Style.BackgroundColor);
+            if (!string.IsNullOrEmpty(controlsField.Style.FontColor)) this.labelFontColour.BackColor = RGB(controlsField.Style.FontColor);
+            if (!string.IsNullOrEmpty(controlsField.Style.BorderColor)) this.labelBorderColour.BackColor = RGB(controlsField.Style.BorderColor);
             this.comboBoxFontAlpha.Text = controlsField.Style.Alpha;
             this.textBoxFont.Text = controlsField.Style.Font;
             this.textBoxFontSize.Text = controlsField.Style.FontSize;
@@ -551,6 +555,16 @@ namespace SeldeRia.Controls
         }
 
         /// <summary>
+        /// The label's colour as "r,g,b", or the stored text while the label still shows the
+        /// system colour it starts with.
+        /// </summary>
+        private string ColourText(Label label, string stored)
+        {
+            Color c = label.BackColor;
+            return c.IsSystemColor ? stored : string.Format("{0},{1},{2}", c.R, c.G, c.B);
+        }
+
+        /// <summary>
         /// Parses "r,g,b" into a colour. Parts after the third are ignored, and an unparsable part
         /// counts as 0, e.g. "12,x,40" gives (alpha, 12, 0, 40). Fewer than three parts give black.
         /// Values outside 0 to 255 make Color.FromArgb throw.
@@ -731,6 +745,10 @@ namespace SeldeRia.Controls
             controlsField.Style.Font = this.textBoxFont.Text;
             controlsField.Style.FontSize = this.textBoxFontSize.Text.Trim();
             controlsField.Style.FontFigure = fontFigure[this.textBoxFontFigure.Text.Trim()];
+            if (!string.IsNullOrEmpty(this.comboBoxFontAlpha.Text)) controlsField.Style.Alpha = this.comboBoxFontAlpha.Text;
+            controlsField.Style.BackgroundColor = ColourText(this.labelBackGroundColour, controlsField.Style.BackgroundColor);
+            controlsField.Style.FontColor = ColourText(this.labelFontColour, controlsField.Style.FontColor);
+            controlsField.Style.BorderColor = ColourText(this.labelBorderColour, controlsField.Style.BorderColor);
             //绑定数据源
             if (checkBoxDataParam.Checked)
             {

@@ -246,9 +246,10 @@ namespace SeldeRia.FiledProperty
                 if (await AddValue(false))
                 {
                     this.DialogResult = DialogResult.OK;
+                    // The temporary view is closed only with the dialog; it stays open for another try.
+                    CloseBusinessView();
                 }
             }
-            CloseBusinessView();
         }
 
         private void CloseBusinessView()
@@ -275,9 +276,9 @@ namespace SeldeRia.FiledProperty
                 if (await AddValue(true))
                 {
                     this.DialogResult = DialogResult.OK;
+                    CloseBusinessView();
                 }
             }
-            CloseBusinessView();
         }
 
         private void webBrowser_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)

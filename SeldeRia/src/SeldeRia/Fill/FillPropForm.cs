@@ -78,9 +78,9 @@ namespace SeldeRia.Fill
 
                 checkBoxIsTrim.Checked = wb.IsTrim;
 
-                // The dialog edits the field's own write-back object, not a copy. The number and
-                // parameter dialogs write into it as soon as they close with OK.
-                this.WriteBack = wb;
+                // The dialog edits a copy of the field's write-back, so Cancel leaves the field as
+                // it was. The number and parameter dialogs write into the copy.
+                this.WriteBack = (CellWriteBack)wb.Clone();
             }
             else
             {

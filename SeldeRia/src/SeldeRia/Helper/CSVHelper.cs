@@ -57,10 +57,13 @@ namespace SeldeRia.Helper
                         currentValue.Append(csvContent[i]);
                     }
                 }
+                else if (csvContent[i] == '\r' && !inQuotes && i < csvContent.Length - 1 && csvContent[i + 1] == '\n')
+                {
+                    // The \r of an unquoted CRLF line end is not part of the last cell's value.
+                }
                 else if (csvContent[i] == '\n')
                 {
-                    // Only an unquoted \n ends a row. A \r before it stays in the last cell's
-                    // text, so CRLF input leaves a trailing \r on each row's last cell.
+                    // Only an unquoted \n ends a row.
                     if (!inQuotes)
                     {
                         // 当前行的数据结束

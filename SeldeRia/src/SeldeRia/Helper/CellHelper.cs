@@ -25,12 +25,18 @@ namespace SeldeRia.Helper
         /// <param name="value"></param>
         public static void SetCellValueWithoutEvent(NetOffice.ExcelApi.Range cell, Object value)
         {
-            // The caller's EnableEvents value is saved and restored rather than forced to true. If
-            // the assignment throws, events stay disabled because there is no finally.
+            // The caller's EnableEvents value is saved and restored rather than forced to true, also
+            // when the assignment throws.
             bool EnableEvents = ExcelAddin.ThisAddin.Application.EnableEvents;
             ExcelAddin.ThisAddin.Application.EnableEvents = false;
-            cell.Value = value;
-            ExcelAddin.ThisAddin.Application.EnableEvents = EnableEvents;
+            try
+            {
+                cell.Value = value;
+            }
+            finally
+            {
+                ExcelAddin.ThisAddin.Application.EnableEvents = EnableEvents;
+            }
         }
 
         public static bool CheckCellFieldChange(NetOffice.ExcelApi.Range cell, DatasetField f)
@@ -98,27 +104,6 @@ namespace SeldeRia.Helper
                 return;
             }
 
-             // Hidden names starting with "_" and tagged SSRRANGE that point into this column on
-             // this sheet are earlier bindings; they are deleted before the new one is made.
-             IEnumerable<NetOffice.ExcelApi.Name> list = ExcelAddin.ThisAddin.Application.Names.Where(
-                                                     t => t.Name.StartsWith("_")
-                                                          && t.Comment == "SSRRANGE"
-                                                          && RangeHelper.HasRefersToRange(t)
-                                                          && t.RefersToRange.Column == cell.Column
-                                                          && t.RefersToRange.Worksheet.Name == cell.Worksheet.Name);
-
-            // Enumerating Names can throw when a name's reference is broken; in that case the list
-            // comes back null and deletion is skipped.
-            list = checkWorkBookNamesUsable(list);
-             if (list != null && list.Count() > 0)
-             {
-                 //把原来引用(维度、指标)的Name删掉
-                 for (int i = list.Count() - 1; i >= 0; i--)
-                 {
-                     NetOffice.ExcelApi.Name oldName = list.ElementAt(i);
-                     oldName.Delete();
-                 }
-             }
 
            
          
@@ -173,6 +158,29 @@ namespace SeldeRia.Helper
                 }
 
             }
+
+             // Hidden names starting with "_" and tagged SSRRANGE that point into this column on
+             // this sheet are earlier bindings; once the field's dataset type is accepted, they are
+             // deleted before the new one is made.
+             IEnumerable<NetOffice.ExcelApi.Name> list = ExcelAddin.ThisAddin.Application.Names.Where(
+                                                     t => t.Name.StartsWith("_")
+                                                          && t.Comment == "SSRRANGE"
+                                                          && RangeHelper.HasRefersToRange(t)
+                                                          && t.RefersToRange.Column == cell.Column
+                                                          && t.RefersToRange.Worksheet.Name == cell.Worksheet.Name);
+
+            // Enumerating Names can throw when a name's reference is broken; in that case the list
+            // comes back null and deletion is skipped.
+            list = checkWorkBookNamesUsable(list);
+             if (list != null && list.Count() > 0)
+             {
+                 //把原来引用(维度、指标)的Name删掉
+                 for (int i = list.Count() - 1; i >= 0; i--)
+                 {
+                     NetOffice.ExcelApi.Name oldName = list.ElementAt(i);
+                     oldName.Delete();
+                 }
+             }
 
             //取消掉用户选择的Range
             WindowHelper.getResourcePane().SetPanelSelectMode();
@@ -364,12 +372,16 @@ namespace SeldeRia.Helper
             {
                 try
                 {
-                    // A missing "actioncell" key throws and is counted as cross-sheet. A key that
-                    // is present never sets the flag to true, so valid or null JSON returns false.
+                    // A missing "actioncell" key throws and is counted as cross-sheet, and so is an
+                    // action cell that can't be found on this sheet.
                     var actionCell = jo["actioncell"].ToString();
                     if (actionCell.StartsWith(sheet.Name+"!") || ExcelAddin.ThisAddin.GetRange(sheet.Name, actionCell)!= null)
                     {
                         isCorssSheet = false;
+                    }
+                    else
+                    {
+                        isCorssSheet = true;
                     }
                 }
                 catch

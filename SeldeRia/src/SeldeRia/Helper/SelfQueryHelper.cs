@@ -479,13 +479,6 @@ namespace SeldeRia.Helper
 
                                         AutoAddSelfQueryParam(query, bdata);
 
-                                        // This snapshot comes before the axis, tooltip, sort and
-                                        // send-data fields are added, so fields created by those
-                                        // steps are not in queryDefine or in the folder rows.
-                                        query.queryDefine = JsonConvert.SerializeObject(query);
-
-                                        AddSelfQueryToReport(query, bdata);
-
                                         AddParamDefineToReport(workbook, query, bdata);
 
                                         //主题需要处理domain的字段。其他都直接根据fields中id处理即可。
@@ -588,6 +581,13 @@ namespace SeldeRia.Helper
                                                 }
                                             }
                                         }
+                                        // The snapshot and the folder rows come after the axis,
+                                        // tooltip, sort and send-data fields are added, so they
+                                        // hold those fields too.
+                                        query.queryDefine = JsonConvert.SerializeObject(query);
+
+                                        AddSelfQueryToReport(query, bdata);
+
                                         // Repoints the chart at the new query id.
                                         eChartsField.DatasetId = guid;
                                         eChartsField.ChartOption = chartOption.ToString();
