@@ -166,9 +166,15 @@ namespace Tests.Jobs
         public void New_WithoutTheWebView2Runtime_TheTemplateDialogClosesItselfAndAddsNothing()
         {
             int books = host.App.Workbooks.Count;
-            Form shown = null;
-            Assert.Empty(JobHost.Answer(() => host.Click("new"), f => { shown = f; f.Close(); }));
-            Assert.Null(shown);
+            bool closedByTest = false;
+            // Mono may show the dialog for a moment before the Close of its Load handler takes effect: it must close by itself.
+            using (var late = new System.Windows.Forms.Timer { Interval = 3000 })
+            {
+                late.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) { closedByTest = true; f.Close(); } };
+                late.Start();
+                Assert.Empty(JobHost.Answer(() => host.Click("new")));
+            }
+            Assert.False(closedByTest);
             Assert.Equal(books, host.App.Workbooks.Count);
         }
 
